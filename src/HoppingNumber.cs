@@ -47,7 +47,7 @@ public class HoppingNumber : MenuParts {
 		float dx = s_info[(int)ID.PARTS_NUMBER_018].m_dps;	
 		int wait = (int)1;
 		
-		m_maker = new MeshMaker(s_info[(int)(m_nowParts=ID.PARTS_NUMBER_018)].GetMaterial());
+		m_maker = new MeshMaker(s_info[(int)(m_nowParts=ID.PARTS_NUMBER_018)].GetMaterial(false));
 		
 		bool first = false;
 		// Leading zeros are skipped until the first non-zero digit, so zero itself adds no digits.

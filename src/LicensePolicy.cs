@@ -7,11 +7,11 @@ public class LicensePolicy : MenuParts
 		MenuParts		world;
 		LicensePolicy	policy;
 
-		world	= CreateBuildVariableWindow( 0, 360, 46, 7 );
+		world	= CreateBuildVariableWindow( 0, 360, 46, 7, false );
 
 		policy	= Create<LicensePolicy>( 7, false );
 		policy.m_maker			= new MeshMaker( s_info[policy.m_nowParts = 7].GetMaterial( true ) );
-		policy.AddButton( Vector3.zero, 334, 24 );
+		policy.AddButton( Vector3.zero, 334, 24, -1, 0, 0, Color.white );
 		policy.Build( 7, 7, -35, 10, 6 );
 
 		policy.AddTextMesh( new Vector3( 0, 11, 26 ), 9, TextAlignment.Center ).GetComponent<TextMesh>().text = text;

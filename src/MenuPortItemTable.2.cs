@@ -283,7 +283,7 @@ public partial class MenuPortItemTable
     MenuPortItem item = new MenuPortItem(port, type);
     // Type 2, the tactics grid, uses frame 198; magic and item use 199.
     MenuParts parts1 = MenuParts.CreateBuildFrameParts(type == (short) 2 ? (short) 198 : (short) 199, (short) 6, 0.0f, 0.0f, -2f, false, true);
-    MenuParts parts2 = MenuParts.CreateBuildTextMenu((byte) 7, 0.0f, 4f, 83f, (GameObject) null, 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+    MenuParts parts2 = MenuParts.CreateBuildTextMenu((byte) 7, 0.0f, 4f, 83f, (Transform) null, 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     parts2.transform.parent = parts1.transform;
     MenuParts.APPLY_HERO = (byte) 1;
     parts1.AddTextMesh(new Vector3(48f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);

@@ -449,7 +449,7 @@ public partial class MenuPortItemTable
 		mpi.AddParts( root );
 		
 		// $$ 돌아가는 버튼 $$	// $$
-		Sub_BackButton( mpi, isAutoMargePaty:true ).transform.parent = root.transform;
+		Sub_BackButton( mpi, bExternalToggle:true ).transform.parent = root.transform;
 		if (type==0) {
 			// $$ Sタイトル場所 $$	// $$$$
 			MenuParts sym = MenuParts.CreateButton( 32.0f, 23.5f, -1, 2 );
@@ -475,7 +475,7 @@ public partial class MenuPortItemTable
 		MenuParts stp = MenuParts.Create( 3 );
 		cityMapStage.SetButton(-1,2);
 		// The stage always reports a hit, so any touch on it counts as a press.
-		cityMapStage.m_isHit = () => { return true; };
+		cityMapStage.m_isHit = (ref Ray ray) => { return true; };
 		cityMapStage.Build( 0, 0, -2, 0, 2, null );
 		item.AddParts( cityMapStage );
 		

@@ -257,6 +257,4 @@ public partial class MenuPortItemTable
 			}
 		}
 	}
-
-	delegate MenuPortItem Make_FUNC( short port, short type );
 }

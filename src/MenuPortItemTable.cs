@@ -281,7 +281,7 @@ public partial class MenuPortItemTable
 
         MenuParts win = MenuParts.CreateFromTexture("Menu/map/hyodai1", true, 1.0f);
         MenuParts txt = MenuParts.CreateBuildTextMenu(4, 0, 1.0f, 10.0f, null, 10.0f, TextAlignment.Center, TextAnchor.UpperCenter, 2.0f);
-        win.Build(4);
+        win.Build(4, Vector3.zero);
         
         item.AddParts(txt, false);
 
@@ -453,9 +453,9 @@ public partial class MenuPortItemTable
         // The frame type follows the update mode chosen at boot, ShakeFrameEx when fixed updates
         // are in use.
         if( Boot.s_useFixedUpdate ){
-            p = MenuParts.CreateBuildFrameParts<ShakeFrameEx>(196, 0, xx, 0);
+            p = MenuParts.CreateBuildFrameParts<ShakeFrameEx>(196, 0, xx, 0, 0);
         }else{
-            p = MenuParts.CreateBuildFrameParts<ShakeFrame>(196, 0, xx, 0);
+            p = MenuParts.CreateBuildFrameParts<ShakeFrame>(196, 0, xx, 0, 0);
         }
         MenuParts bar = MenuParts.Create(9);
 
@@ -556,7 +556,7 @@ public partial class MenuPortItemTable
     ////////////////////////////////////////////////////////////////////////////////////////////////////////
     public static void Sub_BattleAction(MenuPortItem item, short buttonId, int icon, Transform parent, float x, float y, float z, int W = 136, float H = 20, int ix = 0)
     {
-        MenuParts action = MenuParts.CreateButton(W, H, buttonId);
+        MenuParts action = MenuParts.CreateButton(W, H, buttonId, 16);
         action.ChangeParts(3, false);
         action.AddIcon(4, -49+ix, 4, 0, icon, false, 0.8f);
         action.Build(4, (int)SelectPoint.eSelectPoint.SP_LC, x, y, z, parent);
@@ -595,7 +595,7 @@ public partial class MenuPortItemTable
     ////////////////////////////////////////////////////////////////////////////////////////////////////////
     public static Transform Sub_BattleInfo(MenuPortItem item, short buttonId, Transform parent)
     {
-        MenuParts p = MenuParts.CreateButton(136, 20, buttonId);
+        MenuParts p = MenuParts.CreateButton(136, 20, buttonId, 16);
         p.ChangeParts(3, false);
         p.Build(4, 7, 0, 0, 0, parent);
         p.AddTextMesh(new Vector3(0, 4, 0), TEXT_SIZE);

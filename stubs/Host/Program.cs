@@ -1,0 +1,2 @@
+// PLACEHOLDER
+public static class Program { public static int Main(string[] args) { return 0; } }

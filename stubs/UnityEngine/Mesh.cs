@@ -1,0 +1,204 @@
+// Stand-in for the Unity engine: Mesh.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Mesh : Object
+	{
+		Vector3[] m_vertices = new Vector3[0];
+		Vector3[] m_normals = new Vector3[0];
+		Vector2[] m_uv = new Vector2[0];
+		Color32[] m_colors = new Color32[0];
+		List<int[]> m_submeshes = new List<int[]> { new int[0] };
+		Bounds m_bounds;
+
+		public Mesh() { }
+
+		public int vertexCount { get { return m_vertices.Length; } }
+
+		public Vector3[] vertices {
+			get { return (Vector3[])m_vertices.Clone(); }
+			set {
+				Vector3[] v = value ?? new Vector3[0];
+				foreach (int[] tris in m_submeshes)
+					foreach (int i in tris)
+						if (i >= v.Length) {
+							Debug.LogError("Mesh.vertices is too small. The supplied vertex array has less vertices than are referenced by the triangles array.");
+							return;
+						}
+				if (v.Length != m_vertices.Length) {
+					if (m_normals.Length > 0) Array.Resize(ref m_normals, v.Length);
+					if (m_uv.Length > 0) Array.Resize(ref m_uv, v.Length);
+					if (m_colors.Length > 0) Array.Resize(ref m_colors, v.Length);
+				}
+				m_vertices = (Vector3[])v.Clone();
+				RecalculateBounds();
+			}
+		}
+
+		public Vector3[] normals {
+			get { return (Vector3[])m_normals.Clone(); }
+			set { if (CheckLength(value, "normals")) m_normals = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
+		}
+
+		public Vector2[] uv {
+			get { return (Vector2[])m_uv.Clone(); }
+			set { if (CheckLength(value, "uv")) m_uv = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
+		}
+
+		public Color32[] colors32 {
+			get { return (Color32[])m_colors.Clone(); }
+			set { if (CheckLength(value, "colors32")) m_colors = value == null ? new Color32[0] : (Color32[])value.Clone(); }
+		}
+
+		public Color[] colors {
+			get {
+				Color[] c = new Color[m_colors.Length];
+				for (int i = 0; i < c.Length; i++)
+					c[i] = new Color(m_colors[i].r / 255f, m_colors[i].g / 255f, m_colors[i].b / 255f, m_colors[i].a / 255f);
+				return c;
+			}
+			set {
+				if (!CheckLength(value, "colors")) return;
+				Color32[] c = new Color32[value == null ? 0 : value.Length];
+				for (int i = 0; i < c.Length; i++)
+					c[i] = new Color32(ToByte(value[i].r), ToByte(value[i].g), ToByte(value[i].b), ToByte(value[i].a));
+				m_colors = c;
+			}
+		}
+
+		public int[] triangles {
+			get {
+				List<int> all = new List<int>();
+				foreach (int[] tris in m_submeshes) all.AddRange(tris);
+				return all.ToArray();
+			}
+			set {
+				if (!CheckIndices(value)) return;
+				m_submeshes = new List<int[]> { value == null ? new int[0] : (int[])value.Clone() };
+			}
+		}
+
+		public int subMeshCount {
+			get { return m_submeshes.Count; }
+			set {
+				if (value < 0) return;
+				while (m_submeshes.Count > value) m_submeshes.RemoveAt(m_submeshes.Count - 1);
+				while (m_submeshes.Count < value) m_submeshes.Add(new int[0]);
+			}
+		}
+
+		public Bounds bounds {
+			get { return m_bounds; }
+			set { m_bounds = value; }
+		}
+
+		public void SetTriangles(int[] triangles, int submesh)
+		{
+			if (submesh < 0 || submesh >= m_submeshes.Count) {
+				Debug.LogError("Failed setting triangles. Submesh index is out of bounds.");
+				return;
+			}
+			if (!CheckIndices(triangles)) return;
+			m_submeshes[submesh] = triangles == null ? new int[0] : (int[])triangles.Clone();
+		}
+
+		public int[] GetTriangles(int submesh)
+		{
+			if (submesh < 0 || submesh >= m_submeshes.Count) {
+				Debug.LogError("Failed getting triangles. Submesh index is out of bounds.");
+				return new int[0];
+			}
+			return (int[])m_submeshes[submesh].Clone();
+		}
+
+		public void RecalculateBounds()
+		{
+			if (m_vertices.Length == 0) {
+				m_bounds = new Bounds(new Vector3(0, 0, 0), new Vector3(0, 0, 0));
+				return;
+			}
+			Vector3 min = m_vertices[0], max = m_vertices[0];
+			foreach (Vector3 v in m_vertices) {
+				min = new Vector3(Math.Min(min.x, v.x), Math.Min(min.y, v.y), Math.Min(min.z, v.z));
+				max = new Vector3(Math.Max(max.x, v.x), Math.Max(max.y, v.y), Math.Max(max.z, v.z));
+			}
+			m_bounds = new Bounds(new Vector3((min.x + max.x) * 0.5f, (min.y + max.y) * 0.5f, (min.z + max.z) * 0.5f),
+				new Vector3(max.x - min.x, max.y - min.y, max.z - min.z));
+		}
+
+		public void RecalculateNormals()
+		{
+			float[] n = new float[m_vertices.Length * 3];
+			foreach (int[] tris in m_submeshes)
+				for (int t = 0; t + 2 < tris.Length; t += 3) {
+					Vector3 a = m_vertices[tris[t]], b = m_vertices[tris[t + 1]], c = m_vertices[tris[t + 2]];
+					float ux = b.x - a.x, uy = b.y - a.y, uz = b.z - a.z;
+					float vx = c.x - a.x, vy = c.y - a.y, vz = c.z - a.z;
+					float nx = uy * vz - uz * vy, ny = uz * vx - ux * vz, nz = ux * vy - uy * vx;
+					for (int k = 0; k < 3; k++) {
+						int i = tris[t + k] * 3;
+						n[i] += nx; n[i + 1] += ny; n[i + 2] += nz;
+					}
+				}
+			m_normals = new Vector3[m_vertices.Length];
+			for (int i = 0; i < m_normals.Length; i++) {
+				float x = n[i * 3], y = n[i * 3 + 1], z = n[i * 3 + 2];
+				float len = (float)Math.Sqrt(x * x + y * y + z * z);
+				m_normals[i] = len > 1e-12f ? new Vector3(x / len, y / len, z / len) : new Vector3(0, 0, 0);
+			}
+		}
+
+		public void Optimize() { }
+
+		public void Clear()
+		{
+			m_vertices = new Vector3[0];
+			m_normals = new Vector3[0];
+			m_uv = new Vector2[0];
+			m_colors = new Color32[0];
+			m_submeshes = new List<int[]> { new int[0] };
+			RecalculateBounds();
+		}
+
+		internal override Object CloneAsset()
+		{
+			Mesh m = (Mesh)base.CloneAsset();
+			m.m_vertices = (Vector3[])m_vertices.Clone();
+			m.m_normals = (Vector3[])m_normals.Clone();
+			m.m_uv = (Vector2[])m_uv.Clone();
+			m.m_colors = (Color32[])m_colors.Clone();
+			m.m_submeshes = new List<int[]>();
+			foreach (int[] tris in m_submeshes) m.m_submeshes.Add((int[])tris.Clone());
+			return m;
+		}
+
+		bool CheckLength(Array a, string what)
+		{
+			if (a == null || a.Length == 0 || a.Length == m_vertices.Length) return true;
+			Debug.LogError("Mesh." + what + " is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
+			return false;
+		}
+
+		bool CheckIndices(int[] tris)
+		{
+			if (tris == null) return true;
+			if (tris.Length % 3 != 0) {
+				Debug.LogError("Failed setting triangles. The number of supplied triangle indices must be a multiple of 3.");
+				return false;
+			}
+			foreach (int i in tris)
+				if (i < 0 || i >= m_vertices.Length) {
+					Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices.");
+					return false;
+				}
+			return true;
+		}
+
+		static byte ToByte(float f)
+		{
+			return (byte)Math.Round(Math.Clamp(f, 0f, 1f) * 255f);
+		}
+	}
+}
