@@ -1,6 +1,6 @@
 // PLACEHOLDER: signatures only, to be written.
 using UnityEngine;
-public class MenuMessage : MonoBehaviour { public static Component m_window; }
+public class MenuMessage : MonoBehaviour { public static Component m_window; public static void Create() { } }
 public class InputName : MonoBehaviour { public MenuPortItem m_port; public void Setup(UnityOBJList uol) { } }
 public class LicenseZalleren : MenuParts { public Transform m_target; public float m_textS, m_textH; public static LicenseZalleren Create(float heightRate) { return null; } }
 public class ShakeFrame : MenuParts { public int m_shake; public System.Action m_shakeEndCallback; }

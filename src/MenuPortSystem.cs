@@ -2,4 +2,5 @@
 public static class MenuPortSystem
 {
 	public static void Send(short port, short[] data) { }
+	public static void Update() { }
 }

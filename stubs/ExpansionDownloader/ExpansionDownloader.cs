@@ -1,6 +1,7 @@
 // PLACEHOLDER
 public static class ExpansionDownloader
 {
+	public static string GetExpansionFilePath() { return ""; }
 	public static bool IsServiceRunning() { return false; }
 	public static bool CheckSDCardMount() { return true; }
 	public static bool CheckSDCardCapacity(int bytes) { return true; }
