@@ -140,6 +140,7 @@ public class FldObject
 	public class FLD_KEY
 	{
 		public int frame;
+		public FLD_KEY Clone() { return (FLD_KEY)MemberwiseClone(); }
 	};
 	public class FLD_EMV_KEY :  FLD_KEY
 	{
@@ -157,9 +158,8 @@ public class FldObject
 	{
 		public int	shape_id;
 	};
-	public class FLD_SEQ_KEY_SRT : FLD_KEY
+	public class FLD_SEQ_KEY_SRT : FLD_SEQ_KEY
 	{
-		public int	shape_id;
 		public Vector3 pos;
 		public Vector3 rot;
 		public Vector3 scl;
@@ -1263,7 +1263,7 @@ public class FldObject
 			var mtl_array = p_map_obj.model.GetComponent<Renderer>().materials;
 
 			foreach (Material mtl in mtl_array) {
-				if (mtl.name.IndexOf(name) > 0)
+				if (mtl.name.IndexOf(name) != -1)
 				{
 					mtl_list.Add(mtl);
 
@@ -2071,11 +2071,11 @@ public class FldObject
 				int frame = ((FLD_SEQ_KEY_SRT)mot.key[mot.nkey - 1]).frame;
 				if (btst(obj.flag, FLD_OBJ_FLAG_LOOP))
 				{
-					mot.key[mot.nkey - 1] = mot.key[0];
+					mot.key[mot.nkey - 1] = mot.key[0].Clone();
 				}
 				else
 				{
-					mot.key[mot.nkey - 1] = mot.key[mot.nkey - 2];
+					mot.key[mot.nkey - 1] = mot.key[mot.nkey - 2].Clone();
 				}
 
 				((FLD_SEQ_KEY_SRT)mot.key[mot.nkey - 1]).frame = frame;
