@@ -14,11 +14,10 @@ public static class Global {
 	public const int FLAG_CLEANER = 0x20000;	//メモリ開放中
 	
 	/// <summary>
-	/// Both presets are 0, so town and battle currently apply the same first entry of
-	/// CameraInitParams.
+	/// Indexes of CameraInitParams: town is the first entry, battle the second.
 	/// </summary>
 	public const int INIT_CAMRA_TOWN = 0;
-	public const int INIT_CAMRA_BATTLE = 0;
+	public const int INIT_CAMRA_BATTLE = 1;
 	
 	/// <summary>
 	/// Starts with only the pause bit set, so the game begins stopped until that bit is cleared.

@@ -273,7 +273,7 @@ public static class SceneCamera {
 						vtx[6].Set( 1.05f, -1.05f, 0f);
 						vtx[7].Set(-1.05f, -1.05f, 0f);
 
-						for(int lp = 1;lp < col.Length;lp++) {
+						for(int lp = 0;lp < col.Length;lp++) {
 							col[lp] = Color.black;
 						}
 						mesh.vertices = vtx;
