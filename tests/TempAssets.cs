@@ -5,29 +5,33 @@ using System.Text;
 using UnityEngine;
 
 /// <summary>
-/// Test data written into Assets/Resources for one test: top folders the test creates there are
-/// removed on Dispose. Resources caches by file, so each test uses file names of its own.
+/// Test data written into Assets/Resources for one test: the files, and the top folders created
+/// for them, are removed on Dispose. Resources caches by file, so each test uses file names of its own.
 /// </summary>
 sealed class TempAssets : IDisposable
 {
 	// A PNG header alone: the engine stand-in reads the size from IHDR (4 x 4, RGBA).
 	public static readonly byte[] Png = { 0x89, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 4, 0, 0, 0, 4, 8, 6, 0, 0, 0, 0, 0, 0, 0 };
 	static string Root { get { return Path.Combine(EngineHost.AssetsFolder, "Resources"); } }
-	List<string> m_dirs = new List<string>();
+	List<string> m_paths = new List<string>();
 
 	public TempAssets(params (string path, object data)[] files)
 	{
 		foreach (var f in files) {
 			string top = Path.Combine(Root, f.path.Split('/')[0]), file = Path.Combine(Root, f.path);
-			if (!Directory.Exists(top)) m_dirs.Add(top);
+			if (!Directory.Exists(top)) m_paths.Add(top);
 			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			m_paths.Insert(0, file);
 			File.WriteAllBytes(file, f.data as byte[] ?? Encoding.UTF8.GetBytes((string)f.data));
 		}
 	}
 
 	public void Dispose()
 	{
-		foreach (string d in m_dirs) Directory.Delete(d, true);
+		foreach (string p in m_paths) {
+			if (File.Exists(p)) File.Delete(p);
+			else if (Directory.Exists(p)) Directory.Delete(p, true);
+		}
 	}
 }
 
