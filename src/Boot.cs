@@ -37,15 +37,22 @@ public class Boot : MonoBehaviour
 
 		MainLoop loop = main.AddComponent<MainLoop>();
 		if (ExpansionDownloader.GetExpansionFilePath() == null) {
+			// ダウンロード画面: seen by the main camera, from above like the menus.
+			MainLoop.m_camera.transform.position = new Vector3(0, 100, 0);
+			MainLoop.m_camera.transform.Rotate(90, 0, 0);
+			MainLoop.m_camera.orthographic = true;
+			MainLoop.m_camera.orthographicSize = TouchPad.l_orthoImm / MainLoop.m_camera.aspect;
+			Material[] materials = new Material[] { new Material(MenuParts.l_partsShader), new Material(MenuParts.l_pictureShader) };
+			materials[0].mainTexture = MenuParts.s_info[MenuParts.PARTS_WINDOW0].GetTexture();
+			materials[1].mainTexture = MenuParts.s_info[MenuParts.PARTS_BUTTON].GetTexture();
 			ObbDownloadRes.SystemInit(
-				(Resources.Load("Obb/ObbMesh") as TextAsset).bytes,
+				(Resources.Load("Obb/DownloadMesh") as TextAsset).bytes,
 				new Font[] {
 					Resources.Load("Menu/GMaruGoPro-M") as Font, Resources.Load("Menu/SE-GARRIR") as Font,
 					Resources.Load("Menu/FOTK-YDHopeL") as Font, Resources.Load("Menu/FZHTK_TL") as Font,
 					Resources.Load("Menu/FZHTK_SL") as Font },
-				new Material[] {
-					new Material(Shader.Find("Custom/Picture")), new Material(Shader.Find("Custom/ButtonGray")) },
-				(Resources.Load("Obb/ObbMessage") as TextAsset).text);
+				materials,
+				(Resources.Load("Obb/DownloadMessage") as TextAsset).text);
 			loop.m_task.Push(ObbDownloadRes.DLFlow());
 		}
 		else {

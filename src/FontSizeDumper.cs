@@ -30,9 +30,9 @@ public class FontSizeDumper : MonoBehaviour {
 			int code = (int)ch;
 			if (m_target.GetCharacterInfo(ch,out c)) {
 				str += "\"" + ch + "\"\t0x" + ( (int)ch ).ToString("X4") + "\t" + c.width + "\t" + c.width.ToString("e") + System.Environment.NewLine;
-				// Only codes 0 to 254 reach the byte table; slot 255 and wider characters stay
-				// zero, and widths above 255 wrap when cast to byte.
-				if ( 0 <= code && code < 255 ) {
+				// Codes 0 to 255 fill the byte table; wider characters stay out of it, and widths
+				// above 255 wrap when cast to byte.
+				if ( 0 <= code && code < 256 ) {
 					chars[code] = (byte)c.width;
 				}
 			}

@@ -17,6 +17,7 @@ public static partial class Play
 		}
 		s_booted = true;
 		EngineHost.Language = SystemLanguage.English;
+		ExpansionDownloader.s_cardFolder = System.IO.Path.Combine(EngineHost.AssetsFolder, "../stubs/Host/card");
 		new GameObject("Boot").AddComponent<global::Boot>();
 		Frames(2);
 	}
