@@ -152,6 +152,9 @@ namespace UnityEngine
 
 		public void Optimize() { }
 
+		// A hint for frequent updates; changes nothing here.
+		public void MarkDynamic() { }
+
 		public void Clear()
 		{
 			m_vertices = new Vector3[0];
