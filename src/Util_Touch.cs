@@ -240,10 +240,10 @@ public class RawPads : System.Collections.IEnumerable
 		
 		for ( int n = 0,cnt = pads.Length ; n < cnt ; n++ )
 		{
-			// Every flag is cleared each frame. Because bPress is already false when the touch is
-			// assigned, bToggle is set on every frame that has a touch, not only on its first
-			// frame.
-			pads[n].bPress = pads[n].bToggle = false;
+			// bToggle lasts one frame; bPress stays while the finger is down, so the touch sets
+			// bToggle only on the frame it comes down. A pad without a touch this frame is released.
+			pads[n].bToggle = false;
+			pads[n].bPress &= n < Count;
 		}
 
 		for ( int n = 0 ; n< Count ; n++ )
