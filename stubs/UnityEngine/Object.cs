@@ -68,6 +68,16 @@ namespace UnityEngine
 
 		internal virtual void OnDestroyNow() {}
 
+		// The first component of that type on an active object of the scene, or null.
+		public static Object FindObjectOfType(Type type)
+		{
+			foreach (GameObject go in EngineHost.SceneObjects()) {
+				Component c = go.activeInHierarchy ? go.GetComponent(type) : null;
+				if (c != null) return c;
+			}
+			return null;
+		}
+
 		// There is no scene loading in the stand-in, so everything survives anyway.
 		public static void DontDestroyOnLoad(Object target) {}
 
