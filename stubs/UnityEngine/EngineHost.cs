@@ -25,6 +25,8 @@ namespace UnityEngine
 		public static void TouchMove(float x, float y) { Input.Enqueue(TouchPhase.Moved, x, y); }
 		public static void TouchUp() { Input.Enqueue(TouchPhase.Ended, float.NaN, float.NaN); }
 		public static void PressKey(KeyCode key) { Input.s_keysNext.Add(key); }
+		// Characters the keyboard gives next frame, as Input.inputString.
+		public static void TypeText(string text) { Input.s_inputNext += text; }
 
 		// One frame of the player loop.
 		public static void RunFrame()
@@ -202,6 +204,8 @@ namespace UnityEngine
 		static Vector2 s_position;
 		static HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> s_keysNext = new HashSet<KeyCode>();
+		static string s_inputString = string.Empty;
+		internal static string s_inputNext = string.Empty;
 
 		public static bool multiTouchEnabled = true;
 
@@ -209,6 +213,7 @@ namespace UnityEngine
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
 		public static Touch GetTouch(int index) { return s_touches[index]; }
 		public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
+		public static string inputString { get { return s_inputString; } }
 
 		internal static void Enqueue(TouchPhase phase, float x, float y)
 		{
@@ -222,6 +227,8 @@ namespace UnityEngine
 		{
 			s_keysDown = s_keysNext;
 			s_keysNext = new HashSet<KeyCode>();
+			s_inputString = s_inputNext;
+			s_inputNext = string.Empty;
 			Touch t = new Touch();
 			if (s_events.Count > 0) {
 				t = s_events.Dequeue();
@@ -250,6 +257,7 @@ namespace UnityEngine
 			s_down = false;
 			s_keysDown.Clear();
 			s_keysNext.Clear();
+			s_inputString = s_inputNext = string.Empty;
 		}
 	}
 
