@@ -134,6 +134,41 @@ public class MenuPartsTests
 		}
 	}
 
+	[Theory]
+	[InlineData(0, "http://www.jp.privacy-notice.example/privacy/")]
+	[InlineData(1, "http://www.na.privacy-notice.example/us/privacy")]
+	public void LicensePolicyButtonOpensThePrivacyPageOfTheLanguage(int language, string url)
+	{
+		Play.Boot();
+		MenuPortItem item = new MenuPortItem(90, 0);
+		LicensePolicy policy = LicensePolicy.Create(item, "policy");
+		item.SetVisible(true);
+		// A point of the button clear of the move ring.
+		Vector3 s = TouchPad.m_camera.WorldToScreenPoint(new Vector3(-150, 0, -350));
+		Material mat = policy.renderer.sharedMaterial;
+		TextWriter console = System.Console.Out;
+		StringWriter printed = new StringWriter();
+		Vector2 pushed;
+		GetLangages.m_langagesNumber = language;
+		try {
+			System.Console.SetOut(printed);
+			EngineHost.TouchDown(s.x, s.y);
+			Play.Frames(1);
+			pushed = mat.GetTextureOffset("_MainTex");
+			EngineHost.TouchUp();
+			Play.Frames(1);
+		}
+		finally {
+			System.Console.SetOut(console);
+			GetLangages.m_langagesNumber = 1;
+			item.Close();
+			Play.Frames(1);
+		}
+		Assert.Equal(new Vector2(3f / 16, 0), pushed);
+		Assert.Equal(Vector2.zero, mat.GetTextureOffset("_MainTex"));
+		Assert.Contains("OpenURL: " + url, printed.ToString());
+	}
+
 	// ---- the rules the jobs rest on ----
 
 	static void Quad(MeshMaker maker, float x, bool bInBounds, int index = -1)

@@ -150,15 +150,20 @@ public class TouchPadTests
 	[Fact]
 	public void PadPositionButtonMovesThePadToTheNextPosition()
 	{
+		System.Action<short, short[]> toNative = MenuPortSystem.s_toNative;
+		short[] sent = null;
 		WithPad(c_touchFlags, () => {
 			try {
+				MenuPortSystem.s_toNative = (port, data) => sent = data;
 				Touch(ButtonCentre("PadPos Button"));
 				Release();
 				// Centre left (1) becomes right (2): the ring goes right, the buttons left.
 				Assert.Equal(120, Ring.x);
 				Assert.True(ButtonCentre("Command Button").x < 0);
+				Assert.Equal(new short[] { 3, TouchPad.PAD_POS_RIGHT }, sent);
 			}
 			finally {
+				MenuPortSystem.s_toNative = toNative;
 				TouchPad.SetPosPadSize(TouchPad.PAD_POS_CENTER_LEFT, 1);
 			}
 		});
