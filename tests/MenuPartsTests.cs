@@ -56,18 +56,12 @@ public class MenuPartsTests
 	{
 		Play.Boot();
 		MenuParts p = MenuParts.CreateButton(100, 20, 5, 16);
-		p.SetEnableButtonTextColorChange();
 		p.ChangeParts(MenuParts.ICON_MENU);
 		p.AddIcon(Vector3.zero, 7, false);
 		GameObject text = p.AddTextMesh(Vector3.zero, 10);
 		p.ChangeParts(MenuParts.ICON_BTL_BAR);
 		p.AddBar(0, 3, -1, 0, 0, -60, 100, 0);
 		p.Build(0, Vector3.zero);
-		Material mat = p.renderer.sharedMaterials[0];
-
-		p.m_list[0].Change(MenuParts.BUTTON_STATE_GRAY);
-		Assert.Same(MenuParts.l_grayShader, mat.shader);
-		Assert.Equal(MenuParts.s_colorList[MenuParts.TEXT_COLOR_GRAY], text.renderer.sharedMaterial.color);
 		p.m_list[1].Change(9);
 		Vector2[] uv = new Vector2[4];
 		MenuParts.s_info[MenuParts.ICON_MENU].SetUV(uv, 9);
@@ -81,8 +75,32 @@ public class MenuPartsTests
 		p.SetVisible(true);
 		Assert.True(p.renderer.enabled && text.renderer.enabled);
 		p.SetPush(true);
-		Assert.Equal(new Vector2(3f / 16, 0), mat.GetTextureOffset("_MainTex"));
+		Assert.Equal(new Vector2(3f / 16, 0), p.renderer.sharedMaterials[0].GetTextureOffset("_MainTex"));
 		Object.DestroyImmediate(p.gameObject);
+	}
+
+	[Theory]
+	[InlineData(0, "Custom/Picture", true, 0, MenuParts.TEXT_COLOR_WHITE)]
+	[InlineData(1, "Custom/Picture", true, 3f / 16, MenuParts.TEXT_COLOR_WHITE)]
+	[InlineData(2, "Custom/Picture", false, 0, MenuParts.TEXT_COLOR_WHITE)]
+	[InlineData(3, "Custom/ButtonGray", false, 0, MenuParts.TEXT_COLOR_GRAY)]
+	[InlineData(4, "Custom/ButtonReverse", false, 3f / 16, MenuParts.TEXT_COLOR_BLACK)]
+	public void ButtonStatesSetShaderColourOffsetAndTextColour(int state, string shader, bool bEnable, float offsetU, int textColor)
+	{
+		Play.Boot();
+		MenuParts b = MenuParts.CreateButton(100, 20, 5, 16);
+		b.SetEnableButtonTextColorChange();
+		GameObject text = b.AddTextMesh(Vector3.zero, 10);
+		b.Build(4, Vector3.zero);
+		Material mat = b.renderer.sharedMaterial;
+		b.m_list[0].Change(MenuParts.BUTTON_STATE_GRAY);
+		b.m_list[0].Change(state);
+		Assert.Equal(shader, mat.shader.name);
+		Assert.Equal(bEnable, b.m_button.m_bEnable);
+		Assert.Equal(state == 2 ? Color.clear : Color.white, mat.color);
+		Assert.Equal(new Vector2(offsetU, 0), mat.GetTextureOffset("_MainTex"));
+		Assert.Equal(MenuParts.s_colorList[textColor], text.renderer.sharedMaterial.color);
+		Object.DestroyImmediate(b.gameObject);
 	}
 
 	[Fact]
