@@ -129,9 +129,10 @@ public static class Program
 		if (item == null) {
 			return;
 		}
+		HashSet<TextMesh> texts = new HashSet<TextMesh>();
 		foreach (MenuParts parts in item.m_partsList) {
 			foreach (TextMesh t in parts.GetComponentsInChildren<TextMesh>()) {
-				if (t.renderer.enabled && t.text != "") {
+				if (texts.Add(t) && t.renderer.enabled && t.text != "") {
 					Console.WriteLine("  text \"" + t.text + "\"");
 				}
 			}
