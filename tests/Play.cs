@@ -29,3 +29,21 @@ public static partial class Play
 		}
 	}
 }
+
+public static partial class Play
+{
+	// Runs the program as its users do, through the host, with a script; returns what it printed.
+	public static string Host(string options, string script)
+	{
+		string dir = System.IO.Directory.CreateTempSubdirectory().FullName;
+		System.IO.File.WriteAllText(dir + "/script.txt", script);
+		System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("dotnet",
+			"\"" + System.AppContext.BaseDirectory + "Host.dll\" --data " + dir + " " + options + " " + dir + "/script.txt");
+		start.RedirectStandardOutput = true;
+		using (System.Diagnostics.Process host = System.Diagnostics.Process.Start(start)) {
+			string output = host.StandardOutput.ReadToEnd();
+			host.WaitForExit();
+			return output;
+		}
+	}
+}

@@ -3,7 +3,6 @@
 // local path (standing for the download server) into it. Both are settings the host fills.
 using System;
 using System.IO;
-using System.Threading.Tasks;
 using UnityEngine;
 
 public static class ExpansionDownloader
@@ -39,9 +38,7 @@ public static class ExpansionDownloader
 
 	public static ExpansionOperation RequestDownloadOperation()
 	{
-		s_operation = new ExpansionOperation();
-		Task.Run(() => s_operation.Copy(s_sourcePath, s_cardFolder));
-		return s_operation;
+		return s_operation = new ExpansionOperation(s_sourcePath, s_cardFolder);
 	}
 
 	// The device restarts the app: the host ends.
@@ -51,43 +48,57 @@ public static class ExpansionDownloader
 	}
 }
 
-// responseCode: 0 done, 1 no card, 2 no room, 5 the server's file could not be read.
+// responseCode: 0 done, 1 no card, 2 no room, 5 the server's file could not be read. The copy goes
+// on a step (64 KB) each time the game asks whether it is done, once a frame.
 public class ExpansionOperation
 {
-	public volatile int progress;
-	public volatile bool isDone;
-	public volatile int responseCode;
+	public int progress;
+	public int responseCode;
+	bool m_done;
+	FileStream m_src, m_dst;
+	string m_card;
 
-	internal void Copy(string source, string card)
+	internal ExpansionOperation(string source, string card)
 	{
-		try {
-			if (!Directory.Exists(card)) {
-				responseCode = 1;
-			}
-			else if (source == null || !File.Exists(source)) {
-				responseCode = 5;
-			}
-			else if (new DriveInfo(Path.GetFullPath(card)).AvailableFreeSpace < new FileInfo(source).Length) {
-				responseCode = 2;
-			}
-			else {
-				string temp = Path.Combine(card, ExpansionDownloader.c_fileName + ".part");
-				using (FileStream src = File.OpenRead(source))
-				using (FileStream dst = File.Create(temp)) {
-					byte[] buffer = new byte[65536];
-					int n;
-					while ((n = src.Read(buffer, 0, buffer.Length)) > 0) {
-						dst.Write(buffer, 0, n);
-						progress = (int)(dst.Length * 100 / Math.Max(1, src.Length));
-					}
+		m_card = card;
+		if (!Directory.Exists(card)) {
+			Finish(1);
+		}
+		else if (source == null || !File.Exists(source)) {
+			Finish(5);
+		}
+		else if (new DriveInfo(Path.GetFullPath(card)).AvailableFreeSpace < new FileInfo(source).Length) {
+			Finish(2);
+		}
+		else {
+			m_src = File.OpenRead(source);
+			m_dst = File.Create(Path.Combine(card, ExpansionDownloader.c_fileName + ".part"));
+		}
+	}
+
+	void Finish(int code)
+	{
+		responseCode = code;
+		m_done = true;
+	}
+
+	public bool isDone
+	{
+		get {
+			if (!m_done) {
+				byte[] buffer = new byte[65536];
+				int n = m_src.Read(buffer, 0, buffer.Length);
+				m_dst.Write(buffer, 0, n);
+				progress = (int)(m_dst.Length * 100 / Math.Max(1, m_src.Length));
+				if (n == 0) {
+					m_src.Close();
+					m_dst.Close();
+					File.Move(m_dst.Name, Path.Combine(m_card, ExpansionDownloader.c_fileName), true);
+					progress = 100;
+					Finish(0);
 				}
-				File.Move(temp, Path.Combine(card, ExpansionDownloader.c_fileName), true);
-				progress = 100;
 			}
+			return m_done;
 		}
-		catch (IOException) {
-			responseCode = 5;
-		}
-		isDone = true;
 	}
 }

@@ -112,8 +112,13 @@ public static class Program
 			}
 			break;
 		case "print":
+			HashSet<TextMesh> texts = new HashSet<TextMesh>();
 			foreach (short port in s_ports) {
-				Print(port);
+				Print(port, texts);
+			}
+			// What else the screen shows: the download screen's messages.
+			foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh))) {
+				PrintText(t, texts, "screen ");
 			}
 			break;
 		default:
@@ -122,19 +127,23 @@ public static class Program
 		}
 	}
 
-	static void Print(short port)
+	static void PrintText(TextMesh t, HashSet<TextMesh> texts, string prefix)
+	{
+		if (texts.Add(t) && t.renderer.enabled && t.text != "") {
+			Console.WriteLine(prefix + "text \"" + t.text + "\"");
+		}
+	}
+
+	static void Print(short port, HashSet<TextMesh> texts)
 	{
 		MenuPortItem item = MenuPortSystem.GetPort(port) as MenuPortItem;
 		Console.WriteLine("port " + port + (item == null ? "" : ":"));
 		if (item == null) {
 			return;
 		}
-		HashSet<TextMesh> texts = new HashSet<TextMesh>();
 		foreach (MenuParts parts in item.m_partsList) {
 			foreach (TextMesh t in parts.GetComponentsInChildren<TextMesh>()) {
-				if (texts.Add(t) && t.renderer.enabled && t.text != "") {
-					Console.WriteLine("  text \"" + t.text + "\"");
-				}
+				PrintText(t, texts, "  ");
 			}
 		}
 		foreach (MenuParts b in item.m_buttonList) {

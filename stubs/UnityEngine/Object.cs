@@ -119,5 +119,16 @@ namespace UnityEngine
 			t.rotation = rotation;
 			return copy;
 		}
+
+		// The components of the type on the active objects of the scene.
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> list = new List<Object>();
+			foreach (GameObject go in EngineHost.SceneObjects()) {
+				Component c = go.activeInHierarchy ? go.GetComponent(type) : null;
+				if (c != null) list.Add(c);
+			}
+			return list.ToArray();
+		}
 	}
 }
