@@ -32,17 +32,11 @@ public class MenuPort
 		}
 
 		/// <summary>
-		/// The block as a string, up to its first NUL char if it has one.
+		/// The block as a string, one char a short.
 		/// </summary>
 		public string ConvertString()
 		{
-			char[] chars = new char[m_data.Length];
-			int len = 0;
-			while (len < m_data.Length && m_data[len] != 0) {
-				chars[len] = (char)m_data[len];
-				++len;
-			}
-			return new string(chars, 0, len);
+			return new string(System.Array.ConvertAll(m_data, s => (char)s));
 		}
 	}
 

@@ -22,7 +22,10 @@ public class MenuPortItem : MenuPort
 	/// The parts that have a button, in add order.
 	/// </summary>
 	public List<MenuParts> m_buttonList = new List<MenuParts>();
-	Dictionary<int, MenuParts.IBase> m_itemParamTable = new Dictionary<int, MenuParts.IBase>();
+	/// <summary>
+	/// Item value (id, sub), keyed id &lt;&lt; 16 | (ushort)sub, to the member that takes it.
+	/// </summary>
+	public Dictionary<int, MenuParts.IBase> m_itemParamTable = new Dictionary<int, MenuParts.IBase>();
 	Dictionary<short, FUNC_SetCode> m_codeTable = new Dictionary<short, FUNC_SetCode>();
 
 	public MenuPortItem(short port, short type) : base(port)

@@ -26,14 +26,17 @@ using System.Collections.Generic;
 //   { 1, buttonId, gamepad }  a button of the menu was selected (MenuPortItem.SEND_SELECT)
 //   { 2, lo, hi }             ViewVolumeDecision: the mask of the points inside the view
 //   { 3, padPos }             TouchPad: the move pad's new position (to the yes/no port)
+//   { 4, c... }               InputName: the chars typed this frame on the name entry
 //   { lo, hi, ... }           MenuPort.SendInts: ints, two shorts each (the credits port: the
 //                             texture size and the two textures' native ids)
 //   { id, data... }           any other MenuPortItem.Send
 //
-// Button selection (Update, every frame): a touch pressed on an enabled button of an active part of
-// a shown menu (the latest opened menu first, its buttons in add order) shows it pushed while the
-// finger stays on it; released on it, the menu sends { 1, buttonId, gamepad }, or, for a button
+// Button selection (Update, every frame, on the touch TouchPad last took): a touch that begins on an
+// enabled button of an active part of a shown menu (the latest opened menu first, its buttons in add
+// order) shows it pushed while the finger stays on it; released on it, the menu sends { 1, buttonId, gamepad }, or, for a button
 // with m_externalToggle, the gamepad code goes to TouchPad.m_externalToggle instead.
+//
+// GetPort(port) gives an open port (a MenuPortItem, or the StaffrollPort), null when not open.
 #endregion
 
 public static class MenuPortSystem
@@ -86,7 +89,7 @@ public static class MenuPortSystem
 		}
 		switch (command) {
 		case ITEM_INT:
-			((MenuPortItem)target).SetItemParam(message[2], message[3], (ushort)message[4] | (message[5] << 16));
+			((MenuPortItem)target).SetItemParam(message[2], message[3], (message[5] << 16) + (ushort)message[4]);
 			break;
 		case ITEM_STRING:
 			((MenuPortItem)target).SetItemParam(message[2], message[3], new string(System.Array.ConvertAll(message, s => (char)s), 4, message.Length - 4));
