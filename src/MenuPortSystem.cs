@@ -149,7 +149,7 @@ public static class MenuPortSystem
 			l_pushParts.SetPush(false);
 			if (l_bHit) {
 				if (l_pushParts.m_externalToggle) {
-					TouchPad.m_externalToggle |= l_pushParts.m_gamepad;
+					TouchPad.m_externalToggle |= (ushort)l_pushParts.m_gamepad;
 				}
 				else {
 					l_pushItem.Send(MenuPortItem.SEND_SELECT, l_pushParts.m_buttonId, l_pushParts.m_gamepad);
