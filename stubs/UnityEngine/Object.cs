@@ -95,16 +95,6 @@ namespace UnityEngine
 			return copy;
 		}
 
-		// The first component of the type on an active object of the scene, in scene order.
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (GameObject go in EngineHost.SceneObjects()) {
-				Component c = go.activeInHierarchy ? go.GetComponent(type) : null;
-				if (c != null) return c;
-			}
-			return null;
-		}
-
 		public static Object Instantiate(Object original)
 		{
 			GameObject go = original as GameObject;
