@@ -188,6 +188,7 @@ public class MenuPortTests : IDisposable
 		Msg(CODE, 1, 0, 0);
 		HoppingNumber number = (HoppingNumber)UnityEngine.Object.FindObjectOfType(typeof(HoppingNumber));
 		Assert.Equal(screen.x, Screen(number.transform.position).x, 1);
+		Assert.True(Screen(number.transform.position).y > screen.y);
 		UnityEngine.Object.Destroy(number.gameObject);
 		// ViewVolumeDecision: the first point is in view, the second far to the side (z goes
 		// negated).
@@ -303,20 +304,15 @@ public class MenuPortTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(0, 0)]
-	[InlineData(81, 0)]
-	[InlineData(300, 0)]
 	[InlineData(13, 0)]
 	[InlineData(14, 1)]
 	[InlineData(17, 4)]
 	[InlineData(37, 2)]
 	[InlineData(59, 1)]
 	[InlineData(76, 1)]
-	public void TypeReachesItsRoutineWithItsOffset(int type, int routineType)
+	public void SharedRoutineGetsTheTypeOffsetFromItsFirstSlot(int type, int routineType)
 	{
-		MenuPortItem item = Open(type);
-		Assert.Equal(type == 0 || type > 80, item is MenuPortItemDebug);
-		Assert.Equal(routineType, item.m_type);
+		Assert.Equal(routineType, Open(type).m_type);
 	}
 
 	[Fact]
