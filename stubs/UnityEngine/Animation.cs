@@ -25,11 +25,6 @@ namespace UnityEngine
 		public bool enabled { get; set; }
 		public float weight { get; set; }
 
-		public float normalizedTime {
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
 		internal AnimationState Copy() { return (AnimationState)MemberwiseClone(); }
 	}
 

@@ -293,7 +293,6 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return EngineHost.PersistentFolder; } }
 		public static NetworkReachability internetReachability { get { return EngineHost.Reachability; } }
 		public static SystemLanguage systemLanguage { get { return EngineHost.Language; } }
-		public static bool isEditor { get { return EngineHost.IsEditor; } }
 
 		// Prints the address and opens nothing.
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
@@ -339,12 +338,6 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { Prefs.Remove(key); }
 		public static void SetInt(string key, int value) { Prefs[key] = value.ToString(); }
-
-		public static int GetInt(string key, int defaultValue = 0)
-		{
-			string v;
-			return Prefs.TryGetValue(key, out v) ? int.Parse(v) : defaultValue;
-		}
 
 		public static void Save()
 		{

@@ -10,8 +10,6 @@ namespace UnityEngine
 
 		public Rect(float left, float top, float width, float height) { x = left; y = top; this.width = width; this.height = height; }
 
-		public static Rect MinMaxRect(float left, float top, float right, float bottom) { return new Rect(left, top, right - left, bottom - top); }
-
 		public float xMin { get { return x; } set { width += x - value; x = value; } }
 		public float yMin { get { return y; } set { height += y - value; y = value; } }
 		public float xMax { get { return x + width; } set { width = value - x; } }
@@ -69,13 +67,6 @@ namespace UnityEngine
 			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
 		}
 
-		public bool IntersectRay(Ray ray)
-		{
-			float tEnter, tExit;
-			int enterAxis, exitAxis;
-			return SlabTest(ray.origin, ray.direction, min, max, out tEnter, out tExit, out enterAxis, out exitAxis) && tExit >= 0f;
-		}
-
 		// Slab test of the line o + t*d against the box [lo, hi]: the line is inside for tEnter <= t <= tExit, and
 		// enterAxis/exitAxis name the axis of the face crossed there (-1 when the line never crosses one).
 		internal static bool SlabTest(Vector3 o, Vector3 d, Vector3 lo, Vector3 hi, out float tEnter, out float tExit, out int enterAxis, out int exitAxis)
@@ -114,8 +105,6 @@ namespace UnityEngine
 
 		public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
 		public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
-
-		public Vector3 GetPoint(float distance) { return m_origin + m_direction * distance; }
 
 		public override string ToString() { return "Origin: " + m_origin + ", Dir: " + m_direction; }
 	}

@@ -74,11 +74,6 @@ namespace UnityEngine
 			set { SetTextureOffset("_MainTex", value); }
 		}
 
-		public Vector2 mainTextureScale {
-			get { return GetTextureScale("_MainTex"); }
-			set { SetTextureScale("_MainTex", value); }
-		}
-
 		public void SetColor(string propertyName, Color color) { m_colors[propertyName] = color; }
 
 		public Color GetColor(string propertyName)
@@ -88,12 +83,6 @@ namespace UnityEngine
 		}
 
 		public void SetVector(string propertyName, Vector4 vector) { m_colors[propertyName] = new Color(vector.x, vector.y, vector.z, vector.w); }
-
-		public Vector4 GetVector(string propertyName)
-		{
-			Color c = GetColor(propertyName);
-			return new Vector4(c.r, c.g, c.b, c.a);
-		}
 
 		public void SetFloat(string propertyName, float value) { m_floats[propertyName] = value; }
 
@@ -120,18 +109,6 @@ namespace UnityEngine
 		}
 
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_scales[propertyName] = scale; }
-
-		public Vector2 GetTextureScale(string propertyName)
-		{
-			Vector2 v;
-			return m_scales.TryGetValue(propertyName, out v) ? v : new Vector2(1, 1);
-		}
-
-		public bool HasProperty(string propertyName)
-		{
-			return m_colors.ContainsKey(propertyName) || m_floats.ContainsKey(propertyName) || m_textures.ContainsKey(propertyName)
-				|| m_offsets.ContainsKey(propertyName) || m_scales.ContainsKey(propertyName);
-		}
 
 		internal override Object CloneAsset()
 		{

@@ -7,7 +7,6 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		Vector3[] m_vertices = new Vector3[0];
-		Vector3[] m_normals = new Vector3[0];
 		Vector2[] m_uv = new Vector2[0];
 		Color32[] m_colors = new Color32[0];
 		List<int[]> m_submeshes = new List<int[]> { new int[0] };
@@ -28,18 +27,12 @@ namespace UnityEngine
 							return;
 						}
 				if (v.Length != m_vertices.Length) {
-					if (m_normals.Length > 0) Array.Resize(ref m_normals, v.Length);
 					if (m_uv.Length > 0) Array.Resize(ref m_uv, v.Length);
 					if (m_colors.Length > 0) Array.Resize(ref m_colors, v.Length);
 				}
 				m_vertices = (Vector3[])v.Clone();
 				RecalculateBounds();
 			}
-		}
-
-		public Vector3[] normals {
-			get { return (Vector3[])m_normals.Clone(); }
-			set { if (CheckLength(value, "normals")) m_normals = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
 		}
 
 		public Vector2[] uv {
@@ -56,14 +49,14 @@ namespace UnityEngine
 			get {
 				Color[] c = new Color[m_colors.Length];
 				for (int i = 0; i < c.Length; i++)
-					c[i] = new Color(m_colors[i].r / 255f, m_colors[i].g / 255f, m_colors[i].b / 255f, m_colors[i].a / 255f);
+					c[i] = m_colors[i];
 				return c;
 			}
 			set {
 				if (!CheckLength(value, "colors")) return;
 				Color32[] c = new Color32[value == null ? 0 : value.Length];
 				for (int i = 0; i < c.Length; i++)
-					c[i] = new Color32(ToByte(value[i].r), ToByte(value[i].g), ToByte(value[i].b), ToByte(value[i].a));
+					c[i] = value[i];
 				m_colors = c;
 			}
 		}
@@ -128,28 +121,6 @@ namespace UnityEngine
 				new Vector3(max.x - min.x, max.y - min.y, max.z - min.z));
 		}
 
-		public void RecalculateNormals()
-		{
-			float[] n = new float[m_vertices.Length * 3];
-			foreach (int[] tris in m_submeshes)
-				for (int t = 0; t + 2 < tris.Length; t += 3) {
-					Vector3 a = m_vertices[tris[t]], b = m_vertices[tris[t + 1]], c = m_vertices[tris[t + 2]];
-					float ux = b.x - a.x, uy = b.y - a.y, uz = b.z - a.z;
-					float vx = c.x - a.x, vy = c.y - a.y, vz = c.z - a.z;
-					float nx = uy * vz - uz * vy, ny = uz * vx - ux * vz, nz = ux * vy - uy * vx;
-					for (int k = 0; k < 3; k++) {
-						int i = tris[t + k] * 3;
-						n[i] += nx; n[i + 1] += ny; n[i + 2] += nz;
-					}
-				}
-			m_normals = new Vector3[m_vertices.Length];
-			for (int i = 0; i < m_normals.Length; i++) {
-				float x = n[i * 3], y = n[i * 3 + 1], z = n[i * 3 + 2];
-				float len = (float)Math.Sqrt(x * x + y * y + z * z);
-				m_normals[i] = len > 1e-12f ? new Vector3(x / len, y / len, z / len) : new Vector3(0, 0, 0);
-			}
-		}
-
 		public void Optimize() { }
 
 		// A hint for frequent updates; changes nothing here.
@@ -158,7 +129,6 @@ namespace UnityEngine
 		public void Clear()
 		{
 			m_vertices = new Vector3[0];
-			m_normals = new Vector3[0];
 			m_uv = new Vector2[0];
 			m_colors = new Color32[0];
 			m_submeshes = new List<int[]> { new int[0] };
@@ -169,7 +139,6 @@ namespace UnityEngine
 		{
 			Mesh m = (Mesh)base.CloneAsset();
 			m.m_vertices = (Vector3[])m_vertices.Clone();
-			m.m_normals = (Vector3[])m_normals.Clone();
 			m.m_uv = (Vector2[])m_uv.Clone();
 			m.m_colors = (Color32[])m_colors.Clone();
 			m.m_submeshes = new List<int[]>();
@@ -197,11 +166,6 @@ namespace UnityEngine
 					return false;
 				}
 			return true;
-		}
-
-		static byte ToByte(float f)
-		{
-			return (byte)Math.Round(Math.Clamp(f, 0f, 1f) * 255f);
 		}
 	}
 }

@@ -15,8 +15,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return m_name; } set { m_name = value; } }
 
-		public int GetInstanceID() { return m_id; }
-
 		public override int GetHashCode() { return m_id; }
 
 		public override bool Equals(object other) { return this == (other as Object); }

@@ -116,12 +116,6 @@ namespace UnityEngine
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return d > 1f - 1E-06f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-		}
-
 		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
 		{
 			t = Mathf.Clamp01(t);
@@ -129,26 +123,6 @@ namespace UnityEngine
 			return Normalized(new Quaternion(
 				a.x + (b.x * sign - a.x) * t, a.y + (b.y * sign - a.y) * t,
 				a.z + (b.z * sign - a.z) * t, a.w + (b.w * sign - a.w) * t));
-		}
-
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			double d = Dot(a, b);
-			float sign = 1f;
-			if (d < 0.0) { d = -d; sign = -1f; }
-			double wa, wb;
-			if (d > 0.9995) {
-				wa = 1.0 - t; wb = t;
-			} else {
-				double theta = Math.Acos(d), sinTheta = Math.Sin(theta);
-				wa = Math.Sin((1.0 - t) * theta) / sinTheta;
-				wb = Math.Sin(t * theta) / sinTheta;
-			}
-			wb *= sign;
-			return Normalized(new Quaternion(
-				(float)(a.x * wa + b.x * wb), (float)(a.y * wa + b.y * wb),
-				(float)(a.z * wa + b.z * wb), (float)(a.w * wa + b.w * wb)));
 		}
 
 		static Quaternion Normalized(Quaternion q)

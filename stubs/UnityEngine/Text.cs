@@ -28,7 +28,6 @@ namespace UnityEngine
 		public float characterSize { get; set; } = 1f;
 		public float lineSpacing { get; set; } = 1f;
 		public int fontSize { get; set; }
-		public FontStyle fontStyle { get; set; } = FontStyle.Normal;
 		public Color color { get; set; } = new Color(1, 1, 1, 1);
 		public float tabSize { get; set; } = 4f;
 

@@ -51,24 +51,6 @@ namespace UnityEngine
 			get { return m_pixels ?? (m_pixels = new Color32[m_width * m_height]); }
 		}
 
-		public Color[] GetPixels()
-		{
-			Color32[] p = Pixels;
-			Color[] c = new Color[p.Length];
-			for (int i = 0; i < c.Length; i++) c[i] = new Color(p[i].r / 255f, p[i].g / 255f, p[i].b / 255f, p[i].a / 255f);
-			return c;
-		}
-
-		public Color32[] GetPixels32() { return (Color32[])Pixels.Clone(); }
-
-		public void SetPixels(Color[] colors)
-		{
-			if (!CheckCount(colors, "SetPixels")) return;
-			Color32[] p = Pixels;
-			for (int i = 0; i < p.Length; i++)
-				p[i] = new Color32(ToByte(colors[i].r), ToByte(colors[i].g), ToByte(colors[i].b), ToByte(colors[i].a));
-		}
-
 		public void SetPixels32(Color32[] colors)
 		{
 			if (!CheckCount(colors, "SetPixels32")) return;
@@ -89,11 +71,6 @@ namespace UnityEngine
 			if (colors != null && colors.Length == m_width * m_height) return true;
 			Debug.LogError(what + " called with invalid number of pixels in the array");
 			return false;
-		}
-
-		static byte ToByte(float f)
-		{
-			return (byte)Math.Round(Math.Clamp(f, 0f, 1f) * 255f);
 		}
 	}
 }

@@ -75,8 +75,6 @@ namespace UnityEngine
 
 		public Transform root { get { return m_parent == null ? this : m_parent.root; } }
 
-		public int childCount { get { return m_children.Count; } }
-
 		public int GetChildCount() { return m_children.Count; }
 
 		public Transform GetChild(int index) { return m_children[index]; }
@@ -114,10 +112,5 @@ namespace UnityEngine
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-
-		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
-		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 	}
 }
