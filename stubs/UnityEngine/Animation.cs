@@ -32,18 +32,9 @@ namespace UnityEngine
 	{
 		List<AnimationState> m_states = new List<AnimationState>();
 		List<string> m_queue = new List<string>();
-		WrapMode m_wrapMode;
 
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
-
-		public WrapMode wrapMode {
-			get { return m_wrapMode; }
-			set {
-				m_wrapMode = value;
-				foreach (AnimationState s in m_states) s.wrapMode = value;
-			}
-		}
 
 		public bool isPlaying { get { return m_states.Exists(s => s.enabled); } }
 
@@ -63,7 +54,7 @@ namespace UnityEngine
 				m_states.Add(s);
 			}
 			s.clip = clip;
-			s.wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : m_wrapMode;
+			s.wrapMode = clip.wrapMode;
 		}
 
 		public bool Play()
@@ -110,12 +101,6 @@ namespace UnityEngine
 			return s;
 		}
 
-		public void Stop()
-		{
-			m_queue.Clear();
-			foreach (AnimationState s in m_states) StopState(s);
-		}
-
 		bool Start(string animation)
 		{
 			AnimationState target = Find(animation);
@@ -149,7 +134,7 @@ namespace UnityEngine
 			foreach (AnimationState s in m_states) {
 				if (!s.enabled) continue;
 				s.time += dt * s.speed;
-				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : m_wrapMode;
+				WrapMode mode = s.wrapMode;
 				if ((mode == WrapMode.Once || mode == WrapMode.Default) && (s.speed >= 0f ? s.time >= s.length : s.time <= 0f)) {
 					StopState(s);
 					continue;

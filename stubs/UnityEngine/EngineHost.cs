@@ -53,18 +53,6 @@ namespace UnityEngine
 			Object.FlushDestroyQueue();
 		}
 
-		// Empties the scene and the input, for a fresh start.
-		public static void Reset()
-		{
-			foreach (GameObject go in SceneObjects()) {
-				if (go.transform.parent == null) go.DestroyNow();
-			}
-			Object.FlushDestroyQueue();
-			Input.Clear();
-			s_mouseTarget = null;
-			QuitRequested = false;
-		}
-
 		// ---- engine side ----
 		static List<GameObject> s_objects = new List<GameObject>();
 		static GameObject s_mouseTarget;
@@ -248,16 +236,6 @@ namespace UnityEngine
 			s_position = t.position;
 			s_down = t.phase != TouchPhase.Ended;
 			s_touches = new Touch[] { t };
-		}
-
-		internal static void Clear()
-		{
-			s_events.Clear();
-			s_touches = new Touch[0];
-			s_down = false;
-			s_keysDown.Clear();
-			s_keysNext.Clear();
-			s_inputString = s_inputNext = string.Empty;
 		}
 	}
 

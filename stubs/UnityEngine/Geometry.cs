@@ -61,12 +61,6 @@ namespace UnityEngine
 			Encapsulate(bounds.max);
 		}
 
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lo = min, hi = max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-
 		// Slab test of the line o + t*d against the box [lo, hi]: the line is inside for tEnter <= t <= tExit, and
 		// enterAxis/exitAxis name the axis of the face crossed there (-1 when the line never crosses one).
 		internal static bool SlabTest(Vector3 o, Vector3 d, Vector3 lo, Vector3 hi, out float tEnter, out float tExit, out int enterAxis, out int exitAxis)

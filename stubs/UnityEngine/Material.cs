@@ -30,7 +30,6 @@ namespace UnityEngine
 		Shader m_shader;
 		int m_renderQueue = -1;
 		Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
-		Dictionary<string, float> m_floats = new Dictionary<string, float>();
 		Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
 		Dictionary<string, Vector2> m_offsets = new Dictionary<string, Vector2>();
 		Dictionary<string, Vector2> m_scales = new Dictionary<string, Vector2>();
@@ -84,13 +83,6 @@ namespace UnityEngine
 
 		public void SetVector(string propertyName, Vector4 vector) { m_colors[propertyName] = new Color(vector.x, vector.y, vector.z, vector.w); }
 
-		public void SetFloat(string propertyName, float value) { m_floats[propertyName] = value; }
-
-		public float GetFloat(string propertyName)
-		{
-			float f;
-			return m_floats.TryGetValue(propertyName, out f) ? f : 0f;
-		}
 
 		public void SetTexture(string propertyName, Texture texture) { m_textures[propertyName] = texture; }
 
@@ -120,7 +112,6 @@ namespace UnityEngine
 		void CopyTables(Material source)
 		{
 			m_colors = new Dictionary<string, Color>(source.m_colors);
-			m_floats = new Dictionary<string, float>(source.m_floats);
 			m_textures = new Dictionary<string, Texture>(source.m_textures);
 			m_offsets = new Dictionary<string, Vector2>(source.m_offsets);
 			m_scales = new Dictionary<string, Vector2>(source.m_scales);

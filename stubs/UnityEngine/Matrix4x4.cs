@@ -151,13 +151,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		public static Matrix4x4 Scale(Vector3 s)
-		{
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = s.x; m.m11 = s.y; m.m22 = s.z; m.m33 = 1f;
-			return m;
-		}
-
 		public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
 		{
 			float f = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad * 0.5f);

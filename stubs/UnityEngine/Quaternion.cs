@@ -12,8 +12,6 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
-
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
 			Vector3 n = axis.normalized;
@@ -114,15 +112,6 @@ namespace UnityEngine
 			float n = Dot(q, q);
 			if (n == 0f) return q;
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-		}
-
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float sign = Dot(a, b) < 0f ? -1f : 1f;
-			return Normalized(new Quaternion(
-				a.x + (b.x * sign - a.x) * t, a.y + (b.y * sign - a.y) * t,
-				a.z + (b.z * sign - a.z) * t, a.w + (b.w * sign - a.w) * t));
 		}
 
 		static Quaternion Normalized(Quaternion q)

@@ -34,7 +34,6 @@
 //     color <r> <g> <b> <a>         _Color (default white)
 //     setcolor <prop> <r> <g> <b> <a>
 //     vector <prop> <x> <y> <z> <w>
-//     float <prop> <f>
 //     texture <prop> <path>         texture loaded through Resources.Load(<path>) (the rest of the line)
 //     offset <prop> <x> <y>         texture offset
 //     tiling <prop> <x> <y>         texture scale
@@ -315,7 +314,6 @@ namespace UnityEngine
 					case "color": { float[] f = Floats(a, 4); mat.color = new Color(f[0], f[1], f[2], f[3]); break; }
 					case "setcolor": { float[] f = Floats(a, 5, 1); mat.SetColor(a[0], new Color(f[0], f[1], f[2], f[3])); break; }
 					case "vector": { float[] f = Floats(a, 5, 1); mat.SetVector(a[0], new Vector4(f[0], f[1], f[2], f[3])); break; }
-					case "float": mat.SetFloat(a[0], Floats(a, 2, 1)[0]); break;
 					case "texture": {
 						if (a.Length < 2) throw new FormatException("texture needs a property and a path");
 						string path = rest.Substring(rest.IndexOf(' ') + 1).Trim();

@@ -27,8 +27,6 @@ namespace UnityEngine
 		public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
 		public float characterSize { get; set; } = 1f;
 		public float lineSpacing { get; set; } = 1f;
-		public int fontSize { get; set; }
-		public Color color { get; set; } = new Color(1, 1, 1, 1);
 		public float tabSize { get; set; } = 4f;
 
 		internal override void OnAdded()
