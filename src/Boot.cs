@@ -11,6 +11,7 @@ public class Boot : MonoBehaviour
 	public static string s_gpuName;
 	public static string s_deviceModel;
 	public static bool s_useFixedUpdate = false;
+	const int c_languageCount = 5;
 
 	void Awake()
 	{
@@ -37,20 +38,17 @@ public class Boot : MonoBehaviour
 
 		MainLoop loop = main.AddComponent<MainLoop>();
 		if (ExpansionDownloader.GetExpansionFilePath() == null) {
-			// ダウンロード画面: seen by the main camera, from above like the menus.
-			MainLoop.m_camera.transform.position = new Vector3(0, 100, 0);
-			MainLoop.m_camera.transform.Rotate(90, 0, 0);
-			MainLoop.m_camera.orthographic = true;
-			MainLoop.m_camera.orthographicSize = TouchPad.l_orthoImm / MainLoop.m_camera.aspect;
+			// ダウンロード画面: seen by the main camera, from above like the menus; only the font of
+			// the language is read.
+			LookDown(MainLoop.m_camera);
+			Font[] fonts = new Font[c_languageCount];
+			fonts[GetLangages.m_langagesNumber] = MenuParts.l_unityFont;
 			Material[] materials = new Material[] { new Material(MenuParts.l_partsShader), new Material(MenuParts.l_pictureShader) };
 			materials[0].mainTexture = MenuParts.s_info[MenuParts.PARTS_WINDOW0].GetTexture();
 			materials[1].mainTexture = MenuParts.s_info[MenuParts.PARTS_BUTTON].GetTexture();
 			ObbDownloadRes.SystemInit(
 				(Resources.Load("Obb/DownloadMesh") as TextAsset).bytes,
-				new Font[] {
-					Resources.Load("Menu/GMaruGoPro-M") as Font, Resources.Load("Menu/SE-GARRIR") as Font,
-					Resources.Load("Menu/FOTK-YDHopeL") as Font, Resources.Load("Menu/FZHTK_TL") as Font,
-					Resources.Load("Menu/FZHTK_SL") as Font },
+				fonts,
 				materials,
 				(Resources.Load("Obb/DownloadMessage") as TextAsset).text);
 			loop.m_task.Push(ObbDownloadRes.DLFlow());
@@ -67,10 +65,8 @@ public class Boot : MonoBehaviour
 		GameObject obj = new GameObject("Menu Camera");
 		obj.SetActive(false);
 		obj.layer = CONST.LAYER_MENU;
-		obj.transform.position = new Vector3(0, 100, 0);
-		obj.transform.Rotate(90, 0, 0);
 		Camera cam = obj.AddComponent<Camera>();
-		cam.orthographic = true;
+		LookDown(cam);
 		cam.nearClipPlane = 1;
 		cam.farClipPlane = 300;
 		cam.depth = 1;
@@ -92,6 +88,15 @@ public class Boot : MonoBehaviour
 
 		obj.SetActive(true);
 		TouchPad.AdjustCameraOrtho();
+	}
+
+	// Above the XZ plane where the menus lie, looking down -Y, 450 units wide.
+	static void LookDown(Camera cam)
+	{
+		cam.transform.position = new Vector3(0, 100, 0);
+		cam.transform.Rotate(90, 0, 0);
+		cam.orthographic = true;
+		cam.orthographicSize = TouchPad.l_orthoImm / cam.aspect;
 	}
 
 	static GameObject CreatePadPart(string name, Transform parent)
