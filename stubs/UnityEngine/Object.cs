@@ -81,9 +81,7 @@ namespace UnityEngine
 
 		internal virtual Object CloneAsset()
 		{
-			Object copy = (Object)MemberwiseClone();
-			copy.m_id = s_nextId++;
-			return copy;
+			return CloneInstance();
 		}
 
 		internal Object CloneInstance()
