@@ -3,7 +3,8 @@ using System.Collections;
 
 /// <summary>
 /// 毎フレームの処理: the task stack always; the menu ports, the 3D camera, the field's tile
-/// patterns and the sound only once the game runs (Global.FLAG_PAUSE cleared).
+/// patterns and the sound only once the game runs (Global.FLAG_PAUSE cleared). The app's pause
+/// and quit suspend, resume and release the sound.
 /// </summary>
 public class MainLoop : MonoBehaviour
 {
@@ -32,5 +33,15 @@ public class MainLoop : MonoBehaviour
 		SceneCamera.Update();
 		Field.UpdatePattern();
 		Sound.SystemUpdate();
+	}
+
+	void OnApplicationPause(bool pause)
+	{
+		Sound.SystemPause(pause);
+	}
+
+	void OnApplicationQuit()
+	{
+		Sound.SystemQuit();
 	}
 }

@@ -28,7 +28,7 @@ public class MenuPort
 		/// </summary>
 		public float GetFloat(int n)
 		{
-			return System.BitConverter.Int32BitsToSingle((ushort)m_data[n * 2] | (m_data[n * 2 + 1] << 16));
+			return System.BitConverter.ToSingle(System.BitConverter.GetBytes((ushort)m_data[n * 2] | (m_data[n * 2 + 1] << 16)), 0);
 		}
 
 		/// <summary>

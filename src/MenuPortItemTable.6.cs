@@ -647,6 +647,7 @@ public partial class MenuPortItemTable {
 			sTextPosX = 11.6375f;
 			sTextSize = sTextSize * 7.0f / 8.0f;
 			break;
+		case 0:
 		case 3:
 		case 4:
 			sTextPosX = 13.3f;
@@ -693,8 +694,7 @@ public partial class MenuPortItemTable {
 		sChild.transform.parent = sParent.transform;
 		// The child starts 244 line-heights below the parent, so the two meshes read as one
 		// column. The line height is sTextPosX, so for language 1 the offset is 13.9125 * 244 ≈
-		// 3394.6. If sTextPosX stays 0 (a language with no case), both meshes overlap at the same
-		// position.
+		// 3394.6.
 		sChild.transform.localPosition = new Vector3(0.0f, -sTextPosX * 244, 0.0f);
 
 		//テキストスクロール設定

@@ -270,6 +270,22 @@ public class MenuPortTests : IDisposable
 		Assert.Contains("OpenURL: http", console.ToString());
 	}
 
+	// Japanese: the text's second half lies below the first, and the text has room to scroll.
+	[Fact]
+	public void LicenceHalvesLieApartInLanguage0()
+	{
+		GetLangages.m_langagesNumber = 0;
+		try {
+			LicenseZalleren scroll = Open(80).m_partsList.OfType<LicenseZalleren>().Single();
+			TextMesh[] halves = scroll.m_target.GetComponentsInChildren<TextMesh>();
+			Assert.True(halves[1].transform.position.z < halves[0].transform.position.z - 1000);
+			Assert.True(scroll.m_textH > 0);
+		}
+		finally {
+			GetLangages.m_langagesNumber = 1;
+		}
+	}
+
 	[Fact]
 	public void CodeRunsItsHandlersOrSetsItsPart()
 	{

@@ -199,4 +199,13 @@ public class SoundTests : IDisposable
 		Assert.True(Stopped(starts[0][0]));
 		Play.Frames(1);
 	}
+
+	// The device's pause and resume reach the library through MainLoop (the quit: StartTests).
+	[Fact]
+	public void AppPauseSuspendsAndResumesTheLibrary()
+	{
+		EngineHost.Pause(true);
+		EngineHost.Pause(false);
+		Assert.Equal(new[] { "sdlib: suspend", "sdlib: resume" }, File.ReadAllLines(m_log));
+	}
 }

@@ -62,7 +62,7 @@ public class StartTests
 			"frames 10\nprint\n" + Tap(10, 10, 10) + Tap(answer, 232, 40) + Tap(10, 10, 10) + Tap(116, 232, 40) + Tap(10, 10, 10));
 		Assert.Contains("screen text \"2\"", output);
 		Assert.Contains(shown, output);
-		Assert.EndsWith("Application.Quit\n", output);
+		Assert.Matches("Application.Quit\n(sdlib: stop sound \\d+\n)*sdlib: release\n$", output);	// the quit releases the sound
 		Assert.Equal(downloaded, File.Exists(card + "/main.obb"));
 	}
 

@@ -13,8 +13,16 @@
 //   chara <n> <x> <y> <z>          place battle character n
 //   down <x> <y> / move <x> <y> / up   touch at a screen point (pixels, from the bottom left)
 //   escape                         press Escape
-//   frames <n>                     run n frames
-//   print                          the open ports: their visible texts, their buttons and states
+//   type <text>                    type text on the keyboard
+//   flag <n>                       set Global.Flag (0x for hex), e.g. the pad's FLAG_TOUCH_* bits
+//   bgm <n> / se <n> / stopse <n>  play music (0x1000 + n: once), play or stop a sound effect
+//   volume <bgm step> <se step>    set the volumes (steps 0..4)
+//   present <title>|<message>|<code>  add a present code; inputcode <code>: the entered code
+//   pause on / pause off           send the app to the background and back
+//   frames <n>                     run n frames (30 a second); after each, the pad's bits when any
+//                                  is set
+//   print                          the open ports: their visible texts, their buttons and states,
+//                                  with their screen points
 // Lines starting with # are comments. It prints every message the game sends to the native core.
 using System;
 using System.Collections.Generic;
@@ -55,6 +63,7 @@ public static class Program
 	}
 
 	static short S(string s) { return short.Parse(s); }
+	static int I(string s) { return s.StartsWith("0x") ? Convert.ToInt32(s, 16) : int.Parse(s); }
 
 	static void Send(params short[] message) { MenuPortSystem.Receive(message); }
 
@@ -106,9 +115,32 @@ public static class Program
 		case "move": EngineHost.TouchMove(float.Parse(w[1]), float.Parse(w[2])); break;
 		case "up": EngineHost.TouchUp(); break;
 		case "escape": EngineHost.PressKey(KeyCode.Escape); break;
+		case "type": EngineHost.TypeText(line.Substring(5)); break;
+		case "flag": Global.Flag = I(w[1]); break;
+		case "bgm": Sound.PlayBGM(I(w[1])); break;
+		case "se": Sound.PlaySE(I(w[1])); break;
+		case "stopse": Sound.StopSE(I(w[1])); break;
+		case "volume":
+			Sound.SetVolumeBGM(I(w[1]));
+			Sound.SetVolumeSE(I(w[2]));
+			break;
+		case "present":
+			string[] p = line.Substring(8).Split('|');
+			NetConnection.s_presentcodeList = new List<NetConnection.PRESENT_CODE>(NetConnection.s_presentcodeList) {
+				new NetConnection.PRESENT_CODE { m_title = p[0], m_msg = p[1], m_code = p[2] } }.ToArray();
+			break;
+		case "inputcode": NetConnection.s_inputCode = line.Substring(10); break;
+		case "pause": EngineHost.Pause(w[1] == "on"); break;
 		case "frames":
 			for (int i = int.Parse(w[1]); i > 0 && !EngineHost.QuitRequested; i--) {
+				// A frame takes its time, as on the device (the sound library's clock is real time).
+				long end = Environment.TickCount64 + (long)(EngineHost.FrameTime * 1000);
 				EngineHost.RunFrame();
+				System.Threading.Thread.Sleep((int)Math.Max(0, end - Environment.TickCount64));
+				if (TouchPad.m_press != 0 || TouchPad.m_toggle != 0 || TouchPad.m_upToggle != 0 || TouchPad.m_bToggleESC) {
+					Console.WriteLine("pad: press 0x" + TouchPad.m_press.ToString("x") + " toggle 0x" + TouchPad.m_toggle.ToString("x")
+						+ " up 0x" + TouchPad.m_upToggle.ToString("x") + (TouchPad.m_bToggleESC ? " escape" : ""));
+				}
 			}
 			break;
 		case "print":
@@ -130,7 +162,8 @@ public static class Program
 	static void PrintText(TextMesh t, HashSet<TextMesh> texts, string prefix)
 	{
 		if (texts.Add(t) && t.renderer.enabled && t.text != "") {
-			Console.WriteLine(prefix + "text \"" + t.text + "\"");
+			Vector3 p = TouchPad.m_camera.WorldToScreenPoint(t.transform.position);
+			Console.WriteLine(prefix + "text \"" + t.text + "\" at " + (int)p.x + " " + (int)p.y);
 		}
 	}
 

@@ -27,6 +27,8 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { Input.s_keysNext.Add(key); }
 		// Characters the keyboard gives next frame, as Input.inputString.
 		public static void TypeText(string text) { Input.s_inputNext += text; }
+		// The device sends the app to the background, or brings it back.
+		public static void Pause(bool pause) { Send("OnApplicationPause", pause); }
 
 		// One frame of the player loop.
 		public static void RunFrame()
@@ -51,6 +53,8 @@ namespace UnityEngine
 				}
 			}
 			Object.FlushDestroyQueue();
+			// Application.Quit ends the player at the end of the frame.
+			if (QuitRequested) Send("OnApplicationQuit");
 		}
 
 		// ---- engine side ----
@@ -85,10 +89,10 @@ namespace UnityEngine
 			return list;
 		}
 
-		static void Send(string message)
+		static void Send(string message, params object[] args)
 		{
 			foreach (MonoBehaviour mb in Scripts()) {
-				if (mb.IsRunning && mb.m_started) mb.SendMessageNow(message);
+				if (mb.IsRunning && mb.m_started) mb.SendMessageNow(message, args);
 			}
 		}
 

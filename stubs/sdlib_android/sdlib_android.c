@@ -2,7 +2,8 @@
  * sdlib_android.c: stands in for the native sound library that Sound.cs loads through
  * DllImport("sdlib_android"). It plays nothing. It only keeps the state that a caller can ask
  * about, so the game's sound code can run and be tested on a machine without the library.
- * It exports only the functions that Sound.cs declares.
+ * It exports only the functions that Sound.cs calls, and SoundCtrl_GetVolume, through which a
+ * test reads a volume back.
  *
  * Rules of the stand-in:
  *  - Ids. Bank ids and sound ids count up from 1 and are never reused while the library is
@@ -17,10 +18,9 @@
  *    SdSoundSystem_RemoveData(bank) stops the bank's sounds and frees the slot. It returns 0,
  *    or -1 for an unknown bank id.
  *  - Time. A sound lasts one millisecond per byte of its bank's data. Its clock is measured
- *    with CLOCK_MONOTONIC and starts at SoundCtrl_Start. The clock does not run while the sound
- *    is paused (SoundCtrl_SetPause) or the library is suspended (SdSoundSystem_Suspend, until
- *    SdSoundSystem_Resume; a flag, not a count). No bank loops (BankCtrl_IsLoop is always 0),
- *    so every sound ends after its length.
+ *    with CLOCK_MONOTONIC and starts at SoundCtrl_Start. The clock does not run while the library
+ *    is suspended (SdSoundSystem_Suspend, until SdSoundSystem_Resume; a flag, not a count). No
+ *    bank loops, so every sound ends after its length.
  *  - Sounds. SdSoundSystem_CreateSound(bank, index) returns a new sound id, or 0 for an unknown
  *    bank id. The index is only recorded. The table has 256 slots; when it is full, the slot
  *    of a sound whose time is over is reused, and if there is none the call returns 0.
@@ -28,21 +28,22 @@
  *    SoundCtrl_IsExist returns 1 then, and 0 for id 0, for an unknown or stopped sound, and for
  *    a sound whose time is over.
  *    SoundCtrl_Start (re)starts the clock from zero, even on a sound whose time was over; it
- *    returns 0, or -1 for an unknown id. It does not change the pause flag.
+ *    returns 0, or -1 for an unknown id.
  *    SoundCtrl_Stop removes the sound at once, and its id becomes unknown.
  *  - Settings. The transTimeMSec arguments (fades) are ignored: every change happens at once.
- *    Volume (default 1.0), pitch (default 1.0) and panning (default 0.0) are stored as given.
- *    GetVolume returns the stored volume, or 0.0 for an unknown id. IsPaused returns 1 while
- *    paused, else 0 (also for an unknown id).
- *  - System. Create and Initialize ignore their configuration string and return 0. The two
- *    StartTimer calls are remembered, and nothing runs on them: the clocks are read only when
- *    asked. Release stops every sound and forgets every bank, timer and the suspend flag.
- *    Suspend and Resume return 0.
+ *    The volume (default 1.0) is stored as given. GetVolume returns the stored volume, or 0.0
+ *    for an unknown id.
+ *  - System. Create ignores its configuration string and returns 0. The two StartTimer calls
+ *    do nothing: the clocks are read only when asked. Release stops every sound and forgets
+ *    every bank and the suspend flag. Suspend and Resume return 0.
  *  - Log. Every start prints "sdlib: start sound ID (bank BANK, index INDEX)". Every sound
  *    taken away by a call (SoundCtrl_Stop, RemoveData of its bank, Release) prints
- *    "sdlib: stop sound ID". A sound whose time runs out prints nothing. Lines go to stdout,
- *    flushed after each one. If the environment variable SDLIB_LOG names a file, the lines are
- *    appended to that file instead. The variable is read for every line.
+ *    "sdlib: stop sound ID". A sound whose time runs out prints nothing. A volume that changes
+ *    prints "sdlib: sound ID volume V". Suspend and Resume print "sdlib: suspend" and
+ *    "sdlib: resume" when they change the flag; Release prints "sdlib: release" after the
+ *    stops. Lines go to stdout, flushed after each one. If the environment variable SDLIB_LOG
+ *    names a file, the lines are appended to that file instead. The variable is read for every
+ *    line.
  *  - Calls are expected from one thread, as the game makes them.
  */
 #define _GNU_SOURCE
@@ -66,28 +67,16 @@ typedef struct {
 	int index;
 	long long length_ns;
 	int started;
-	int paused;
 	long long run_ns;       /* clock time counted up to 'since' */
 	long long since_ns;     /* when the clock last started to run or was last settled */
 	float volume;
-	float pitch;
-	float panning;
 } Sound;
-
-typedef struct {
-	int started;
-	int interval_msec;
-	int priority;
-} Timer;
 
 static Bank g_banks[MAX_BANKS];
 static Sound g_sounds[MAX_SOUNDS];
 static int g_next_bank = 1;
 static int g_next_sound = 1;
-static int g_created;
 static int g_suspended;
-static Timer g_timer_msec;
-static Timer g_timer_vsync;
 
 static void say(const char *fmt, ...)
 {
@@ -123,7 +112,7 @@ static long long now_ns(void)
 
 static int is_running(const Sound *s)
 {
-	return s->started && !s->paused && !g_suspended;
+	return s->started && !g_suspended;
 }
 
 static long long elapsed_ns(const Sound *s)
@@ -131,7 +120,7 @@ static long long elapsed_ns(const Sound *s)
 	return s->run_ns + (is_running(s) ? now_ns() - s->since_ns : 0);
 }
 
-/* Counts the clock up to now; call before changing started, paused or the suspend flag. */
+/* Counts the clock up to now; call before changing started or the suspend flag. */
 static void settle(Sound *s)
 {
 	s->run_ns = elapsed_ns(s);
@@ -184,17 +173,9 @@ static void stop_sound(Sound *s)
 	s->id = 0;
 }
 
-int SdSoundSystem_Initialize(const char *strConfig)
-{
-	(void)strConfig;
-	g_created = 1;
-	return 0;
-}
-
 int SdSoundSystem_Create(const char *config)
 {
 	(void)config;
-	g_created = 1;
 	return 0;
 }
 
@@ -206,10 +187,8 @@ void SdSoundSystem_Release(void)
 			stop_sound(&g_sounds[i]);
 	for (i = 0; i < MAX_BANKS; i++)
 		g_banks[i].id = 0;
-	g_timer_msec.started = 0;
-	g_timer_vsync.started = 0;
 	g_suspended = 0;
-	g_created = 0;
+	say("sdlib: release\n");
 }
 
 int SdSoundSystem_Suspend(void)
@@ -220,6 +199,7 @@ int SdSoundSystem_Suspend(void)
 			if (g_sounds[i].id != 0)
 				settle(&g_sounds[i]);
 		g_suspended = 1;
+		say("sdlib: suspend\n");
 	}
 	return 0;
 }
@@ -232,22 +212,21 @@ int SdSoundSystem_Resume(void)
 		for (i = 0; i < MAX_SOUNDS; i++)
 			if (g_sounds[i].id != 0)
 				g_sounds[i].since_ns = now_ns();
+		say("sdlib: resume\n");
 	}
 	return 0;
 }
 
 void SdSoundSystem_StartTimerMSEC(int intervalTimeMSec, int priority)
 {
-	g_timer_msec.started = 1;
-	g_timer_msec.interval_msec = intervalTimeMSec;
-	g_timer_msec.priority = priority;
+	(void)intervalTimeMSec;
+	(void)priority;
 }
 
 void SdSoundSystem_StartTimerVSYNC(int intervalTimeMSec, int priority)
 {
-	g_timer_vsync.started = 1;
-	g_timer_vsync.interval_msec = intervalTimeMSec;
-	g_timer_vsync.priority = priority;
+	(void)intervalTimeMSec;
+	(void)priority;
 }
 
 int SdSoundSystem_AddData(void *scdBin)
@@ -305,12 +284,9 @@ int SdSoundSystem_CreateSound(int bankID, int soundIndex)
 	s->index = soundIndex;
 	s->length_ns = b->length_ms * 1000000LL;
 	s->started = 0;
-	s->paused = 0;
 	s->run_ns = 0;
 	s->since_ns = now_ns();
 	s->volume = 1.0f;
-	s->pitch = 1.0f;
-	s->panning = 0.0f;
 	return s->id;
 }
 
@@ -341,55 +317,18 @@ int SdSoundSystem_SoundCtrl_IsExist(int soundID)
 	return (s != NULL && !is_over(s)) ? 1 : 0;
 }
 
-void SdSoundSystem_SoundCtrl_SetPause(int soundID, int pauseOn, int transTimeMSec)
-{
-	Sound *s = find_sound(soundID);
-	(void)transTimeMSec;
-	if (s == NULL)
-		return;
-	settle(s);
-	s->paused = (pauseOn != 0);
-}
-
-int SdSoundSystem_SoundCtrl_IsPaused(int soundID)
-{
-	Sound *s = find_sound(soundID);
-	return (s != NULL && s->paused) ? 1 : 0;
-}
-
 void SdSoundSystem_SoundCtrl_SetVolume(int soundID, float volume, int transTimeMSec)
 {
 	Sound *s = find_sound(soundID);
 	(void)transTimeMSec;
-	if (s != NULL)
+	if (s != NULL && s->volume != volume) {
 		s->volume = volume;
+		say("sdlib: sound %d volume %.2f\n", s->id, volume);
+	}
 }
 
 float SdSoundSystem_SoundCtrl_GetVolume(int soundID)
 {
 	Sound *s = find_sound(soundID);
 	return (s != NULL) ? s->volume : 0.0f;
-}
-
-void SdSoundSystem_SoundCtrl_SetPitch(int soundID, float pitch, int transTimeMSec)
-{
-	Sound *s = find_sound(soundID);
-	(void)transTimeMSec;
-	if (s != NULL)
-		s->pitch = pitch;
-}
-
-void SdSoundSystem_SoundCtrl_SetPanning(int soundID, float panning, int transTimeMSec)
-{
-	Sound *s = find_sound(soundID);
-	(void)transTimeMSec;
-	if (s != NULL)
-		s->panning = panning;
-}
-
-int SdSoundSystem_BankCtrl_IsLoop(int bankID, int soundID)
-{
-	(void)bankID;
-	(void)soundID;
-	return 0;
 }
