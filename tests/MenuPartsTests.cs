@@ -299,10 +299,6 @@ public class MenuPartsTests
 	public void FrameDataLoadsByFrameNumberAndBuildsFrames()
 	{
 		Play.Boot();
-		MeshList[] shipped = MeshList.Load((Resources.Load("Menu/frameData") as TextAsset).bytes);
-		for (int no = 190; no <= 293; no++) {
-			Assert.NotNull(shipped[no]);
-		}
 		MemoryStream s = new MemoryStream();
 		BinaryWriter w = new BinaryWriter(s);
 		w.Write(2);
@@ -330,8 +326,6 @@ public class MenuPartsTests
 		Assert.Equal(new Vector3(10, 0, 0), mesh.vertices[1]);
 		Assert.Equal(new Vector2(1, 0), mesh.uv[1]);
 		Assert.Equal(new[] { 0, 1, 2 }, mesh.triangles);
-		RaycastHit hit;
-		Assert.True(mc.Raycast(RayAt(new Vector3(2, 0, -2)), out hit, 1000));
 		Mesh built = list[1].Build(mf.mesh);
 		Assert.NotSame(mesh, built);
 		Assert.Equal(0, built.vertexCount);

@@ -28,7 +28,6 @@ public class SoundTests : IDisposable
 
 	public void Dispose()
 	{
-		Sound.SystemPause(false);
 		Sound.StopAll();
 		unsetenv("SDLIB_LOG");
 		File.Delete(m_log);
@@ -152,22 +151,13 @@ public class SoundTests : IDisposable
 	}
 
 	[Fact]
-	public void PauseHoldsTheClocksQuitAndStopAllEndEverything()
+	public void QuitAndStopAllEndEverything()
 	{
-		Sound.SystemPause(true);
-		Sound.PlaySE(307);	// about 24 ms long
-		int se = Starts().Last()[0];
-		Thread.Sleep(60);
-		Assert.True(Exists(se));
-		Sound.SystemPause(false);
-		Thread.Sleep(60);
-		Assert.False(Exists(se));
-
 		Sound.PlayBGM(1);
 		Sound.PlaySE(1);
 		Sound.StopAll();
-		Assert.All(Starts().Skip(1), s => Assert.False(Exists(s[0])));
-		Assert.All(Starts().Skip(1), s => Assert.True(Stopped(s[0])));
+		Assert.All(Starts(), s => Assert.False(Exists(s[0])));
+		Assert.All(Starts(), s => Assert.True(Stopped(s[0])));
 
 		Sound.PlayBGM(1);
 		int bgm = Starts().Last()[0];

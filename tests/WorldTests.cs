@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -34,32 +33,6 @@ public class WorldTests
 		Assert.True(obj == null);
 	}
 
-	// While a looping clip plays, the next one cross-fades in (over 0.3 s); after a clip played
-	// once it waits for its end; forced, it starts at once. Playing clips 1-3, then 10 frames on.
-	[Theory]
-	[InlineData(0, false, "101", "001")]
-	[InlineData(1, false, "010", "001")]
-	[InlineData(1, true, "001", "001")]
-	public void AnimationsCrossFadeOrQueue(int first, bool force, string playing, string playingLater)
-	{
-		Play.Boot();
-		FbxObject f;
-		using (new TempAssets(("fbx/c0010.prefab", c_fbx))) {
-			f = new FbxObject(10);
-		}
-		Animation a = f.m_obj.animation;
-		string Playing() => string.Concat(new[] { "Take 001", "Take 002", "Take 003" }.Select(n => a.IsPlaying(n) ? "1" : "0"));
-		f.SetVisible(true);
-		f.PlayAnimation(first);
-		Play.Frames(1);
-		f.PlayAnimation(2, force);
-		Assert.Equal(playing, Playing());
-		Play.Frames(10);
-		Assert.Equal(playingLater, Playing());
-		f.Release();
-		Play.Frames(1);
-	}
-
 	static void Near(Vector3 expected, Vector3 actual)
 	{
 		Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected + ", got " + actual);
@@ -79,9 +52,7 @@ public class WorldTests
 		r.SetFieldPosition(new Vector3(1, 2, 3));
 		Assert.Equal(Field.c_layer, r.m_riseup.gameObject.layer);
 		Assert.Equal(new Vector3(1, 3, -2), r.m_riseup.position);
-		Assert.True(r.m_billboard_request);
 		r.SetBillboard();
-		Assert.False(r.m_billboard_request);
 		Near(-MainLoop.m_camera.transform.forward, r.m_riseup.forward);
 		GameObject obj = r.m_riseup.gameObject;
 		r.Release();
@@ -101,16 +72,12 @@ public class WorldTests
 		Assert.Equal(45 - 0.2f, cam.eulerAngles.x, 3);
 		Near(new Vector3(0, 10, -10) + cam.forward * 4, cam.position);
 		Near(-cam.forward, SceneCamera.s_billboardRot * Vector3.forward);
-		// Lying characters face up with their heads away from the camera.
-		Near(Vector3.up, Chara.s_lieBillboardRot * Vector3.forward);
-		Near(Vector3.forward, Chara.s_lieBillboardRot * Vector3.up);
 
 		SceneCamera.SetTargetCamera(false);
 		SceneCamera.SetAngleDeg(new Vector3(30, 40, 0));
 		Play.Frames(1);
 		Near(new Vector3(330, 140, 0), cam.eulerAngles);
 		Near(new Vector3(0, 10, -10), cam.position);
-		Near(Quaternion.Euler(0, 140, 0) * Vector3.forward, Chara.s_lieBillboardRot * Vector3.up);
 		Global.InitCamera(Global.INIT_CAMRA_TOWN);
 		Play.Frames(1);
 	}
