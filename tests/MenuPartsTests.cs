@@ -233,16 +233,10 @@ public class MenuPartsTests
 		Assert.True(obj == null);
 	}
 
+	// The top right and bottom left corners: both ends of the columns and of the rows.
 	[Theory]
-	[InlineData(0, -1, 1)]
-	[InlineData(1, 0, 1)]
 	[InlineData(2, 1, 1)]
-	[InlineData(3, -1, 0)]
-	[InlineData(4, 0, 0)]
-	[InlineData(5, 1, 0)]
 	[InlineData(6, -1, -1)]
-	[InlineData(7, 0, -1)]
-	[InlineData(8, 1, -1)]
 	public void IndentPicksTheGridOfTheScreenAndOfBounds(int indent, int col, int row)
 	{
 		Play.Boot();

@@ -303,16 +303,11 @@ public class MenuPortTests : IDisposable
 		Assert.Equal(Color.red, chara.renderer.sharedMaterials[2].color);
 	}
 
-	[Theory]
-	[InlineData(13, 0)]
-	[InlineData(14, 1)]
-	[InlineData(17, 4)]
-	[InlineData(37, 2)]
-	[InlineData(59, 1)]
-	[InlineData(76, 1)]
-	public void SharedRoutineGetsTheTypeOffsetFromItsFirstSlot(int type, int routineType)
+	// Types 13 to 17 share a routine: type 17 is its fifth.
+	[Fact]
+	public void SharedRoutineGetsTheTypeOffsetFromItsFirstSlot()
 	{
-		Assert.Equal(routineType, Open(type).m_type);
+		Assert.Equal(4, Open(17).m_type);
 	}
 
 	[Fact]

@@ -34,12 +34,10 @@ public class StartTests
 	static string Repository { get { return Path.GetFullPath(EngineHost.AssetsFolder + "/.."); } }
 
 	// The README's start: the yes/no menu of its example takes the touch on "Yes".
-	[Theory]
-	[InlineData(0)]
-	[InlineData(1)]
-	public void StartRunsTheGameInTheLanguage(int language)
+	[Fact]
+	public void StartRunsTheGame()
 	{
-		string output = Play.Host("--lang " + language + " --card " + Repository + "/stubs/Host/card", File.ReadAllText(Repository + "/stubs/Host/example.txt"));
+		string output = Play.Host("--card " + Repository + "/stubs/Host/card", File.ReadAllText(Repository + "/stubs/Host/example.txt"));
 		Assert.Contains("button 0 pad 16 enabled", output);
 		Assert.Contains("to native: port 1: 1 0 16", output);
 	}

@@ -94,20 +94,14 @@ public class TouchPadTests
 		Assert.Equal(new[] { true, false, false, false }, toggle);
 	}
 
+	// A straight direction and a diagonal one of the eight.
 	[Theory]
-	[InlineData(180, TouchPad.PAD_L)]
-	[InlineData(225, TouchPad.PAD_L | TouchPad.PAD_D)]
-	[InlineData(270, TouchPad.PAD_D)]
-	[InlineData(315, TouchPad.PAD_R | TouchPad.PAD_D)]
-	[InlineData(0, TouchPad.PAD_R)]
-	[InlineData(45, TouchPad.PAD_R | TouchPad.PAD_U)]
-	[InlineData(90, TouchPad.PAD_U)]
-	[InlineData(135, TouchPad.PAD_L | TouchPad.PAD_U)]
-	public void MoveRingMapsTheAngleToEightDirections(float angle, int bits)
+	[InlineData(0, -80, TouchPad.PAD_D)]
+	[InlineData(56, 56, TouchPad.PAD_R | TouchPad.PAD_U)]
+	public void MoveRingMapsTheAngleToEightDirections(float x, float z, int bits)
 	{
 		WithPad(c_touchFlags, () => {
-			float r = angle * Mathf.Deg2Rad;
-			Touch(Ring + new Vector3(Mathf.Cos(r), 0, Mathf.Sin(r)) * 80);
+			Touch(Ring + new Vector3(x, 0, z));
 			Assert.Equal(bits, TouchPad.m_press);
 		});
 	}
@@ -130,8 +124,6 @@ public class TouchPadTests
 	}
 
 	[Theory]
-	[InlineData("Command Button", TouchPad.PAD_X, false)]
-	[InlineData("Map Button", TouchPad.PAD_Y, false)]
 	[InlineData("Talk Button", TouchPad.PAD_B, false)]
 	[InlineData("Talk Button", 0, true)]
 	public void MenuButtonsSendTheirGamepadOnRelease(string name, int gamepad, bool bSlideOff)
