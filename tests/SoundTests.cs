@@ -51,6 +51,13 @@ public class SoundTests : IDisposable
 	static int[] ChannelNumbers() { return Channels().Select(c => c.m_no).ToArray(); }
 	static Sound.SoundControl Channel(int no) { return Channels().Single(c => c.m_no == no); }
 
+	// A sound file of the test's own, read when the sound starts: the library's stand-in makes
+	// it last about a millisecond a byte.
+	static TempAssets SoundFile(string name, int bytes)
+	{
+		return new TempAssets(("../StreamingAssets/sound/" + name + ".akb", new byte[bytes]));
+	}
+
 	[Fact]
 	public void PlayBgmStartsRestartsAndStops()
 	{
@@ -74,13 +81,15 @@ public class SoundTests : IDisposable
 	public void OneShotBgmReturnsToThePreviousMusic()
 	{
 		Sound.PlayBGM(1);
-		Sound.PlayBGM(0x1000 + 3);
+		using (SoundFile("BGM04", 100)) {	// about 100 ms long
+			Sound.PlayBGM(0x1000 + 4);
+		}
 		int[] once = Starts().Last();
-		Assert.Equal(3, once[2]);
+		Assert.Equal(4, once[2]);
 		Play.Frames(1);
 		Assert.Equal(2, Starts().Length);	// still playing once
 
-		Thread.Sleep(400);	// BGM03 lasts about 312 ms
+		Thread.Sleep(200);
 		Play.Frames(1);
 		int[] back = Starts().Last();
 		Assert.Equal(1, back[2]);
@@ -118,10 +127,12 @@ public class SoundTests : IDisposable
 
 		Sound.StopSE(4);	// its channel goes first
 		Assert.Equal(new[] { -1, 2, 3, 5 }, ChannelNumbers());
-		Sound.PlaySE(307);
-		Assert.Equal(new[] { 2, 3, 5, 307 }, ChannelNumbers());
+		using (SoundFile("SE0006", 20)) {
+			Sound.PlaySE(6);
+		}
+		Assert.Equal(new[] { 2, 3, 5, 6 }, ChannelNumbers());
 
-		Thread.Sleep(60);	// effect 307 (blank data) is over after about 24 ms: its channel is free
+		Thread.Sleep(60);	// effect 6 (about 20 ms) is over: its channel is free
 		Sound.PlaySE(1);
 		Assert.Equal(new[] { 2, 3, 5, 1 }, ChannelNumbers());
 	}

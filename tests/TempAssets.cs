@@ -5,8 +5,9 @@ using System.Text;
 using UnityEngine;
 
 /// <summary>
-/// Test data written into Assets/Resources for one test: the files, and the top folders created
-/// for them, are removed on Dispose. Resources caches by file, so each test uses file names of its own.
+/// Test data written into Assets/Resources (through "../", the other asset folders) for one test:
+/// the files, and the top folders created for them, are removed on Dispose. Resources caches by
+/// file, so each test uses file names of its own.
 /// </summary>
 sealed class TempAssets : IDisposable
 {
