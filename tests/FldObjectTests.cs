@@ -51,7 +51,7 @@ public class FldObjectTests
 		FldObject f = Load("a", map);
 		Assert.Equal(3, f.GetMapObjNum());
 		Assert.Equal(30f, f.GetMapEtc().fov);
-		Assert.Equal(Color.blue, f.GetMapEtc().bg_color);
+		Assert.Equal(new Color(0, 0, 1, 1), f.GetMapEtc().bg_color);
 
 		Assert.True(f.SetCameraNo(1, 0));
 		f.Update();

@@ -35,7 +35,7 @@ public class WorldTests
 
 	static void Near(Vector3 expected, Vector3 actual)
 	{
-		Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected + ", got " + actual);
+		Assert.Equal(new[] { expected.x, expected.y, expected.z }, new[] { actual.x, actual.y, actual.z }, (a, b) => System.Math.Abs(a - b) < 1e-3f);
 	}
 
 	[Fact]
@@ -53,7 +53,8 @@ public class WorldTests
 		Assert.Equal(Field.c_layer, r.m_riseup.gameObject.layer);
 		Assert.Equal(new Vector3(1, 3, -2), r.m_riseup.position);
 		r.SetBillboard();
-		Near(-MainLoop.m_camera.transform.forward, r.m_riseup.forward);
+		// Facing the camera: the camera's forward reversed.
+		Near(Vector3.zero, MainLoop.m_camera.transform.forward + r.m_riseup.forward);
 		GameObject obj = r.m_riseup.gameObject;
 		r.Release();
 		Play.Frames(1);
@@ -71,7 +72,7 @@ public class WorldTests
 		// Looking at the target 0.2 degrees less steeply, moved 4 units forward.
 		Assert.Equal(45 - 0.2f, cam.eulerAngles.x, 3);
 		Near(new Vector3(0, 10, -10) + cam.forward * 4, cam.position);
-		Near(-cam.forward, SceneCamera.s_billboardRot * Vector3.forward);
+		Near(Vector3.zero, cam.forward + SceneCamera.s_billboardRot * Vector3.forward);
 
 		SceneCamera.SetTargetCamera(false);
 		SceneCamera.SetAngleDeg(new Vector3(30, 40, 0));

@@ -6,34 +6,26 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
-		public Collider collider;
-
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public class Collider : Component
 	{
-		public bool enabled { get; set; } = true;
+		bool IsLive { get { return gameObject != null && gameObject.activeInHierarchy; } }
 
-		bool IsLive { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
-
-		// World-space box around the collider; empty when the collider is disabled or inactive.
+		// World-space box around the collider; empty when its object is inactive.
 		public Bounds bounds { get { return IsLive ? WorldBounds() : new Bounds(); } }
 
 		public bool Raycast(Ray ray, out RaycastHit hit, float distance)
 		{
 			hit = new RaycastHit();
 			if (!IsLive || ray.direction.sqrMagnitude == 0f) return false;
-			Vector3 point, normal;
-			if (!Intersect(ray, out point, out normal)) return false;
+			Vector3 point;
+			if (!Intersect(ray, out point)) return false;
 			float d = (point - ray.origin).magnitude;
 			if (d > distance) return false;
 			hit.point = point;
-			hit.normal = normal;
 			hit.distance = d;
-			hit.collider = this;
 			return true;
 		}
 
@@ -41,24 +33,20 @@ namespace UnityEngine
 
 		// Nearest surface point at or ahead of the ray origin, in world space. By default the ray is carried
 		// into local space and handed to IntersectLocal; t there is the parameter of the local line o + t*d.
-		internal virtual bool Intersect(Ray ray, out Vector3 point, out Vector3 normal)
+		internal virtual bool Intersect(Ray ray, out Vector3 point)
 		{
-			point = normal = Vector3.zero;
+			point = Vector3.zero;
 			Matrix4x4 w2l = transform.worldToLocalMatrix;
 			Vector3 o = w2l.MultiplyPoint3x4(ray.origin), d = w2l.MultiplyVector(ray.direction);
 			float t;
-			Vector3 n;
-			if (!IntersectLocal(o, d, out t, out n)) return false;
+			if (!IntersectLocal(o, d, out t)) return false;
 			point = transform.localToWorldMatrix.MultiplyPoint3x4(o + d * t);
-			// Normals go to world space through the inverse transpose of the local-to-world matrix.
-			normal = w2l.transpose.MultiplyVector(n).normalized;
 			return true;
 		}
 
-		internal virtual bool IntersectLocal(Vector3 o, Vector3 d, out float t, out Vector3 normal)
+		internal virtual bool IntersectLocal(Vector3 o, Vector3 d, out float t)
 		{
 			t = 0f;
-			normal = Vector3.zero;
 			return false;
 		}
 
@@ -82,33 +70,20 @@ namespace UnityEngine
 			return TransformBox(transform.localToWorldMatrix, center - size * 0.5f, center + size * 0.5f);
 		}
 
-		internal override bool IntersectLocal(Vector3 o, Vector3 d, out float t, out Vector3 normal)
+		// Where the line enters the box, or leaves it when it starts inside.
+		internal override bool IntersectLocal(Vector3 o, Vector3 d, out float t)
 		{
-			t = 0f;
-			normal = Vector3.zero;
 			float tEnter, tExit;
-			int enterAxis, exitAxis;
-			if (!Bounds.SlabTest(o, d, center - size * 0.5f, center + size * 0.5f, out tEnter, out tExit, out enterAxis, out exitAxis)) return false;
-			if (tExit < 0f) return false;
-			int axis;
-			float sign;
-			if (tEnter >= 0f) {
-				t = tEnter; axis = enterAxis; sign = -1f;
-			} else {
-				t = tExit; axis = exitAxis; sign = 1f;
-			}
-			if (axis < 0) return false;
-			normal[axis] = d[axis] > 0f ? sign : -sign;
+			t = 0f;
+			if (!Bounds.SlabTest(o, d, center - size * 0.5f, center + size * 0.5f, out tEnter, out tExit) || tExit < 0f || float.IsInfinity(tExit)) return false;
+			t = tEnter >= 0f ? tEnter : tExit;
 			return true;
 		}
 	}
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; } = Vector3.zero;
 		public float radius { get; set; } = 0.5f;
-
-		Vector3 WorldCenter { get { return transform.localToWorldMatrix.MultiplyPoint3x4(center); } }
 
 		float WorldRadius
 		{
@@ -122,13 +97,13 @@ namespace UnityEngine
 		internal override Bounds WorldBounds()
 		{
 			float r = WorldRadius;
-			return new Bounds(WorldCenter, new Vector3(r, r, r) * 2f);
+			return new Bounds(transform.position, new Vector3(r, r, r) * 2f);
 		}
 
-		internal override bool Intersect(Ray ray, out Vector3 point, out Vector3 normal)
+		internal override bool Intersect(Ray ray, out Vector3 point)
 		{
-			point = normal = Vector3.zero;
-			Vector3 c = WorldCenter, d = ray.direction, oc = ray.origin - c;
+			point = Vector3.zero;
+			Vector3 d = ray.direction, oc = ray.origin - transform.position;
 			float r = WorldRadius;
 			float b = Vector3.Dot(oc, d), cc = oc.sqrMagnitude - r * r;
 			float disc = b * b - cc;
@@ -138,7 +113,6 @@ namespace UnityEngine
 			if (t < 0f) t = -b + s;
 			if (t < 0f) return false;
 			point = ray.origin + d * t;
-			normal = r > 0f ? (point - c) / r : -d;
 			return true;
 		}
 	}
@@ -167,10 +141,9 @@ namespace UnityEngine
 		}
 
 		// Moller-Trumbore against every triangle, front and back faces alike.
-		internal override bool IntersectLocal(Vector3 o, Vector3 d, out float t, out Vector3 normal)
+		internal override bool IntersectLocal(Vector3 o, Vector3 d, out float t)
 		{
 			t = float.PositiveInfinity;
-			normal = Vector3.zero;
 			if (sharedMesh == null) return false;
 			Vector3[] verts = sharedMesh.vertices;
 			int[] tris = sharedMesh.triangles;
@@ -193,10 +166,8 @@ namespace UnityEngine
 				float tt = Vector3.Dot(e2, q) * inv;
 				if (tt < 0f || tt >= t) continue;
 				t = tt;
-				normal = Vector3.Cross(e1, e2);
 				found = true;
 			}
-			if (found && Vector3.Dot(normal, d) > 0f) normal = -normal;
 			return found;
 		}
 	}

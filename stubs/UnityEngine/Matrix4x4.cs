@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Matrix4x4.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -41,8 +40,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 
 		public static Matrix4x4 identity
 		{
@@ -93,18 +90,6 @@ namespace UnityEngine
 				m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
 				m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
 				m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-		}
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 r = new Matrix4x4();
-				for (int i = 0; i < 4; i++) {
-					for (int j = 0; j < 4; j++) r[i, j] = this[j, i];
-				}
-				return r;
-			}
 		}
 
 		// The zero matrix when this one is singular.
@@ -161,35 +146,6 @@ namespace UnityEngine
 			m.m23 = 2f * zFar * zNear / (zNear - zFar);
 			m.m32 = -1f;
 			return m;
-		}
-
-		public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
-		{
-			for (int i = 0; i < 16; i++) {
-				if (a[i] != b[i]) return false;
-			}
-			return true;
-		}
-
-		public static bool operator !=(Matrix4x4 a, Matrix4x4 b) { return !(a == b); }
-
-		public override bool Equals(object other) { return other is Matrix4x4 m && this == m; }
-		public override int GetHashCode()
-		{
-			int h = 0;
-			for (int i = 0; i < 16; i++) h = h * 31 + this[i].GetHashCode();
-			return h;
-		}
-
-		public override string ToString()
-		{
-			string s = "";
-			for (int row = 0; row < 4; row++) {
-				for (int col = 0; col < 4; col++) {
-					s += this[row, col].ToString("F5", CultureInfo.InvariantCulture) + (col < 3 ? "\t" : "\n");
-				}
-			}
-			return s;
 		}
 	}
 }
