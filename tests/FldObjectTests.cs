@@ -69,14 +69,14 @@ public class FldObjectTests
 		f.SetMapObjPos(1, new Vector3(5, 0, 0));
 		f.Update();
 		Assert.Equal(16f / 31f, f.m_map_objs[1].model.renderer.materials[0].color.a, 4);
-		Assert.False(f.m_map_objs[0].model.gameObject.activeSelf);
+		Assert.False(f.m_map_objs[0].model.gameObject.active);
 		Assert.Equal(new Vector3(5, 0, 0), f.GetMapObjDispPos(1));
 
 		// Event 1 shows object 2 and hides the object with its uid.
 		Assert.Equal(1, f.SetEventAnimation(1));
 		f.Update();
-		Assert.False(f.m_map_objs[1].model.gameObject.activeSelf);
-		Assert.True(f.m_map_objs[2].model.gameObject.activeSelf);
+		Assert.False(f.m_map_objs[1].model.gameObject.active);
+		Assert.True(f.m_map_objs[2].model.gameObject.active);
 		Transform model = f.m_map_objs[2].model;
 		Term(f);
 		Assert.True(model == null);

@@ -18,6 +18,15 @@ public class MenuPartsTests
 		return p.GetComponent<MeshFilter>().mesh;
 	}
 
+	// Destroys the objects as the game does, at the end of a frame.
+	static void Drop(params Object[] objects)
+	{
+		foreach (Object o in objects) {
+			Object.Destroy(o);
+		}
+		Play.Frames(1);
+	}
+
 	[Theory]
 	[InlineData(0, "GMaruGoPro-M")]
 	[InlineData(1, "SE-GARRIR")]
@@ -43,7 +52,7 @@ public class MenuPartsTests
 			Assert.Equal(new Vector3(132, 1, 52), b.GetComponent<BoxCollider>().size);
 			Assert.Equal(CONST.LAYER_MENU, b.gameObject.layer);
 			Assert.Equal(font, text.GetComponent<TextMesh>().font.name);
-			Object.DestroyImmediate(b.gameObject);
+			Drop(b.gameObject);
 		}
 		finally {
 			GetLangages.m_langagesNumber = 1;
@@ -76,7 +85,7 @@ public class MenuPartsTests
 		Assert.True(p.renderer.enabled && text.renderer.enabled);
 		p.SetPush(true);
 		Assert.Equal(new Vector2(3f / 16, 0), p.renderer.sharedMaterials[0].GetTextureOffset("_MainTex"));
-		Object.DestroyImmediate(p.gameObject);
+		Drop(p.gameObject);
 	}
 
 	[Theory]
@@ -100,7 +109,7 @@ public class MenuPartsTests
 		Assert.Equal(state == 2 ? Color.clear : Color.white, mat.color);
 		Assert.Equal(new Vector2(offsetU, 0), mat.GetTextureOffset("_MainTex"));
 		Assert.Equal(MenuParts.s_colorList[textColor], text.renderer.sharedMaterial.color);
-		Object.DestroyImmediate(b.gameObject);
+		Drop(b.gameObject);
 	}
 
 	[Fact]
@@ -114,7 +123,7 @@ public class MenuPartsTests
 		Assert.False(b.m_isHit(ref off));
 		b.m_list[0].Change(MenuParts.BUTTON_STATE_UNVISIBLE);
 		Assert.False(b.m_isHit(ref on));
-		Object.DestroyImmediate(b.gameObject);
+		Drop(b.gameObject);
 	}
 
 	[Theory]
@@ -126,7 +135,7 @@ public class MenuPartsTests
 		Boot.s_useFixedUpdate = fixedUpdate;
 		try {
 			HoppingNumber.Create(Vector3.zero, 507);
-			HoppingNumber hop = (HoppingNumber)Object.FindObjectOfType(typeof(HoppingNumber));
+			HoppingNumber hop = (HoppingNumber)Object.FindObjectsOfType(typeof(HoppingNumber))[0];
 			Assert.Equal(fixedUpdate, hop is HoppingNumberEx);
 			// A digit is shown when its quad has its uvs back (hidden ones have v 0).
 			int[] shown = new int[5];
@@ -248,7 +257,7 @@ public class MenuPartsTests
 		w.transform.localScale = new Vector3(2, 1, 2);
 		Assert.Equal(new Vector3(50 * col, 1, 30 * row), w.gameObject.CalcLocalPosition(indent, 0, 1, 0));
 		Assert.Equal(new Vector3(10 + 100 * col, 1, 20 + 60 * row), w.gameObject.CalcPosition(indent, 0, 1, 0));
-		Object.DestroyImmediate(w.gameObject);
+		Drop(w.gameObject);
 	}
 
 	[Fact]
@@ -267,7 +276,7 @@ public class MenuPartsTests
 		v = MeshOf(p).vertices;
 		Assert.Equal(29, v[9].x);
 		Assert.Equal(58, v[5].x);
-		Object.DestroyImmediate(p.gameObject);
+		Drop(p.gameObject);
 	}
 
 	[Fact]
@@ -278,15 +287,14 @@ public class MenuPartsTests
 		Mesh mesh = MeshOf(w);
 		w.VariableWindow(0, 200, 50, 0);
 		Assert.Same(mesh, MeshOf(w));
-		Assert.Equal(36, mesh.vertexCount);
+		Assert.Equal(36, mesh.vertices.Length);
 		Assert.Equal(new Vector3(0, 0, 0), mesh.vertices[0]);
 		Assert.Equal(new Vector3(224, 0, -74), mesh.vertices[34]);
 		MenuParts pic = MenuParts.CreateFromTexture("Menu/MenuTexture", true);
 		pic.Build(4, Vector3.zero);
 		Assert.Equal(new Vector3(450, 0, 450), MeshOf(pic).bounds.size);
 		Assert.Equal(new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, -1), new Vector2(0, -1) }, MeshOf(pic).uv);
-		Object.DestroyImmediate(w.gameObject);
-		Object.DestroyImmediate(pic.gameObject);
+		Drop(w.gameObject, pic.gameObject);
 	}
 
 	[Fact]
@@ -322,8 +330,8 @@ public class MenuPartsTests
 		Assert.Equal(new[] { 0, 1, 2 }, mesh.triangles);
 		Mesh built = list[1].Build(mf.mesh);
 		Assert.NotSame(mesh, built);
-		Assert.Equal(0, built.vertexCount);
-		Object.DestroyImmediate(go);
+		Assert.Empty(built.vertices);
+		Drop(go);
 	}
 
 	[Theory]
@@ -346,6 +354,6 @@ public class MenuPartsTests
 		Assert.Equal(scaleX, t.transform.localScale.x, 4);
 		Assert.Equal(size, t.characterSize, 4);
 		MenuParts.HIRO_NAME_SCALE = 1;
-		Object.DestroyImmediate(p.gameObject);
+		Drop(p.gameObject);
 	}
 }

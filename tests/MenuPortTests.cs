@@ -165,7 +165,7 @@ public class MenuPortTests : IDisposable
 		Assert.Equal(new Vector2(0.375f, 0.40625f), map.renderer.material.GetTextureOffset("_MainTex"));
 		// The monster plate and its mark go over character 0, the hopping number too.
 		Transform cam = MainLoop.m_camera.transform;
-		Vector3 chara = cam.position + cam.forward * 20 + cam.right * 0.8f;
+		Vector3 chara = cam.position + cam.forward * 20 + cam.rotation * Vector3.right * 0.8f;
 		NativeManager.SetCharaPosition(0, chara);
 		Vector3 screen = MainLoop.m_camera.WorldToScreenPoint(chara);
 		MenuPortItem names = Open(31);
@@ -186,14 +186,14 @@ public class MenuPortTests : IDisposable
 		Open(43);
 		Msg(DATA, 1, 0, 50, 123);
 		Msg(CODE, 1, 0, 0);
-		HoppingNumber number = (HoppingNumber)UnityEngine.Object.FindObjectOfType(typeof(HoppingNumber));
+		HoppingNumber number = (HoppingNumber)UnityEngine.Object.FindObjectsOfType(typeof(HoppingNumber))[0];
 		Assert.Equal(screen.x, Screen(number.transform.position).x, 1);
 		Assert.True(Screen(number.transform.position).y > screen.y);
 		UnityEngine.Object.Destroy(number.gameObject);
 		// ViewVolumeDecision: the first point is in view, the second far to the side (z goes
 		// negated).
 		Open(72);
-		Vector3 a = cam.position + cam.forward * 20, b = a + cam.right * 1000;
+		Vector3 a = cam.position + cam.forward * 20, b = a + cam.rotation * Vector3.right * 1000;
 		Floats(1, a.x, a.y, -a.z, b.x, b.y, -b.z);
 		Msg(CODE, 1, 0, 2);
 		Assert.Equal(new short[] { 2, 1, 0 }, m_sent.Last());
@@ -344,7 +344,7 @@ public class MenuPortTests : IDisposable
 	{
 		Transform cam = MainLoop.m_camera.transform;
 		for (int i = 0; i < 3; i++) {
-			NativeManager.SetCharaPosition(i, cam.position + cam.forward * 20 + cam.right * new[] { 0, 0.3f, 5 }[i]);
+			NativeManager.SetCharaPosition(i, cam.position + cam.forward * 20 + cam.rotation * Vector3.right * new[] { 0, 0.3f, 5 }[i]);
 		}
 		MenuPortItem names = Open(31);
 		for (int i = 0; i < 3; i++) {

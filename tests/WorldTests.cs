@@ -14,12 +14,12 @@ public class WorldTests
 		using (new TempAssets(("fbx/c0010.prefab", c_fbx))) {
 			f = new FbxObject(10);
 		}
-		Assert.False(f.m_obj.gameObject.activeSelf);
+		Assert.False(f.m_obj.gameObject.active);
 		f.SetVisible(true);
 		f.SetScale(new Vector3(1, 2, 1));
 		f.SetPosition(new Vector3(1, 2, 3));
 		f.SetColor(Color.red);
-		Assert.True(f.m_obj.GetChild(0).gameObject.activeSelf);
+		Assert.True(f.m_obj.GetChild(0).gameObject.active);
 		Assert.Equal(new Vector3(0.4f, 0.8f, 0.4f), f.m_obj.localScale);
 		Assert.Equal(new Vector3(1, 2, 3), f.m_obj.position);
 		Assert.Equal(Color.red, f.m_obj.GetChild(0).renderer.material.color);
@@ -45,7 +45,7 @@ public class WorldTests
 		Riseup r = new Riseup(33);
 		// Cell 33 of the menu sheet's 32-pixel parts: the second column of the second row.
 		Assert.Same(MenuParts.s_info[0].GetTexture(), r.m_material.mainTexture);
-		Assert.Equal(new Vector2(1 / 32f, -1 / 32f), r.m_material.mainTextureOffset);
+		Assert.Equal(new Vector2(1 / 32f, -1 / 32f), r.m_material.GetTextureOffset("_MainTex"));
 		r.SetVisible(false);
 		Assert.False(r.m_riseup.renderer.enabled);
 		r.SetFieldMode();
@@ -95,7 +95,7 @@ public class WorldTests
 		Play.Frames(1);
 		Camera cam = MainLoop.m_camera;
 		float[] got = { cam.fieldOfView, cam.nearClipPlane, cam.farClipPlane, cam.rect.y, cam.rect.height };
-		Camera back = SceneCamera.s_clearPlane != null ? SceneCamera.s_clearPlane.camera : null;
+		Camera back = SceneCamera.s_clearPlane != null ? SceneCamera.s_clearPlane.GetComponent<Camera>() : null;
 		Assert.Equal(clear, back != null);
 		if (clear) {
 			Assert.Equal(CameraClearFlags.SolidColor, back.clearFlags);

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
 
 	public class AnimationClip : Object
 	{
@@ -20,7 +20,6 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		public float time { get; set; }
-		public float speed { get; set; } = 1f;
 		public WrapMode wrapMode { get; set; }
 		public bool enabled { get; set; }
 		public float weight { get; set; }
@@ -37,12 +36,6 @@ namespace UnityEngine
 		public bool playAutomatically { get; set; } = true;
 
 		public bool isPlaying { get { return m_states.Exists(s => s.enabled); } }
-
-		public bool IsPlaying(string name)
-		{
-			AnimationState s = this[name];
-			return s != null && s.enabled;
-		}
 
 		public AnimationState this[string name] { get { return m_states.Find(s => s.name == name); } }
 
@@ -133,9 +126,9 @@ namespace UnityEngine
 			float dt = Time.deltaTime;
 			foreach (AnimationState s in m_states) {
 				if (!s.enabled) continue;
-				s.time += dt * s.speed;
+				s.time += dt;
 				WrapMode mode = s.wrapMode;
-				if ((mode == WrapMode.Once || mode == WrapMode.Default) && (s.speed >= 0f ? s.time >= s.length : s.time <= 0f)) {
+				if ((mode == WrapMode.Once || mode == WrapMode.Default) && s.time >= s.length) {
 					StopState(s);
 					continue;
 				}

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: Camera, with the real projection maths between world and screen.
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3 }
 
 	public sealed class Camera : Behaviour
 	{

@@ -31,7 +31,7 @@ namespace UnityEngine
 		// One frame of the player loop.
 		public static void RunFrame()
 		{
-			Time.Advance(FrameTime);
+			Time.deltaTime = FrameTime;
 			Input.BeginFrame();
 			foreach (MonoBehaviour mb in Scripts()) {
 				if (!mb.m_started && mb.IsRunning) mb.CallStart();
@@ -157,20 +157,11 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime;
-		public static float time;
-		public static int frameCount;
-
-		internal static void Advance(float dt)
-		{
-			deltaTime = dt;
-			time += dt;
-			frameCount++;
-		}
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32 }
+	public enum KeyCode { Escape = 27 }
 
 	public struct Touch
 	{
@@ -251,9 +242,9 @@ namespace UnityEngine
 		public static string graphicsDeviceName { get { return EngineHost.GraphicsDeviceName; } }
 	}
 
-	public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, Korean = 23, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+	public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, Korean = 23, ChineseSimplified = 40, ChineseTraditional = 41 }
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 
 	public static class Application
 	{

@@ -28,8 +28,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return m_transform; } }
 
-		public bool activeSelf { get { return m_activeSelf; } }
-
 		public bool activeInHierarchy
 		{
 			get { return m_activeSelf && (m_transform.parent == null || m_transform.parent.gameObject.activeInHierarchy); }
@@ -115,8 +113,6 @@ namespace UnityEngine
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
 
 		internal override void DestroyNow()
 		{

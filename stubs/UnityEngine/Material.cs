@@ -68,11 +68,6 @@ namespace UnityEngine
 			set { SetTexture("_MainTex", value); }
 		}
 
-		public Vector2 mainTextureOffset {
-			get { return GetTextureOffset("_MainTex"); }
-			set { SetTextureOffset("_MainTex", value); }
-		}
-
 		public void SetColor(string propertyName, Color color) { m_colors[propertyName] = color; }
 
 		public Color GetColor(string propertyName)

@@ -14,8 +14,6 @@ namespace UnityEngine
 
 		public Mesh() { }
 
-		public int vertexCount { get { return m_vertices.Length; } }
-
 		public Vector3[] vertices {
 			get { return (Vector3[])m_vertices.Clone(); }
 			set {
@@ -82,10 +80,7 @@ namespace UnityEngine
 			}
 		}
 
-		public Bounds bounds {
-			get { return m_bounds; }
-			set { m_bounds = value; }
-		}
+		public Bounds bounds { get { return m_bounds; } }
 
 		public void SetTriangles(int[] triangles, int submesh)
 		{

@@ -19,8 +19,6 @@ namespace UnityEngine
 
 		public override bool Equals(object other) { return this == (other as Object); }
 
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-
 		static bool IsNull(Object o) { return (object)o == null || o.m_destroyed; }
 
 		// A destroyed object compares equal to null, as in Unity.
@@ -32,19 +30,10 @@ namespace UnityEngine
 
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-		public static implicit operator bool(Object o) { return !IsNull(o); }
-
 		// Destroy takes effect at the end of the current frame.
 		public static void Destroy(Object obj)
 		{
 			if (!IsNull(obj) && !s_destroyQueue.Contains(obj)) s_destroyQueue.Add(obj);
-		}
-
-		public static void Destroy(Object obj, float t) { Destroy(obj); }
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (!IsNull(obj)) obj.DestroyNow();
 		}
 
 		internal static void FlushDestroyQueue()
@@ -65,16 +54,6 @@ namespace UnityEngine
 		}
 
 		internal virtual void OnDestroyNow() {}
-
-		// The first component of that type on an active object of the scene, or null.
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (GameObject go in EngineHost.SceneObjects()) {
-				Component c = go.activeInHierarchy ? go.GetComponent(type) : null;
-				if (c != null) return c;
-			}
-			return null;
-		}
 
 		// There is no scene loading in the stand-in, so everything survives anyway.
 		public static void DontDestroyOnLoad(Object target) {}

@@ -9,13 +9,10 @@ namespace UnityEngine
 {
 	public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
 
-	public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-	public enum FontStyle { Normal = 0, Bold, Italic, BoldAndItalic }
+	public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerCenter = 7, LowerRight }
 
 	public struct CharacterInfo
 	{
-		public int index;
 		public float width;
 	}
 
@@ -74,18 +71,10 @@ namespace UnityEngine
 			material.mainTexture = tex;
 		}
 
-		public bool GetCharacterInfo(char ch, out CharacterInfo info) { return GetCharacterInfo(ch, out info, 0, FontStyle.Normal); }
-
-		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { return GetCharacterInfo(ch, out info, size, FontStyle.Normal); }
-
-		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
+		public bool GetCharacterInfo(char ch, out CharacterInfo info)
 		{
 			info = new CharacterInfo();
-			float advance;
-			if (m_file == null || !m_file.Advance(ch, size > 0 ? size : ImportSize, out advance)) return false;
-			info.index = ch;
-			info.width = advance;
-			return true;
+			return m_file != null && m_file.Advance(ch, ImportSize, out info.width);
 		}
 
 		sealed unsafe class FontFile

@@ -3,9 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4 }
 
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+	public enum FilterMode { Point = 0, Bilinear = 1 }
 
 	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 
@@ -35,8 +35,6 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		Color32[] m_pixels;
-
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform m_parent;
@@ -49,7 +47,6 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		// Setting the parent keeps the world position, rotation and scale, as in Unity 4.
 		public Transform parent
@@ -80,26 +77,14 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
-		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
+		public void Rotate(float xAngle, float yAngle, float zAngle)
 		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) m_localRotation = m_localRotation * q;
-			else rotation = q * rotation;
+			m_localRotation = m_localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
 		}
 
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
+		public void Translate(float x, float y, float z)
 		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? rotation * translation : translation;
-		}
-
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
-		{
-			Translate(new Vector3(x, y, z), relativeTo);
+			position += rotation * new Vector3(x, y, z);
 		}
 
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -109,7 +94,5 @@ namespace UnityEngine
 		}
 
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 	}
 }
