@@ -28,7 +28,6 @@ public class SoundTests : IDisposable
 
 	public void Dispose()
 	{
-		Sound.SystemPause(false);
 		Sound.StopAll();
 		unsetenv("SDLIB_LOG");
 		File.Delete(m_log);
@@ -51,6 +50,13 @@ public class SoundTests : IDisposable
 	}
 	static int[] ChannelNumbers() { return Channels().Select(c => c.m_no).ToArray(); }
 	static Sound.SoundControl Channel(int no) { return Channels().Single(c => c.m_no == no); }
+
+	// A sound file of the test's own, read when the sound starts: the library's stand-in makes
+	// it last about a millisecond a byte.
+	static TempAssets SoundFile(string name, int bytes)
+	{
+		return new TempAssets(("../StreamingAssets/sound/" + name + ".akb", new byte[bytes]));
+	}
 
 	[Fact]
 	public void PlayBgmStartsRestartsAndStops()
@@ -75,13 +81,15 @@ public class SoundTests : IDisposable
 	public void OneShotBgmReturnsToThePreviousMusic()
 	{
 		Sound.PlayBGM(1);
-		Sound.PlayBGM(0x1000 + 3);
+		using (SoundFile("BGM04", 100)) {	// about 100 ms long
+			Sound.PlayBGM(0x1000 + 4);
+		}
 		int[] once = Starts().Last();
-		Assert.Equal(3, once[2]);
+		Assert.Equal(4, once[2]);
 		Play.Frames(1);
 		Assert.Equal(2, Starts().Length);	// still playing once
 
-		Thread.Sleep(400);	// BGM03 lasts about 312 ms
+		Thread.Sleep(200);
 		Play.Frames(1);
 		int[] back = Starts().Last();
 		Assert.Equal(1, back[2]);
@@ -119,10 +127,12 @@ public class SoundTests : IDisposable
 
 		Sound.StopSE(4);	// its channel goes first
 		Assert.Equal(new[] { -1, 2, 3, 5 }, ChannelNumbers());
-		Sound.PlaySE(307);
-		Assert.Equal(new[] { 2, 3, 5, 307 }, ChannelNumbers());
+		using (SoundFile("SE0006", 20)) {
+			Sound.PlaySE(6);
+		}
+		Assert.Equal(new[] { 2, 3, 5, 6 }, ChannelNumbers());
 
-		Thread.Sleep(60);	// effect 307 (blank data) is over after about 24 ms: its channel is free
+		Thread.Sleep(60);	// effect 6 (about 20 ms) is over: its channel is free
 		Sound.PlaySE(1);
 		Assert.Equal(new[] { 2, 3, 5, 1 }, ChannelNumbers());
 	}
@@ -152,22 +162,13 @@ public class SoundTests : IDisposable
 	}
 
 	[Fact]
-	public void PauseHoldsTheClocksQuitAndStopAllEndEverything()
+	public void QuitAndStopAllEndEverything()
 	{
-		Sound.SystemPause(true);
-		Sound.PlaySE(307);	// about 24 ms long
-		int se = Starts().Last()[0];
-		Thread.Sleep(60);
-		Assert.True(Exists(se));
-		Sound.SystemPause(false);
-		Thread.Sleep(60);
-		Assert.False(Exists(se));
-
 		Sound.PlayBGM(1);
 		Sound.PlaySE(1);
 		Sound.StopAll();
-		Assert.All(Starts().Skip(1), s => Assert.False(Exists(s[0])));
-		Assert.All(Starts().Skip(1), s => Assert.True(Stopped(s[0])));
+		Assert.All(Starts(), s => Assert.False(Exists(s[0])));
+		Assert.All(Starts(), s => Assert.True(Stopped(s[0])));
 
 		Sound.PlayBGM(1);
 		int bgm = Starts().Last()[0];

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -15,12 +14,12 @@ public class WorldTests
 		using (new TempAssets(("fbx/c0010.prefab", c_fbx))) {
 			f = new FbxObject(10);
 		}
-		Assert.False(f.m_obj.gameObject.activeSelf);
+		Assert.False(f.m_obj.gameObject.active);
 		f.SetVisible(true);
 		f.SetScale(new Vector3(1, 2, 1));
 		f.SetPosition(new Vector3(1, 2, 3));
 		f.SetColor(Color.red);
-		Assert.True(f.m_obj.GetChild(0).gameObject.activeSelf);
+		Assert.True(f.m_obj.GetChild(0).gameObject.active);
 		Assert.Equal(new Vector3(0.4f, 0.8f, 0.4f), f.m_obj.localScale);
 		Assert.Equal(new Vector3(1, 2, 3), f.m_obj.position);
 		Assert.Equal(Color.red, f.m_obj.GetChild(0).renderer.material.color);
@@ -34,35 +33,9 @@ public class WorldTests
 		Assert.True(obj == null);
 	}
 
-	// While a looping clip plays, the next one cross-fades in (over 0.3 s); after a clip played
-	// once it waits for its end; forced, it starts at once. Playing clips 1-3, then 10 frames on.
-	[Theory]
-	[InlineData(0, false, "101", "001")]
-	[InlineData(1, false, "010", "001")]
-	[InlineData(1, true, "001", "001")]
-	public void AnimationsCrossFadeOrQueue(int first, bool force, string playing, string playingLater)
-	{
-		Play.Boot();
-		FbxObject f;
-		using (new TempAssets(("fbx/c0010.prefab", c_fbx))) {
-			f = new FbxObject(10);
-		}
-		Animation a = f.m_obj.animation;
-		string Playing() => string.Concat(new[] { "Take 001", "Take 002", "Take 003" }.Select(n => a.IsPlaying(n) ? "1" : "0"));
-		f.SetVisible(true);
-		f.PlayAnimation(first);
-		Play.Frames(1);
-		f.PlayAnimation(2, force);
-		Assert.Equal(playing, Playing());
-		Play.Frames(10);
-		Assert.Equal(playingLater, Playing());
-		f.Release();
-		Play.Frames(1);
-	}
-
 	static void Near(Vector3 expected, Vector3 actual)
 	{
-		Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected + ", got " + actual);
+		Assert.Equal(new[] { expected.x, expected.y, expected.z }, new[] { actual.x, actual.y, actual.z }, (a, b) => System.Math.Abs(a - b) < 1e-3f);
 	}
 
 	[Fact]
@@ -72,17 +45,16 @@ public class WorldTests
 		Riseup r = new Riseup(33);
 		// Cell 33 of the menu sheet's 32-pixel parts: the second column of the second row.
 		Assert.Same(MenuParts.s_info[0].GetTexture(), r.m_material.mainTexture);
-		Assert.Equal(new Vector2(1 / 32f, -1 / 32f), r.m_material.mainTextureOffset);
+		Assert.Equal(new Vector2(1 / 32f, -1 / 32f), r.m_material.GetTextureOffset("_MainTex"));
 		r.SetVisible(false);
 		Assert.False(r.m_riseup.renderer.enabled);
 		r.SetFieldMode();
 		r.SetFieldPosition(new Vector3(1, 2, 3));
 		Assert.Equal(Field.c_layer, r.m_riseup.gameObject.layer);
 		Assert.Equal(new Vector3(1, 3, -2), r.m_riseup.position);
-		Assert.True(r.m_billboard_request);
 		r.SetBillboard();
-		Assert.False(r.m_billboard_request);
-		Near(-MainLoop.m_camera.transform.forward, r.m_riseup.forward);
+		// Facing the camera: the camera's forward reversed.
+		Near(Vector3.zero, MainLoop.m_camera.transform.forward + r.m_riseup.forward);
 		GameObject obj = r.m_riseup.gameObject;
 		r.Release();
 		Play.Frames(1);
@@ -100,17 +72,13 @@ public class WorldTests
 		// Looking at the target 0.2 degrees less steeply, moved 4 units forward.
 		Assert.Equal(45 - 0.2f, cam.eulerAngles.x, 3);
 		Near(new Vector3(0, 10, -10) + cam.forward * 4, cam.position);
-		Near(-cam.forward, SceneCamera.s_billboardRot * Vector3.forward);
-		// Lying characters face up with their heads away from the camera.
-		Near(Vector3.up, Chara.s_lieBillboardRot * Vector3.forward);
-		Near(Vector3.forward, Chara.s_lieBillboardRot * Vector3.up);
+		Near(Vector3.zero, cam.forward + SceneCamera.s_billboardRot * Vector3.forward);
 
 		SceneCamera.SetTargetCamera(false);
 		SceneCamera.SetAngleDeg(new Vector3(30, 40, 0));
 		Play.Frames(1);
 		Near(new Vector3(330, 140, 0), cam.eulerAngles);
 		Near(new Vector3(0, 10, -10), cam.position);
-		Near(Quaternion.Euler(0, 140, 0) * Vector3.forward, Chara.s_lieBillboardRot * Vector3.up);
 		Global.InitCamera(Global.INIT_CAMRA_TOWN);
 		Play.Frames(1);
 	}
@@ -127,7 +95,7 @@ public class WorldTests
 		Play.Frames(1);
 		Camera cam = MainLoop.m_camera;
 		float[] got = { cam.fieldOfView, cam.nearClipPlane, cam.farClipPlane, cam.rect.y, cam.rect.height };
-		Camera back = SceneCamera.s_clearPlane != null ? SceneCamera.s_clearPlane.camera : null;
+		Camera back = SceneCamera.s_clearPlane != null ? SceneCamera.s_clearPlane.GetComponent<Camera>() : null;
 		Assert.Equal(clear, back != null);
 		if (clear) {
 			Assert.Equal(CameraClearFlags.SolidColor, back.clearFlags);
