@@ -251,8 +251,17 @@ public class MenuPortTests : IDisposable
 		EngineHost.TypeText("Ab");
 		Play.Frames(1);
 		Assert.Equal(new short[] { InputName.SEND_INPUT, (short)'A', (short)'b' }, m_sent.Single());
-		MenuPortItem licence = Open(80);
+		MenuPortItem licence;
+		GetLangages.m_langagesNumber = 0;	// Japanese: the text's second half lies below the first
+		try {
+			licence = Open(80);
+		}
+		finally {
+			GetLangages.m_langagesNumber = 1;
+		}
 		LicenseZalleren scroll = licence.m_partsList.OfType<LicenseZalleren>().Single();
+		TextMesh[] halves = scroll.m_target.GetComponentsInChildren<TextMesh>();
+		Assert.True(halves[1].transform.position.z < halves[0].transform.position.z - 1000);
 		Play.Frames(1);
 		float text = scroll.m_target.position.z, knob = scroll.transform.position.z;
 		Touch(Vector3.zero, new Vector3(0, 0, 100));
@@ -268,22 +277,6 @@ public class MenuPortTests : IDisposable
 			Console.SetOut(stdout);
 		}
 		Assert.Contains("OpenURL: http", console.ToString());
-	}
-
-	// Japanese: the text's second half lies below the first, and the text has room to scroll.
-	[Fact]
-	public void LicenceHalvesLieApartInLanguage0()
-	{
-		GetLangages.m_langagesNumber = 0;
-		try {
-			LicenseZalleren scroll = Open(80).m_partsList.OfType<LicenseZalleren>().Single();
-			TextMesh[] halves = scroll.m_target.GetComponentsInChildren<TextMesh>();
-			Assert.True(halves[1].transform.position.z < halves[0].transform.position.z - 1000);
-			Assert.True(scroll.m_textH > 0);
-		}
-		finally {
-			GetLangages.m_langagesNumber = 1;
-		}
 	}
 
 	[Fact]

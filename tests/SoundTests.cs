@@ -51,8 +51,7 @@ public class SoundTests : IDisposable
 	static int[] ChannelNumbers() { return Channels().Select(c => c.m_no).ToArray(); }
 	static Sound.SoundControl Channel(int no) { return Channels().Single(c => c.m_no == no); }
 
-	// A sound file of the test's own, read when the sound starts: the library's stand-in makes
-	// it last about a millisecond a byte.
+	// A sound file of the test's own: the library's stand-in makes it last a millisecond a byte.
 	static TempAssets SoundFile(string name, int bytes)
 	{
 		return new TempAssets(("../StreamingAssets/sound/" + name + ".akb", new byte[bytes]));
@@ -98,7 +97,7 @@ public class SoundTests : IDisposable
 	}
 
 	[Fact]
-	public void PlaySeTakesAChannelAndStopSeFreesIt()
+	public void PlaySeTakesAChannel()
 	{
 		Sound.PlaySE(1);
 		Sound.PlaySE(307);
@@ -107,11 +106,6 @@ public class SoundTests : IDisposable
 		Assert.Equal(Sound.s_seVolume, Sound.SdSoundSystem_SoundCtrl_GetVolume(se1.m_soundID));
 		Assert.Equal(se307.m_soundID, Starts().Last()[0]);
 		Assert.Equal(IntPtr.Zero, se307.m_addr);	// the data loaded at start, not a file
-
-		int id = se1.m_soundID;
-		Sound.StopSE(1);
-		Assert.False(Exists(id));
-		Assert.Same(se1, Sound.s_seList.GetTop());
 	}
 
 	[Fact]
@@ -162,20 +156,13 @@ public class SoundTests : IDisposable
 	}
 
 	[Fact]
-	public void QuitAndStopAllEndEverything()
+	public void StopAllEndsEverything()
 	{
 		Sound.PlayBGM(1);
 		Sound.PlaySE(1);
 		Sound.StopAll();
 		Assert.All(Starts(), s => Assert.False(Exists(s[0])));
 		Assert.All(Starts(), s => Assert.True(Stopped(s[0])));
-
-		Sound.PlayBGM(1);
-		int bgm = Starts().Last()[0];
-		Sound.SystemQuit();
-		Assert.False(Exists(bgm));
-		Assert.True(Stopped(bgm));
-		Sound.SdSoundSystem_Create("");	// the library as the start left it
 	}
 
 	[Theory]

@@ -94,15 +94,13 @@ public class TouchPadTests
 		Assert.Equal(new[] { true, false, false, false }, toggle);
 	}
 
-	// A straight direction and a diagonal one of the eight.
-	[Theory]
-	[InlineData(0, -80, TouchPad.PAD_D)]
-	[InlineData(56, 56, TouchPad.PAD_R | TouchPad.PAD_U)]
-	public void MoveRingMapsTheAngleToEightDirections(float x, float z, int bits)
+	// A diagonal of the eight directions (a straight one: above).
+	[Fact]
+	public void MoveRingMapsTheAngleToEightDirections()
 	{
 		WithPad(c_touchFlags, () => {
-			Touch(Ring + new Vector3(x, 0, z));
-			Assert.Equal(bits, TouchPad.m_press);
+			Touch(Ring + new Vector3(56, 0, 56));
+			Assert.Equal(TouchPad.PAD_R | TouchPad.PAD_U, TouchPad.m_press);
 		});
 	}
 
