@@ -87,6 +87,9 @@ public class FbxObject {
     }
 
     public void Release() {
+	foreach(Material m in m_materials) {
+	    Object.Destroy(m);
+	}
 	Object.Destroy(m_obj.gameObject);
 	m_obj = null;
     }

@@ -118,7 +118,7 @@ public static class Field {
 		    if(cell != null && cell[0]!=null && cell[0] != string.Empty) {
 			if(cell[0].CompareTo(Boot.s_deviceModel) == 0) {
 			    // uv補正値.
-			    c_uvAdjustZero = float.Parse(cell[1]);
+			    c_uvAdjustZero = float.Parse(cell[1], System.Globalization.CultureInfo.InvariantCulture);
 			    break;
 			}
 		    }
@@ -356,7 +356,8 @@ public static class Field {
 
     /// <summary>
     /// Rows land at stride c_sizeW, so width must be at most 25 and rows at most 40; trailing
-    /// entries past a whole row are ignored. Cells not written stay index 0 and unanimated.
+    /// entries past a whole row are ignored. Cells not written are cleared as after Init: index 0,
+    /// zero UVs, unanimated.
     /// </summary>
     public static void SetIndexList(int startX,int startY,int width,int[] index1d) {
 	int height = index1d.Length / width;
@@ -364,6 +365,7 @@ public static class Field {
 
 	System.Array.Clear(m_indexList,0,m_indexList.Length);
 	System.Array.Clear(m_patternTarget,0,m_patternTarget.Length);
+	System.Array.Clear(m_uv,0,m_uv.Length);
 
 	for(int h=height,p=0,l=0; h>0; h--) {
 	    for(int w=width,k=p; w>0; w--) {

@@ -195,6 +195,8 @@ public class FldObject
 			mot.flag = flag;
 			mot.nkey = nkey;
 			mot.repeat_num = repeat_num;
+			mot.start_delay = start_delay;
+			mot.repeat_delay = repeat_delay;
 			mot.key_size = key_size;
 			mot.cur_frame = cur_frame;
 			mot.end_frame = end_frame;
@@ -393,7 +395,10 @@ public class FldObject
 			else
 			{
 				mtl.color = color;
-				set_shader(mtl);
+				if (mtl.mainTexture != null)
+				{
+					set_shader(mtl);
+				}
 			}
 			mtl.SetColor("_OrgColor", color);
 		}
@@ -1037,7 +1042,7 @@ public class FldObject
 		if (obj.pmv_id != -1)
 		{
 			FLD_MOTION mot = obj.m_motion;
-			if (mot.repeat_num != 0)
+			if (mot != null && mot.repeat_num != 0)
 			{
 				return 0;
 			}
@@ -1560,6 +1565,7 @@ public class FldObject
 		m_canim = null;
 
 		m_ean = null;
+		m_event_anim_id = 0;
 
 	}
 

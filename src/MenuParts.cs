@@ -194,6 +194,7 @@ public class MenuParts : MonoBehaviour
         /// match SetUV.
         /// </summary>
         public void SetPartsOffset(Material m, int no) {
+            no += m_startNo;
             float u1 = m_uvsize * (no % m_widthNum);
             float v1 = m_uvsize * (no / m_widthNum) + m_startV;
             m.SetTextureOffset("_MainTex", new Vector2(u1, -v1));
@@ -780,7 +781,9 @@ public class MenuParts : MonoBehaviour
 
     public void AddIcon(int indent, int no, bool bInBounds, float sizeW, float sizeH) {
         m_list.Add(new IIcon(this, m_nowParts, m_maker.GetNowVertexIndex()));
-        MenuParts.s_info[m_nowParts].AddParts(m_maker, CalcPartsCenterPosition(indent, sizeW, sizeH), no, bInBounds, sizeW, sizeH);
+        // sizeW and sizeH are in units; CalcPartsCenterPosition takes cells.
+        float dps = MenuParts.s_info[m_nowParts].m_dps;
+        MenuParts.s_info[m_nowParts].AddParts(m_maker, CalcPartsCenterPosition(indent, sizeW / dps, sizeH / dps), no, bInBounds, sizeW, sizeH);
     }
 
     public void AddIcon(int indent, float x, float y, float z, int no, bool bInBounds, float size = 1.0f) {

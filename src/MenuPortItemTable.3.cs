@@ -323,7 +323,7 @@ public partial class MenuPortItemTable
 		});
 		MenuParts menuParts4 = MenuParts.CreateBuildFrameParts(-1, 6, 0f, 0f, -2f, true, true);
 		menuParts4.SetButtonColliderOut(-1, 128);
-		menuPortItem.SetTableForItemParam(4, 0, (int)menuPortItem.AddParts(menuParts4, false), 0);
+		menuPortItem.SetTableForItemParam(4, 0, menuParts4.m_list[0]);
 		menuPortItem.AddParts(menuParts4, false);
 		return menuPortItem;
 	}

@@ -172,7 +172,7 @@ public partial class MenuPortItemTable
 		}
 		item.AddParts (parent);
 		//コード
-		item.SetTableForItemParam (6, 0, item.AddParts (parent), 1);
+		item.SetTableForItemParam (6, 0, parent.m_list[1]);
 
 		Sub_ShopButton (item, parent, TEXT_SIZE, 0, -95.700005f, SHOP_YROOT, SHOP_BTN_W);
 		Sub_ShopButton (item, parent, TEXT_SIZE, 1, SHOP_XDIF2, SHOP_YROOT, SHOP_BTN_W);

@@ -419,7 +419,7 @@ public partial class MenuPortItemTable {
 
 		// With a single page (or none), the page counter and its arrow buttons are hidden, since
 		// the arrows are its children.
-		if (pmax == 0) {
+		if (pmax <= 0) {
 			txPage.gameObject.SetActiveRecursively(false);
 		}
 

@@ -402,9 +402,9 @@ public partial class MenuPortItemTable
                 // projection; num points read 3*num floats.
                 pos.Set(param.GetFloat(ofs++),param.GetFloat(ofs++),-param.GetFloat(ofs++));
                 pos = cam.WorldToViewportPoint(pos);
-                // Strictly inside the viewport: a point exactly on an edge, or behind at 0/1
-                // limits, does not count as visible.
-                if(0<pos.x&&pos.x<1&&0<pos.y&&pos.y<1){
+                // Strictly inside the viewport and in front of the camera: a point exactly on an
+                // edge, or behind the camera, does not count as visible.
+                if(0<pos.z&&0<pos.x&&pos.x<1&&0<pos.y&&pos.y<1){
                     // Only 32 points fit in the mask; for i of 32 or more the shift count wraps,
                     // so num should stay at or below 32.
                     bit |= ((uint)1)<<i;

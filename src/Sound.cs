@@ -206,6 +206,7 @@ public class Sound
 	public static void StopBGM(int fade)
   {
     s_bgm1.Stop();
+    s_state = STATE_NONE;
 	}
 
   public static void PlaySE(int no)

@@ -99,7 +99,7 @@ public class StaffrollPort : MenuPort
 
   public override void Close()
   {
-    Object.Destroy(m_drawInstance);
+    Object.Destroy(m_drawInstance.gameObject);
     m_drawInstance = null;
     Object.Destroy(m_textures[1]);
     Object.Destroy(m_textures[0]);

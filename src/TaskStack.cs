@@ -40,8 +40,8 @@ public class TaskStack
 			}
 			
 			// A yielded IEnumerator is pushed above any pushed tasks, so it runs to completion
-			// before them. A null yield would throw here.
-			if (typeof(IEnumerator).IsAssignableFrom(item.GetType()))
+			// before them.
+			if (item != null && typeof(IEnumerator).IsAssignableFrom(item.GetType()))
 			{
 				l_stack.Add((IEnumerator)item);
 			}

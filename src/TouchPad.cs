@@ -484,7 +484,7 @@ public class TouchPad : MonoBehaviour
 
 		if ((Global.Flag & 0x10000) == 0)
 		{
-		    bool isPressESC = Input.GetKeyDown(KeyCode.Escape);
+		    bool isPressESC = Input.GetKey(KeyCode.Escape);
 		    m_bToggleESC = !m_bPressESC && isPressESC;
             m_bPressESC = isPressESC;
 		}

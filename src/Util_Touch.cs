@@ -97,7 +97,7 @@ public class RawPad
 		bToggle = false;
 		if ( !bPress )
 		{
-			if (phase != TouchPhase.Ended)
+			if (phase != TouchPhase.Ended && phase != TouchPhase.Canceled)
 			{
 				beginPosition = position;
 				bToggle = bPress = true;
@@ -105,8 +105,8 @@ public class RawPad
 		}
 		else
 		{
-			// Only Ended releases here. A Canceled phase keeps bPress set.
-			if (phase == TouchPhase.Ended)
+			// Ended or Canceled releases the press, as in the touch setter.
+			if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled)
 				bPress = false;
 		}
 	}

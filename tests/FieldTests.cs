@@ -31,6 +31,9 @@ public class FieldTests
 		Play.Frames(17);
 		Assert.Equal(TileUV(406, 0), mesh.uv[4]);
 		Assert.Equal(TileUV(70, 0), mesh.uv[0]);
+		// A shorter list clears the cells it leaves out.
+		Field.SetIndexList(2, 3, 1, new int[] { 70 });
+		Assert.Equal(Vector2.zero, mesh.uv[4]);
 
 		Transform floating = new GameObject().transform;
 		Field.SetFloatingObject(floating);
@@ -86,8 +89,9 @@ public class FieldTests
 		Play.Frames(1);
 	}
 
-	// The device table's line for the device model overrides the GPU's default UV inset; a scale
-	// above 1 uses the larger inset (1/1024 * 0.5) from the next SetIndexList.
+	// The device table's line for the device model overrides the GPU's default UV inset, whatever
+	// the device's decimal separator; a scale above 1 uses the larger inset (1/1024 * 0.5) from the
+	// next SetIndexList.
 	[Theory]
 	[InlineData("ADRENO", "Other\t0.25", 1f, 0f)]
 	[InlineData("POWERVR SGX", "Other\t0.25", 1f, 0.0005f)]
@@ -97,6 +101,7 @@ public class FieldTests
 	{
 		Play.Boot();
 		string folder = EngineHost.AssetsFolder, gpuName = Boot.s_gpuName, model = Boot.s_deviceModel;
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
 		string temp = Path.Combine(Path.GetTempPath(), "fieldtest");
 		Directory.CreateDirectory(Path.Combine(temp, "Resources"));
 		File.WriteAllText(Path.Combine(temp, "Resources", "FieldAdjustDeviceModel.txt"), "#model\tuv adjust\n" + line + "\n");
@@ -104,9 +109,11 @@ public class FieldTests
 			EngineHost.AssetsFolder = temp;
 			Boot.s_gpuName = gpu;
 			Boot.s_deviceModel = "Model A";
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 			Field.SystemInit();
 		}
 		finally {
+			System.Globalization.CultureInfo.CurrentCulture = culture;
 			EngineHost.AssetsFolder = folder;
 			Boot.s_gpuName = gpuName;
 			Boot.s_deviceModel = model;

@@ -6,23 +6,30 @@ using Xunit;
 
 public class FldObjectTests
 {
-	// Model 0: a box with the material "glow"; model 1: a triangle with two shape children to morph
-	// between (s1 stretches vertex 1 from x 1 to x 3).
+	// Model 0: a box with the material "glow"; model 1: a triangle with an untextured material and
+	// two shape children to morph between (s1 stretches vertex 1 from x 1 to x 3).
 	const string c_fld = "object fld\nobject box\nmesh\nv 0 0 0\nv 1 0 0\nv 0 1 0\ntri 0 1 2\nmaterial glow\ntexture _MainTex _fo/t\n"
-		+ "object morph\nmesh\nv 0 0 0\nv 1 0 0\nv 0 1 0\ntri 0 1 2\nmaterial plain\ntexture _MainTex _fo/t\n"
+		+ "object morph\nmesh\nv 0 0 0\nv 1 0 0\nv 0 1 0\ntri 0 1 2\nmaterial plain\n"
 		+ "object s0\nparent 2\nmesh\nv 0 0 0\nv 1 0 0\nv 0 1 0\nobject s1\nparent 2\nmesh\nv 0 0 0\nv 3 0 0\nv 0 1 0\n";
 
 	// A PMV motion moving x from 0 to 10 over 10 frames (scale 1 to 2).
-	static MapData Pmv(int repeat, int delay, int repeatDelay)
+	static MapData Pmv(int repeat, int delay, int repeatDelay, int flag = 0)
 	{
-		return new MapData().Mot(0, 2, repeat, delay, repeatDelay, 10).I(0).X(0, 0, 0, 0, 0, 0, 1, 1, 1).I(10).X(10, 0, 0, 0, 0, 0, 2, 2, 2);
+		return new MapData().Mot(flag, 2, repeat, delay, repeatDelay, 10).I(0).X(0, 0, 0, 0, 0, 0, 1, 1, 1).I(10).X(10, 0, 0, 0, 0, 0, 2, 2, 2);
 	}
 
-	static FldObject Load(string name, byte[] map)
+	// A material animation of "glow" over 10 frames, from red to blue, always or in its event only.
+	static MapData Sra(int eventId)
+	{
+		return new MapData().B(Encoding.ASCII.GetBytes("glow\0")).B(new byte[32]).Mot(0, 2, -1, 0, 0, 10, eventId)
+			.I(0).F(0, 0, 0, 0, 1, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0).I(10).F(0, 0, 0, 0, 0, 0, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0);
+	}
+
+	static FldObject Load(string name, byte[] map, FldObject f = null)
 	{
 		Play.Boot();
 		using (new TempAssets(("_fo/t.png", TempAssets.Png), ("_fo/" + name + ".fld.prefab", c_fld), ("_fo/" + name + ".map.bytes", map))) {
-			FldObject f = new FldObject();
+			f = f ?? new FldObject();
 			Assert.True(f.Load("_fo/" + name));
 			return f;
 		}
@@ -45,8 +52,7 @@ public class FldObjectTests
 			.Chunk("FSQD").Motions(new MapData().Mot(FldObject.FLD_MOTION_LOOP, 3, -1, 0, 0, 8).I(0, 0, 4, 1, 8, 0))
 			.Chunk("FPMV").Motions(Pmv(-1, 0, 0))
 			.Chunk("FEMV").Motions(new MapData().Mot(0, 2, -1, 0, 0, 10).I(0).X(0, 10, -20, 0, 0, 0, 0, 1, 0).I(10).X(10, 10, -20, 10, 0, 0, 0, 1, 0))
-			.Chunk("FSRA").Motions(new MapData().B(Encoding.ASCII.GetBytes("glow\0")).B(new byte[32]).Mot(0, 2, -1, 0, 0, 10)
-				.I(0).F(0, 0, 0, 0, 1, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0).I(10).F(0, 0, 0, 0, 0, 0, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0))
+			.Chunk("FSRA").Motions(Sra(0))
 			.Chunk("FEAN").I(1, 0).H(2, 3).Bytes();
 		FldObject f = Load("a", map);
 		Assert.Equal(3, f.GetMapObjNum());
@@ -69,6 +75,8 @@ public class FldObjectTests
 		f.SetMapObjPos(1, new Vector3(5, 0, 0));
 		f.Update();
 		Assert.Equal(16f / 31f, f.m_map_objs[1].model.renderer.materials[0].color.a, 4);
+		f.SetMapObjAlpha(1, 31);
+		Assert.Equal(1f, f.m_map_objs[1].model.renderer.materials[0].color.a);
 		Assert.False(f.m_map_objs[0].model.gameObject.active);
 		Assert.Equal(new Vector3(5, 0, 0), f.GetMapObjDispPos(1));
 
@@ -80,6 +88,34 @@ public class FldObjectTests
 		Transform model = f.m_map_objs[2].model;
 		Term(f);
 		Assert.True(model == null);
+
+		// The next map starts without an event: its material animation of event 1 waits.
+		Load("b", new MapData().Chunk("FMAP").I(1, 1, 0, 0, 0, 0).Obj(0, 0, 0, 0, -1, -1).I(0).H(0).Chunk("FSRA").Motions(Sra(1)).Bytes(), f);
+		Color color = f.m_map_objs[0].model.renderer.materials[0].color;
+		f.Update();
+		f.Update();
+		Assert.Equal(color, f.m_map_objs[0].model.renderer.materials[0].color);
+		Term(f);
+	}
+
+	[Fact]
+	public void CommonAnimationRunsItsOwnMotionAfterItsDelay()
+	{
+		// Object 0 has common animation table 0 and runs PMV 0 until the table's animation 1
+		// gives it PMV 1, a common motion played once after a 4-frame delay (2 updates).
+		byte[] map = new MapData().Chunk("FMAP").I(1, 1, 0, 0, 0, 0).Obj(0, 0, 0, 0, 0, 0, 0).I(0).H(0)
+			.Chunk("FSEQ").I(1).H(0, -1, 0, 0, 0, 0, 0, 0, 0, 0)
+			.Chunk("FPMV").Motions(Pmv(-1, 0, 0), Pmv(1, 4, 0, FldObject.FLD_MOTION_COMMON))
+			.Chunk("FCAN").I(1, 1, 0).H(0, -1, 1, 0).Bytes();
+		FldObject f = Load("c", map);
+		Assert.Equal(1, f.IsCommonAnimationEnd(0));
+		Assert.Equal(1, f.SetCommonAnimation(0, 1));
+		Assert.Equal(0, f.IsCommonAnimationEnd(0));
+		foreach (float x in new float[] { 0, 0, 0, 2 }) {
+			f.Update();
+			Assert.Equal(x, f.GetMapObjDispPos(0).x, 4);
+		}
+		Term(f);
 	}
 
 	[Fact]

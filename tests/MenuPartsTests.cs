@@ -250,10 +250,13 @@ public class MenuPartsTests
 	{
 		Play.Boot();
 		Assert.Equal(new Vector3(225 * col + 1, 2, 400 * row + 3), eIndent.CalcScreenPosition(indent, 1, 2, 3));
-		// A 100 x 60 window: its box from (0, 0, 0) before Build, centred on it after.
+		// A 100 x 60 window: its box from (0, 0, 0) before Build, centred on it after; a 20 x 10 icon
+		// fills the box's corner of the indent.
 		MenuParts w = MenuParts.CreateWindow0(76, 36);
 		Assert.Equal(new Vector3(50 + 50 * col, 0, -30 + 30 * row), w.CalcBoundsPosition(indent));
+		w.AddIcon(indent, 0, false, 20, 10);
 		w.Build(4, new Vector3(10, 0, 20));
+		Assert.Equal(new Vector3(40 * col, 0, 25 * row), (MeshOf(w).vertices[36] + MeshOf(w).vertices[38]) * 0.5f);
 		w.transform.localScale = new Vector3(2, 1, 2);
 		Assert.Equal(new Vector3(50 * col, 1, 30 * row), w.gameObject.CalcLocalPosition(indent, 0, 1, 0));
 		Assert.Equal(new Vector3(10 + 100 * col, 1, 20 + 60 * row), w.gameObject.CalcPosition(indent, 0, 1, 0));

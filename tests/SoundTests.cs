@@ -94,6 +94,14 @@ public class SoundTests : IDisposable
 		Assert.Equal(1, back[2]);
 		Assert.True(Exists(back[0]));
 		Assert.Equal(Sound.STATE_NONE, Sound.s_state);
+
+		// Music stopped while a tune plays once stays stopped.
+		using (SoundFile("BGM04", 100)) {
+			Sound.PlayBGM(0x1000 + 4);
+		}
+		Sound.StopBGM(0);
+		Play.Frames(1);
+		Assert.Equal(4, Starts().Length);
 	}
 
 	[Fact]

@@ -9,7 +9,7 @@ public class StartTests
 	static IEnumerator Task(List<string> log, string name, IEnumerator child = null)
 	{
 		log.Add(name + "1");
-		yield return (object)child ?? 0;
+		yield return child;
 		log.Add(name + "2");
 	}
 

@@ -88,15 +88,17 @@ class MapData
 		return this;
 	}
 
-	// A motion's header: flag, key count, repeats (-1 for ever), start and repeat delay, end frame.
-	public MapData Mot(int flag, int nkey, int repeat, int delay, int repeatDelay, int end)
+	// A motion's header: flag, key count, repeats (-1 for ever), start and repeat delay, end frame,
+	// the event it belongs to.
+	public MapData Mot(int flag, int nkey, int repeat, int delay, int repeatDelay, int end, int eventId = 0)
 	{
-		return H(flag, nkey, repeat, delay, repeatDelay, 0).I(0, end, 0, delay, repeat);
+		return H(flag, nkey, repeat, delay, repeatDelay, 0).I(0, end, eventId, delay, repeat);
 	}
 
-	// A placed object at x with its model, uid, flags, sequence object and PMV motion.
-	public MapData Obj(float x, int mdl, int uid, int flag, int seq, int pmv)
+	// A placed object at x with its model, uid, flags, sequence object, PMV motion and common
+	// animation table.
+	public MapData Obj(float x, int mdl, int uid, int flag, int seq, int pmv, int canim = -1)
 	{
-		return X(x, 0, 0).I(0).X(0, 0, 0).H(mdl, 0).X(1, 1, 1).I(uid, flag, 0, 0, 0).H(seq, pmv, mdl, seq, pmv, -1, 0, 0);
+		return X(x, 0, 0).I(0).X(0, 0, 0).H(mdl, 0).X(1, 1, 1).I(uid, flag, 0, 0, 0).H(seq, pmv, mdl, seq, pmv, canim, 0, 0);
 	}
 }

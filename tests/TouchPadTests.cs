@@ -92,6 +92,11 @@ public class TouchPadTests
 		}
 		Assert.Equal(new[] { true, true, false, false }, press);
 		Assert.Equal(new[] { true, false, false, false }, toggle);
+		// A canceled touch ends a press as an ended one does.
+		RawPad pad = new RawPad();
+		pad.Set(0, Vector2.zero, Vector2.zero, 0, 1, TouchPhase.Began);
+		pad.Set(0, Vector2.zero, Vector2.zero, 0, 1, TouchPhase.Canceled);
+		Assert.False(pad.bPress);
 	}
 
 	// A diagonal of the eight directions (a straight one: above).

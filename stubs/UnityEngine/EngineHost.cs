@@ -195,7 +195,8 @@ namespace UnityEngine
 		public static int touchCount { get { return s_touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
 		public static Touch GetTouch(int index) { return s_touches[index]; }
-		public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
+		// A key the host presses is held for one frame.
+		public static bool GetKey(KeyCode key) { return s_keysDown.Contains(key); }
 		public static string inputString { get { return s_inputString; } }
 
 		internal static void Enqueue(TouchPhase phase, float x, float y)
