@@ -1293,11 +1293,11 @@ public class FldObject
 	/// </summary>
 	private void save_org_color()
 	{
-		var b_list = m_root_obj.GetComponentsInChildren<Renderer>() ;
+		var renderer_list = m_root_obj.GetComponentsInChildren<Renderer>() ;
 		Color c = Color.white;
 
-		foreach(Renderer b in b_list){
-			Material[] mtl_list = b.materials;
+		foreach(Renderer renderer in renderer_list){
+			Material[] mtl_list = renderer.materials;
 			foreach (Material mtl in mtl_list) {
 				c.a = mtl.color.a;
 				mtl.SetColor("_OrgColor", c);
@@ -2088,17 +2088,17 @@ public class FldObject
 			}
 			else
 			{
-				int dmyval;
+				int shape_id;
 
 				if (btst(obj.flag, FLD_OBJ_FLAG_LOOP))
 				{
-					dmyval = ((FLD_SEQ_KEY)mot.key[0]).shape_id;
+					shape_id = ((FLD_SEQ_KEY)mot.key[0]).shape_id;
 				}
 				else
 				{
-					dmyval = ((FLD_SEQ_KEY)mot.key[mot.nkey - 2]).shape_id;
+					shape_id = ((FLD_SEQ_KEY)mot.key[mot.nkey - 2]).shape_id;
 				}
-				((FLD_SEQ_KEY)mot.key[mot.nkey - 1]).shape_id = dmyval;
+				((FLD_SEQ_KEY)mot.key[mot.nkey - 1]).shape_id = shape_id;
 			}
 
 		}
@@ -2231,12 +2231,12 @@ public class FldObject
 		for (int n = 0; n < m_pam_data.Length; n++)
 		{
 			FLD_PAM_DATA ad = m_pam_data[n];
-			short tmp = ad.clut[ad._cur_key].frame;
+			short key_frames = ad.clut[ad._cur_key].frame;
 			ad._cur_frame += (short)s_seq_frame_rate_step;
 
-			if (ad._cur_frame >= tmp)
+			if (ad._cur_frame >= key_frames)
 			{
-				ad._cur_frame -= tmp;
+				ad._cur_frame -= key_frames;
 				ad._cur_key++;
 				if (ad._cur_key >= ad.nclut)
 				{
@@ -2699,10 +2699,10 @@ public class FldObject
 					break;
 
 				case "FSEQ":
-                    int m_seq_obj_num = file.ReadInt32();
-					m_seq_obj = new FLD_SEQ_OBJ[m_seq_obj_num];
+                    int seq_obj_num = file.ReadInt32();
+					m_seq_obj = new FLD_SEQ_OBJ[seq_obj_num];
 
-					for (int j = 0; j < m_seq_obj_num; j++)
+					for (int j = 0; j < seq_obj_num; j++)
 					{
 						FLD_SEQ_OBJ seq_obj = new FLD_SEQ_OBJ();
 						m_seq_obj[j] = seq_obj;
@@ -2843,10 +2843,10 @@ public class FldObject
 					break;
 
 				case "FCAN":
-					int m_sw_animid_num = file.ReadInt32();
-					m_canim = new FLD_COMMON_ANIM_TBL[m_sw_animid_num];
+					int canim_num = file.ReadInt32();
+					m_canim = new FLD_COMMON_ANIM_TBL[canim_num];
 
-					for (int k = 0; k < m_sw_animid_num; k++)
+					for (int k = 0; k < canim_num; k++)
 					{
 						FLD_COMMON_ANIM_TBL anim_tbl = new FLD_COMMON_ANIM_TBL();
 						m_canim[k] = anim_tbl;
@@ -2858,7 +2858,7 @@ public class FldObject
 
 					// The data arrays are allocated again here, replacing the ones from the first
 					// pass.
-					for (int k = 0; k < m_sw_animid_num; k++)
+					for (int k = 0; k < canim_num; k++)
 					{
 						FLD_COMMON_ANIM_TBL anim_tbl = m_canim[k];
 						anim_tbl.data = new FLD_COMMON_ANIM_DATA[anim_tbl.ndata];
@@ -2876,8 +2876,8 @@ public class FldObject
 					break;
 
 				case "FSRA":	//マテリアルアニメーションのデータのチャンクだ。
-					int s_n = file.ReadInt32();
-					m_sra_mot = ReadMotion(file, s_n, KEY_TYPE.SRA);
+					int nsra = file.ReadInt32();
+					m_sra_mot = ReadMotion(file, nsra, KEY_TYPE.SRA);
 					break;
 				default:
 					Debug.LogError("ChunkError:" + file.getIDString());
