@@ -336,12 +336,12 @@ public class FldObject
 
 	public static bool btst(int x, int mask)
 	{
-		return (x & (int)mask) != 0;
+		return (x & mask) != 0;
 	}
 
 	public static void bset(ref int x, int mask)
 	{
-		x |= (int)mask;
+		x |= mask;
 	}
 
 	public static void bset(ref short x, int mask)
@@ -351,7 +351,7 @@ public class FldObject
 
 	public static void bclr(ref int x, int mask)
 	{
-		x &= ~((int)mask);
+		x &= ~mask;
 	}
 
 	public static void bclr(ref short x, int mask)
@@ -1616,7 +1616,7 @@ public class FldObject
 	int fld_motion_update(FLD_MOTION mot, KEY_TYPE key_type, FLD_MAP_OBJ obj)
 	{
 		FLD_KEY key1, key2;
-		int end = (int)(-1);
+		int end = -1;
 		FLD_KEY[] key_data = mot.key;
 
 		// Common motions read their keys from the object's own clone. So obj must not be null when
