@@ -29,14 +29,14 @@ public class FbxObject {
     /// Walks the whole hierarchy depth-first so SetColor reaches every renderer's materials, not
     /// only the root's.
     /// </summary>
-    public void MaterialScan(List<Material> list, Transform a) {
-	if(a.renderer != null && a.renderer.materials != null) {
-	    foreach(Material m in a.renderer.materials) {		
+    public void MaterialScan(List<Material> list, Transform node) {
+	if(node.renderer != null && node.renderer.materials != null) {
+	    foreach(Material m in node.renderer.materials) {		
 		list.Add(m);
 	    }
 	}
-	foreach(Transform m in a) {
-	    MaterialScan(list,m);
+	foreach(Transform child in node) {
+	    MaterialScan(list,child);
 	}
     }
 

@@ -22,7 +22,7 @@ public class FontSizeDumper : MonoBehaviour {
 	private void Start() {
 		CharacterInfo c = new CharacterInfo();
 		string str = string.Empty;
-		byte[] chars = new byte[256];
+		byte[] widths = new byte[256];
 		char ch;
 		string textstr = m_textfile.text.Replace( System.Environment.NewLine, string.Empty );
 		for (int i = 0 ; i < textstr.Length; ++i) {
@@ -33,14 +33,14 @@ public class FontSizeDumper : MonoBehaviour {
 				// Codes 0 to 255 fill the byte table; wider characters stay out of it, and widths
 				// above 255 wrap when cast to byte.
 				if ( 0 <= code && code < 256 ) {
-					chars[code] = (byte)c.width;
+					widths[code] = (byte)c.width;
 				}
 			}
 		}
 		
 		File.WriteAllText( Application.dataPath+"/"+m_target.name+".csv", str, Encoding.Unicode );
 
-		File.WriteAllBytes( Application.streamingAssetsPath+"/"+m_target.name+".dat", chars );
+		File.WriteAllBytes( Application.streamingAssetsPath+"/"+m_target.name+".dat", widths );
 	}
 
 }

@@ -39,8 +39,8 @@ public class ObbDownloadRes : MonoBehaviour {
 		List<GameObject>		lst,
 		Transform				parent = null) {
 
-		int				btmp = rb.ReadInt32();
-		switch(btmp) {
+		int				kind = rb.ReadInt32();
+		switch(kind) {
 		case 0: case 1: {
 			GameObject	ro = new GameObject();
 			MeshFilter	rf = ro.AddComponent<MeshFilter>();
@@ -78,7 +78,7 @@ public class ObbDownloadRes : MonoBehaviour {
 			rm.triangles = p;
 			rm.RecalculateBounds();
 
-			if(btmp == 1) {
+			if(kind == 1) {
 				ro.AddComponent<MeshCollider>();
 				rr.material = Instantiate(materials[1]) as Material;
 			}
@@ -87,7 +87,7 @@ public class ObbDownloadRes : MonoBehaviour {
 			}
 			rf.mesh = rm;
 
-			for(int num = rb.ReadInt32();num == 1;num = rb.ReadInt32()) {
+			for(int more = rb.ReadInt32();more == 1;more = rb.ReadInt32()) {
 				ReadMeshCaptureData(
 					rb,
 					font,
