@@ -233,23 +233,23 @@ public static class SceneCamera {
 		}
 
 		public void Apply() {
-			SceneCamera.Setup();
-			SceneCamera.SetFOV2(this.fov);
-			SceneCamera.SetAngleDeg(this.GetAngleVector());
-			SceneCamera.SetDistance(this.distance);
-			SceneCamera.SetNear(this.near);
-			SceneCamera.SetFar(this.far);
-			SceneCamera.SetScaleW(this.scaleW);
-			SceneCamera.SetTargetCamera(this.targetCamera);
-			SceneCamera.SetViewAndCenterY(view, yOffset);
+			Setup();
+			SetFOV2(fov);
+			SetAngleDeg(GetAngleVector());
+			SetDistance(distance);
+			SetNear(near);
+			SetFar(far);
+			SetScaleW(scaleW);
+			SetTargetCamera(targetCamera);
+			SetViewAndCenterY(view, yOffset);
 			if(bBGClear)
 			{
-				if(SceneCamera.s_clearPlane == null)
+				if(s_clearPlane == null)
 				{
 					if(s_bFixAdrendo)
 					{
-						Mesh mesh = (SceneCamera.s_clearPlane = new GameObject()).AddComponent<MeshFilter>().mesh;
-						MeshRenderer	rr	= SceneCamera.s_clearPlane.AddComponent<MeshRenderer>();
+						Mesh mesh = (s_clearPlane = new GameObject()).AddComponent<MeshFilter>().mesh;
+						MeshRenderer	rr	= s_clearPlane.AddComponent<MeshRenderer>();
 
 						Vector3[]	vtx		= new Vector3[8];
 						Color32[]	col		= new Color32[8];
@@ -258,8 +258,8 @@ public static class SceneCamera {
 #else
 						float	oneDotH		= 1f / 640f;
 #endif
-						float	upRect		= (SceneCamera.l_camera.rect.y + SceneCamera.l_camera.rect.height) * 2f - 1f - oneDotH;
-						float	downRect	= SceneCamera.l_camera.rect.y * 2f - 1f + oneDotH;
+						float	upRect		= (l_camera.rect.y + l_camera.rect.height) * 2f - 1f - oneDotH;
+						float	downRect	= l_camera.rect.y * 2f - 1f + oneDotH;
 
 						Material	mate	= new Material(Shader.Find("BackColor"));
 
@@ -285,12 +285,12 @@ public static class SceneCamera {
 						};
 
 						rr.material = mate;
-						s_clearPlane.layer = 8;
+						s_clearPlane.layer = CONST.LAYER_MENU;
 					}
 					else
 					{
-						Camera cam = (SceneCamera.s_clearPlane = new GameObject())	.AddComponent<Camera>();
-						cam.depth	= SceneCamera.l_camera.depth - 1f;
+						Camera cam = (s_clearPlane = new GameObject())	.AddComponent<Camera>();
+						cam.depth	= l_camera.depth - 1f;
 						cam.cullingMask	= 0;
 						cam.clearFlags	= CameraClearFlags.SolidColor;
 						cam.backgroundColor = Color.black;
@@ -300,19 +300,19 @@ public static class SceneCamera {
 			}
 			else
 			{
-				if(SceneCamera.s_clearPlane != null)
+				if(s_clearPlane != null)
 				{
 					if(s_bFixAdrendo)
 					{
-						MeshFilter	rmf	= SceneCamera.s_clearPlane.GetComponent<MeshFilter>();
-						MeshRenderer	rr	= SceneCamera.s_clearPlane.GetComponent<MeshRenderer>();
+						MeshFilter	rmf	= s_clearPlane.GetComponent<MeshFilter>();
+						MeshRenderer	rr	= s_clearPlane.GetComponent<MeshRenderer>();
 
 						Object.Destroy(rmf.mesh);
 						Object.Destroy(rmf);
 						Object.Destroy(rr.material);
 						Object.Destroy(rr);
 					}
-					Object.Destroy(SceneCamera.s_clearPlane);
+					Object.Destroy(s_clearPlane);
 				}
 			}
 		}
