@@ -57,7 +57,7 @@ public class Staffroll : MonoBehaviour
     mr.materials = m_materials;
     // The mesh starts hidden; SetVisible on the port is what shows it.
     mr.enabled = false;
-    gameObject.layer = 8;
+    gameObject.layer = CONST.LAYER_MENU;
 
     // Both textures are cleared to transparent black so nothing left over appears before native
     // code draws into them.
