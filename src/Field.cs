@@ -143,7 +143,7 @@ public static class Field {
 	m_objRot.eulerAngles = new Vector3(90f,0,0);
 	m_uv = new Vector2[c_vtxsNum];
 	// メインカメラを止めておく.
-	(MainLoop.m_camera as Camera).enabled = false;
+	MainLoop.m_camera.enabled = false;
 	// カメラ.
 	m_camera = new GameObject().AddComponent<Camera>();
 	m_camera.orthographic = true;
@@ -162,11 +162,11 @@ public static class Field {
 	m_camera.transform.Rotate(90.0f, 0, 0);
 	m_camera.gameObject.layer = c_layer;
 	m_texture = Resources.Load("Field/field",typeof(Texture2D)) as Texture2D;
-	m_uvone = c_vtxOneF / (float)m_texture.width;
+	m_uvone = c_vtxOneF / m_texture.width;
 	m_texGrid = m_texture.width / c_partsSize;
 
 	m_uvAdjust = c_uvAdjustZero;
-	m_uvAdjustBase = 1f/(float)m_texture.height * 0.125f*4;
+	m_uvAdjustBase = 1f/m_texture.height * 0.125f*4;
 
 	m_field = new GameObject();
 	m_field.name = "Field";
@@ -280,7 +280,7 @@ public static class Field {
 	m_uv = null;
 
 	// メインカメラをもとに戻しておく.
-	(MainLoop.m_camera as Camera).enabled = true;
+	MainLoop.m_camera.enabled = true;
     }
 
     static Vector2 m_cpos = Vector2.zero;

@@ -260,7 +260,7 @@ public class ObbDownloadRes : MonoBehaviour {
 		Mesh		rmPrg		= s_rmPrg.mesh;
 		Vector3[]	vtx			= rmPrg.vertices;
 
-		float		x			= -197f + 394f * (float)value * 0.01f;
+		float		x			= -197f + 394f * value * 0.01f;
 
 		vtx[1].x = x;
 		vtx[2].x = x;
