@@ -106,8 +106,7 @@ public class Sound
 		if (m_isInitialized == true) return true;
 
 		const string datFileFullPath = @"";
-		var ret = SdSoundSystem_Create(datFileFullPath);
-		if (ret < 0) return false;
+		if (SdSoundSystem_Create(datFileFullPath) < 0) return false;
 
 		int intervalTimeMSec = 16;
 		int priority = -1;
