@@ -379,7 +379,7 @@ public partial class MenuPortItemTable
     public static MenuParts Sub_BackButton(MenuPortItem item, bool bExternalToggle = false)
     {
         // The button code is 1024 when toggled externally and 32 (PAD_B) otherwise.
-        MenuParts p = MenuParts.CreateButton(MENU_SINGLE_BUTTON_H, 23.5f, -1, bExternalToggle?(short)1024:(short)32);
+        MenuParts p = MenuParts.CreateButton(MENU_SINGLE_BUTTON_H, 23.5f, -1, bExternalToggle?(short)1024:PAD_B);
         p.m_externalToggle = bExternalToggle;
         p.ChangeParts(3, false);
         p.AddIcon(4, 0, 4, 0, 11, false, 1.3f);
@@ -474,13 +474,13 @@ public partial class MenuPortItemTable
         MenuParts.APPLY_HERO = 1;
         p.AddTextMesh(new Vector3(57.5f, 4, -145), 8, TextAlignment.Center, TextAnchor.UpperCenter, 1.09f);				// MP
 
-        short ii = item.AddParts(p, false);
+        short frameNo = item.AddParts(p, false);
         // Param slots 1–4 map to the frame's text meshes in the order they were added, so the
         // AddTextMesh order above must not change.
-        item.SetTableForItemParam(no, 1, ii, 1);	// 名前
-        item.SetTableForItemParam(no, 2, ii, 2);	// HP
-        item.SetTableForItemParam(no, 3, ii, 3);	// RED
-        item.SetTableForItemParam(no, 4, ii, 4);	// MP
+        item.SetTableForItemParam(no, 1, frameNo, 1);	// 名前
+        item.SetTableForItemParam(no, 2, frameNo, 2);	// HP
+        item.SetTableForItemParam(no, 3, frameNo, 3);	// RED
+        item.SetTableForItemParam(no, 4, frameNo, 4);	// MP
 
         MenuParts icon = MenuParts.Create(2);
         icon.AddIcon(0, 0, 0, 0, 0, true, 0.3f);
@@ -488,19 +488,19 @@ public partial class MenuPortItemTable
         item.SetTableForItemParam(no, 0, item.AddParts(icon, false), 0);	// アイコン
 
 
-        MenuPortItemTable.BattleBar m = new BattleBar(bar.AddBar(0, 4, 8, 0, 0, 28, 66, 2));
+        BattleBar gauge = new BattleBar(bar.AddBar(0, 4, 8, 0, 0, 28, 66, 2));
         bar.AddBar(0, 6, -1, 0, 0, 0, 66, 2);
         // The red bar is applied only after the damage shake ends.
-        p.m_shakeEndCallback = m.RedApply;
+        p.m_shakeEndCallback = gauge.RedApply;
         bar.Build(4, 6, 0, 0, 0, null);
         // The bar is parented to the frame rather than built standalone so it inherits the frame's
         // blinking.
         bar.transform.parent = p.transform;	// 点滅を効かせるためにそのまま単独では書かない
         bar.transform.localPosition = new Vector3(58, 4, -111.915f);
-        short ee = item.AddParts(bar, false);
+        short barNo = item.AddParts(bar, false);
         // Slot 5 holds the BattleBar object itself, used for the shake, not a part index.
-        item.SetTableForItemParam(no, 5, m);		// 手ぶれのための指定
-        item.SetTableForItemParam(no, 6, ee, 1);
+        item.SetTableForItemParam(no, 5, gauge);		// 手ぶれのための指定
+        item.SetTableForItemParam(no, 6, barNo, 1);
 
         p.transform.parent = parent;
 
@@ -567,8 +567,8 @@ public partial class MenuPortItemTable
         short no = item.AddParts(action, false);
         // The code table maps the button id to its part index, which is its selection number.
         item.SetTableForCode(buttonId, no);	// 選択番号
-        item.SetTableForItemParam(buttonId, (short)0, no, 1);
-        item.SetTableForItemParam(buttonId, (short)1, no, 2);
+        item.SetTableForItemParam(buttonId, 0, no, 1);
+        item.SetTableForItemParam(buttonId, 1, no, 2);
     }
 
     ////////////////////////////////////////////////////////////////////////////////////////////////////////
