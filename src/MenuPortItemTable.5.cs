@@ -107,18 +107,18 @@ public partial class MenuPortItemTable
 		BackColor.SetColor (Color.black, 0);
 
 		//codeテーブル
-		item.SetTableForCode (13, (short code2) => {
+		item.SetTableForCode (13, (short mode) => {
 			// A nonzero code shows the twelve entry buttons and hides the headings. Zero does the
 			// opposite, so only one of the two groups is visible at a time.
-			bool	flag = ((code2 == 0) ? false : true);
+			bool	visible = ((mode == 0) ? false : true);
 			int		i;
 			for (i = 0; i < 12; i ++) {
-				list[i].SetActiveRecursively (flag);
+				list[i].SetActiveRecursively (visible);
 			}
-			flag = (!flag);
+			visible = (!visible);
 			// i continues from 12, so this loop covers only the heading slots 12-14.
 			for (; i < 15; i ++) {
-				list[i].SetActiveRecursively (flag);
+				list[i].SetActiveRecursively (visible);
 			}
 		});
 
@@ -141,7 +141,7 @@ public partial class MenuPortItemTable
 		parent.Build (0, eIndent.CalcPosition(MenuMessage.m_window.gameObject, 0, -2f, 0f, 94f), null);
 
 		//表示文字列
-		parent.AddTextMesh (new Vector3 (105f, 4f, -21f), MenuPortItemTable.TEXT_SIZE, TextAlignment.Center, TextAnchor.UpperCenter, 1f);
+		parent.AddTextMesh (new Vector3 (105f, 4f, -21f), TEXT_SIZE, TextAlignment.Center, TextAnchor.UpperCenter, 1f);
 		parent.AddTextMesh (new Vector3 (15f, 4f, -49f), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
 
 		//コード
@@ -229,47 +229,47 @@ public partial class MenuPortItemTable
 	public static MenuPortItem Make_ShopBuy (short port, short type) {
 		MenuPortItem	item = new MenuPortItem (port, type);
 		MenuParts		parent;
-		float			ub, ut;
+		float			rowY, rowStep;
 		// Type 0 and type 1 differ only in frame, title height, row start and row pitch. Every
 		// text is added in the same order, so the param indices registered below apply to both.
 		if (type == 0) {
 			parent = MenuParts.CreateBuildFrameParts (225, 6, 0f, 0f, -2f, false, false);
 			//タイトル
-			var us = 472f;
-			ub = 393f;
-			ut = MONSTER_NAME_UP_SIZE;
-			var uu = 404.5f;
-			var uv = 3.07f;
+			var titleY = 472f;
+			rowY = 393f;
+			rowStep = 58f;
+			var headY = 404.5f;
+			var headLineSpace = 3.07f;
 		
 			if (GetLangages.m_langagesNumber <= 2) {
-				parent.AddTextMesh (new Vector3 (48f, 4f, us), 9f, TextAlignment.Left, TextAnchor.MiddleCenter, 1.25f);
+				parent.AddTextMesh (new Vector3 (48f, 4f, titleY), 9f, TextAlignment.Left, TextAnchor.MiddleCenter, 1.25f);
 			} else {
-				parent.AddTextMesh (new Vector3 (18.5f, 4f, us), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.25f);
+				parent.AddTextMesh (new Vector3 (18.5f, 4f, titleY), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.25f);
 			}
-			parent.AddTextMesh (new Vector3 (192f, 4f, uu), 9f, TextAlignment.Center, TextAnchor.UpperCenter, uv);//単価
-			parent.AddTextMesh (new Vector3 (252f, 4f, uu), 9f, TextAlignment.Center, TextAnchor.UpperCenter, uv);//在庫
-			parent.AddTextMesh (new Vector3 (452f - 9.5f, 4f, uu), 9f, TextAlignment.Right, TextAnchor.UpperRight, uv);//所持数
+			parent.AddTextMesh (new Vector3 (192f, 4f, headY), 9f, TextAlignment.Center, TextAnchor.UpperCenter, headLineSpace);//単価
+			parent.AddTextMesh (new Vector3 (252f, 4f, headY), 9f, TextAlignment.Center, TextAnchor.UpperCenter, headLineSpace);//在庫
+			parent.AddTextMesh (new Vector3 (452f - 9.5f, 4f, headY), 9f, TextAlignment.Right, TextAnchor.UpperRight, headLineSpace);//所持数
 		} else {
 			parent = MenuParts.CreateBuildFrameParts (226, 6, 0f, 0f, -2f, false, false);
 			//タイトル
-			ut = 52f;
+			rowStep = 52f;
 
-			var us = 472f - 151f;
-			ub = 252f;
-			var uu = 404.5f - 141f;
-			// The text scale shrinks in proportion to the row pitch. With pitch 52, uv = 3.07 × 52
-			// / MONSTER_NAME_UP_SIZE.
-			var uv = 3.07f * ut / MenuPortItemTable.MONSTER_NAME_UP_SIZE;
+			var titleY = 472f - 151f;
+			rowY = 252f;
+			var headY = 404.5f - 141f;
+			// The line spacing shrinks in proportion to the row pitch. With pitch 52, headLineSpace =
+			// 3.07 × 52 / 58, 58 being the pitch of type 0.
+			var headLineSpace = 3.07f * rowStep / 58f;
 		
 			if (GetLangages.m_langagesNumber <= 2) {
-				parent.AddTextMesh (new Vector3 (48f, 4f, us), 9f, TextAlignment.Left, TextAnchor.MiddleCenter, 1.25f);
+				parent.AddTextMesh (new Vector3 (48f, 4f, titleY), 9f, TextAlignment.Left, TextAnchor.MiddleCenter, 1.25f);
 			} else {
-				parent.AddTextMesh (new Vector3 (18.5f, 4f, us), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.25f);
+				parent.AddTextMesh (new Vector3 (18.5f, 4f, titleY), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.25f);
 			}
 
-			parent.AddTextMesh (new Vector3 (192f, 4f, uu), 9f, TextAlignment.Center, TextAnchor.UpperCenter, uv);//単価
-			parent.AddTextMesh (new Vector3 (252f, 4f, uu), 9f, TextAlignment.Center, TextAnchor.UpperCenter, uv);//在庫
-			parent.AddTextMesh (new Vector3 (452f - 9.5f, 4f, uu), 9f, TextAlignment.Right, TextAnchor.UpperRight, uv);//所持数
+			parent.AddTextMesh (new Vector3 (192f, 4f, headY), 9f, TextAlignment.Center, TextAnchor.UpperCenter, headLineSpace);//単価
+			parent.AddTextMesh (new Vector3 (252f, 4f, headY), 9f, TextAlignment.Center, TextAnchor.UpperCenter, headLineSpace);//在庫
+			parent.AddTextMesh (new Vector3 (452f - 9.5f, 4f, headY), 9f, TextAlignment.Right, TextAnchor.UpperRight, headLineSpace);//所持数
 		}
 
 		short coid = item.AddParts (parent);	//最初
@@ -278,10 +278,9 @@ public partial class MenuPortItemTable
 		item.SetTableForItemParam (6, 2, coid, 3);	//在庫
 		item.SetTableForItemParam (6, 3, coid, 4);	//所持数
 		//ボタン
-		var num = 6;
-		for (short i = 0; i < num; i ++) {
-			// Row i sits at ub - ut × i. For type 1 that gives y = 252, 200, 148 … 0 for i = 0-5.
-			Sub_ShopBuyButton (item, parent, ub - ut * (float)(i), i, true);
+		for (short i = 0; i < 6; i ++) {
+			// Row i sits at rowY - rowStep × i. For type 1 that gives y = 252, 200, 148 … 0 for i = 0-5.
+			Sub_ShopBuyButton (item, parent, rowY - rowStep * i, i, true);
 		}
 
 		Sub_BackButton (item, false).transform.parent = parent.transform;
@@ -309,7 +308,7 @@ public partial class MenuPortItemTable
 		// This is a static flag that is set after the build and is not reset here.
 		MenuParts.APPLY_HERO = 1;
 
-		but.AddTextMesh (new Vector3 (24f, 4f, 31f), MenuPortItemTable.TEXT_SIZE, TextAlignment.Center, TextAnchor.UpperCenter, 1f);
+		but.AddTextMesh (new Vector3 (24f, 4f, 31f), TEXT_SIZE, TextAlignment.Center, TextAnchor.UpperCenter, 1f);
 		but.AddTextMesh (new Vector3 (-64f, 4f, -3.5f), 9f, TextAlignment.Left   , TextAnchor.UpperLeft, 1.1f);
 		but.AddTextMesh (new Vector3 (-64f, 4f, -24.5f), 9f, TextAlignment.Left   , TextAnchor.UpperLeft, 1.1f);//HP
 		but.AddTextMesh (new Vector3 (-75.5f, 4f, 46f), 9f, TextAlignment.Left   , TextAnchor.UpperLeft, 1f);
@@ -357,30 +356,30 @@ public partial class MenuPortItemTable
 	public static MenuPortItem Make_ShopBuyInfo (short port, short type) {
 		MenuPortItem	item = new MenuPortItem (port, type);
 		MenuParts		parent;
-		var x65 = 0f;
-		var y05 = 0f;
+		var upperShift = 0f;
+		var buttonShift = 0f;
 
 		if (type == 0) {
 			parent = MenuParts.CreateBuildFrameParts (228, 6, 0f, 0f, -2f, false, false);
 		} else {
 			parent = MenuParts.CreateBuildFrameParts (229, 6, 0f, 0f, -2f, false, false);
-			x65 = 247f;
+			upperShift = 247f;
 			// Type 1 shifts every title text down by 247 and the character buttons down by 220.
 			// This fits the smaller type-1 frame.
-			y05 = 220f;
+			buttonShift = 220f;
 		}
 
 		//タイトル
 		if (GetLangages.m_langagesNumber <= 2) {
-			parent.AddTextMesh (new Vector3 (48f + 0.5f, 4f, 472f - x65), (GetLangages.m_langagesNumber == 1) ? MenuPortItemTable.TEXT_SIZE3 : 9f, TextAlignment.Left, TextAnchor.MiddleCenter, 1.25f);
+			parent.AddTextMesh (new Vector3 (48f + 0.5f, 4f, 472f - upperShift), (GetLangages.m_langagesNumber == 1) ? TEXT_SIZE3 : 9f, TextAlignment.Left, TextAnchor.MiddleCenter, 1.25f);
 		} else {
-			parent.AddTextMesh (new Vector3 (18.5f, 4f, 472f - x65), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.25f);
+			parent.AddTextMesh (new Vector3 (18.5f, 4f, 472f - upperShift), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.25f);
 		}
-		parent.AddTextMesh (new Vector3 (176f, 4f, 497.5f - x65), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1.25f);
+		parent.AddTextMesh (new Vector3 (176f, 4f, 497.5f - upperShift), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1.25f);
 
 		//在庫
-		parent.AddTextMesh (new Vector3 (140f + 0.5f, 4f, 458.5f - x65), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.1f);//stock-x
-		parent.AddTextMesh (new Vector3 (269f, 4f, 472f - x65), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.25f);//stock-v
+		parent.AddTextMesh (new Vector3 (140f + 0.5f, 4f, 458.5f - upperShift), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.1f);//stock-x
+		parent.AddTextMesh (new Vector3 (269f, 4f, 472f - upperShift), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.25f);//stock-v
 			
 		parent.AddTextMesh (new Vector3 (11.5f, 4f, MONSTER_NAME_UP_SIZE), 9f, TextAlignment.Left  , TextAnchor.UpperLeft , 1.25f);//ﾓﾝﾊﾞｰ名
 
@@ -395,12 +394,12 @@ public partial class MenuPortItemTable
 		Sub_ShopPageing (item, parent, code, 4, 5, 4);
 		MenuParts	icon = MenuParts.Create (0);
 		icon.AddIcon (0, 0f, 0f, 0f, 0, true, 0.9f);
-		icon.Build (4, 6, 117f, 4f, 458.5f - x65, ((MenuParts)parent).transform);
+		icon.Build (4, 6, 117f, 4f, 458.5f - upperShift, parent.transform);
 		item.SetTableForItemParam (4, 6, item.AddParts (icon), 0);
 
 		//ボタン(ユーザーが選択したキャラのみ決定Icon着く)
-		Sub_ShopCharaButton (item, parent, 0, -SHOP_CHARA_X, 345f - y05);
-		Sub_ShopCharaButton (item, parent, 1,  SHOP_CHARA_X, 345f - y05);
+		Sub_ShopCharaButton (item, parent, 0, -SHOP_CHARA_X, 345f - buttonShift);
+		Sub_ShopCharaButton (item, parent, 1,  SHOP_CHARA_X, 345f - buttonShift);
 		// Only type 0 has room for the second row of two character buttons.
 		if (type == 0) {
 			Sub_ShopCharaButton (item, parent, 2, -SHOP_CHARA_X, 340 + 21f - 17f - 139f);
@@ -424,7 +423,7 @@ public partial class MenuPortItemTable
 		but.AddIcon (new Vector3 (5.5f, 2f, -33f), 3, false, 192f, 24f);
 
 		// Items stack 77 units apart: no 0 sits at y = 386 and no 3 at y = 155.
-		but.Build (4, 8, -146f, 4f, (386f - 77f * (float)(no)), parent);//テキストリストの下の隙間（親に対して相対）
+		but.Build (4, 8, -146f, 4f, (386f - 77f * no), parent);//テキストリストの下の隙間（親に対して相対）
 		but.AddTextMesh (new Vector3 (-38f, 4f, 11.5f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.05f);		//テキスト
 		but.AddTextMesh (new Vector3 (-78f,	4f,  2.5f), 9f, TextAlignment.Left, TextAnchor.MiddleCenter, 1f);	//Hint
 		but.AddTextMesh (new Vector3 (  0f,	4f,  -21.5f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);	//購入中アイコンの下に小さめテキスト
@@ -473,10 +472,10 @@ public partial class MenuPortItemTable
 		item.SetTableForItemParam (4, 0, item.AddParts (title), 0);	//アイテム数
 		// A zero code puts the title at the top position (y 472). Any other code moves it to the
 		// alternate x and to y 282.5.
-		item.SetTableForCode (4, (short code2) => {
+		item.SetTableForCode (4, (short code) => {
 			// Only the position's y is kept. x and depth are recomputed for each layout.
 			var pos = title.transform.position;
-			if (code2 == 0) {
+			if (code == 0) {
 				pos = eIndent.CalcScreenPosition (6, x, pos.y, 472f);
 			} else {
 				pos = eIndent.CalcScreenPosition (6, x2, pos.y, 282.5f);
