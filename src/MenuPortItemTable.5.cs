@@ -174,7 +174,7 @@ public partial class MenuPortItemTable
 		//コード
 		item.SetTableForItemParam (6, 0, parent.m_list[1]);
 
-		Sub_ShopButton (item, parent, TEXT_SIZE, 0, -95.700005f, SHOP_YROOT, SHOP_BTN_W);
+		Sub_ShopButton (item, parent, TEXT_SIZE, 0, -SHOP_XDIF2, SHOP_YROOT, SHOP_BTN_W);
 		Sub_ShopButton (item, parent, TEXT_SIZE, 1, SHOP_XDIF2, SHOP_YROOT, SHOP_BTN_W);
 
 		Sub_ShopAbort (item, parent, TEXT_SIZE);
@@ -292,7 +292,7 @@ public partial class MenuPortItemTable
 	//-------------------------------------------------------
 	private static void Sub_ShopCharaButton (MenuPortItem item, MenuParts parent, short no, float x, float y) {
 		//-------------------------------------------------------------
-		MenuParts but = MenuParts.CreateButton (128f, MONSTER_Y0_LIMIT, no, 16);
+		MenuParts but = MenuParts.CreateButton (128f, 69f, no, 16);
 		but.ChangeParts (1);
 		but.AddIcon (0, 10f, 2f, -4f, 0, false, 1f);//顔
 	
@@ -381,7 +381,7 @@ public partial class MenuPortItemTable
 		parent.AddTextMesh (new Vector3 (140f + 0.5f, 4f, 458.5f - upperShift), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.1f);//stock-x
 		parent.AddTextMesh (new Vector3 (269f, 4f, 472f - upperShift), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.25f);//stock-v
 			
-		parent.AddTextMesh (new Vector3 (11.5f, 4f, MONSTER_NAME_UP_SIZE), 9f, TextAlignment.Left  , TextAnchor.UpperLeft , 1.25f);//ﾓﾝﾊﾞｰ名
+		parent.AddTextMesh (new Vector3 (11.5f, 4f, 58f), 9f, TextAlignment.Left  , TextAnchor.UpperLeft , 1.25f);//ﾓﾝﾊﾞｰ名
 
 		//1-5はイメージ、6は決定チェック
 		short	code = item.AddParts (parent);		//最初
@@ -618,7 +618,7 @@ public partial class MenuPortItemTable
 	//-------------------------------------------------------
 	private static Transform Sub_ShopButton (MenuPortItem item, MenuParts parent, float fontSize, short bid, float x, float y, float w = SHOP_BTN_W) {
 		// Button parameter 0 points at the button's text mesh 1, the label added just above.
-		MenuParts but = MenuParts.CreateButton (w, 24, bid, 16);
+		MenuParts but = MenuParts.CreateButton (w, SHOP_BTN_H, bid, 16);
 		but.Build (4, 7, x, 4f, y, parent.transform);
 		but.AddTextMesh (new Vector3 (0f, 4f, 0f), fontSize, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
 		item.SetTableForItemParam (bid, 0, item.AddParts (but), 1);
@@ -628,7 +628,7 @@ public partial class MenuPortItemTable
 	//ショップの戻る
 	//-------------------------------------------------------
 	private static void Sub_ShopAbort (MenuPortItem item, MenuParts parent, float textSize) {
-		MenuParts but = MenuParts.CreateButton (100f, 24, 0, MENU_SINGLE_BUTTON_H);
+		MenuParts but = MenuParts.CreateButton (100f, SHOP_BTN_H, 0, PAD_B);
 		but.Build (4, 7, 152.5f, 4f, 33.5f, parent.transform);
 		but.AddTextMesh (new Vector3 (0f, 4f, 0f), textSize, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
 		// Param group 5 is used for the abort button, separate from the shop buttons' bid groups 0

@@ -32,13 +32,13 @@ public partial class MenuPortItemTable {
 			if (code == 0) {
 				Sub_ShopButton(item, parts, TEXT_SIZE3, 0, -111.5f, 170.75f, 177.1f);
 				Sub_ShopButton(item, parts, TEXT_SIZE3, 1,  111.5f, 170.75f, 177.1f);
-				Sub_ShopButton(item, parts, TEXT_SIZE3, 2, -145.0f, 106.25f, SHOP_BTN_W);
+				Sub_ShopButton(item, parts, TEXT_SIZE3, 2, -SHOP_XDIF, 106.25f, SHOP_BTN_W);
 				Sub_ShopButton(item, parts, TEXT_SIZE3, 3,    0.0f, 106.25f, SHOP_BTN_W);
 				Sub_ShopButton(item, parts, TEXT_SIZE3, 4,  SHOP_XDIF, 106.25f, SHOP_BTN_W);
 			}
 			else {
 				Sub_ShopButton(item, parts, TEXT_SIZE3, 0,    0.0f, 170.75f, 177.1f);
-				Sub_ShopButton(item, parts, TEXT_SIZE3, 1, -145.0f, 106.25f, SHOP_BTN_W);
+				Sub_ShopButton(item, parts, TEXT_SIZE3, 1, -SHOP_XDIF, 106.25f, SHOP_BTN_W);
 				Sub_ShopButton(item, parts, TEXT_SIZE3, 2,    0.0f, 106.25f, SHOP_BTN_W);
 				Sub_ShopButton(item, parts, TEXT_SIZE3, 3,  SHOP_XDIF, 106.25f, SHOP_BTN_W);
 			}
@@ -71,10 +71,10 @@ public partial class MenuPortItemTable {
 		Sub_ShopPageing(item, parts, n, 4, 2, 4);
 
 
-		Sub_ShopCharaButton(item, parts, 0, -104f, 295f);
-		Sub_ShopCharaButton(item, parts, 1,  104f, 295f);
-		Sub_ShopCharaButton(item, parts, 2, -104f, 169f);
-		Sub_ShopCharaButton(item, parts, 3,  104f, 169f);
+		Sub_ShopCharaButton(item, parts, 0, -SHOP_CHARA_X, 295f);
+		Sub_ShopCharaButton(item, parts, 1,  SHOP_CHARA_X, 295f);
+		Sub_ShopCharaButton(item, parts, 2, -SHOP_CHARA_X, 169f);
+		Sub_ShopCharaButton(item, parts, 3,  SHOP_CHARA_X, 169f);
 
 		Sub_BackButton(item, false).transform.parent = parts.transform;
 
@@ -137,7 +137,7 @@ public partial class MenuPortItemTable {
 	}
 
 	public static void Sub_StartMenuButtonLong(MenuPortItem item, Transform parent, short bid, float yPos) {
-		MenuParts	parts	= MenuParts.CreateButton(390f, 18f, bid, 16);
+		MenuParts	parts	= MenuParts.CreateButton(START_BTN_W, START_BTN_H, bid, 16);
 
 
 		parts.Build(4, 7, 0f, 4, yPos, parent);
@@ -185,14 +185,14 @@ public partial class MenuPortItemTable {
 		MenuParts		parts;
 
 
-		parts = MenuParts.CreateButton(32f, 23.5f, -1, MENU_SINGLE_BUTTON_H);
+		parts = MenuParts.CreateButton(32f, 23.5f, -1, PAD_B);
 		parts.ChangeParts(3, false, false);
 		parts.AddIcon(4, 0f, 4f, 0f, 21, false, 1.3f);
 		parts.Build(4, 6, 412.5f, 4, 34f, null);
 		item.AddParts(parts, false);					// 戻るボタン
 
 
-		parts = MenuParts.CreateButton(MONSTER_Y1_LIMIT, 23.5f, 8, 16);
+		parts = MenuParts.CreateButton(129f, 23.5f, 8, 16);
 		parts.Build(4, 7, 66.5f, 4, 34f, frame.transform);
 		parts.AddTextMesh(new Vector3(0f, 4, 0f), TEXT_SIZE, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
 
@@ -221,7 +221,7 @@ public partial class MenuPortItemTable {
 	}
 
 	private static void Sub_StartSelectButton(MenuPortItem item, Transform parent, short i, float y) {
-		MenuParts	parts	= MenuParts.CreateButton(390f, 18f, i, 16);
+		MenuParts	parts	= MenuParts.CreateButton(START_BTN_W, START_BTN_H, i, 16);
 
 		parts.Build(4, 7, 0f, 4, y, parent);
 		parts.AddTextMesh(new Vector3(-205.5f, 4f, 0.5f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
@@ -570,7 +570,7 @@ public partial class MenuPortItemTable {
 		Sub_BackButton(item, false).transform.parent = parts.transform;
 
 		// 入力欄
-		input = MenuParts.CreateButton(120f, MONSTER_Y_OFFSET, 0, 16);
+		input = MenuParts.CreateButton(120f, 30f, 0, 16);
 		input.Build(4, new Vector3(120.4f, 4, 212), parts.transform);
 		input.AddTextMesh(new Vector3(0f, 4, 0.5f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
 
@@ -581,7 +581,7 @@ public partial class MenuPortItemTable {
 
 
 		// 入力欄
-		input = MenuParts.CreateButton(120f, MONSTER_Y_OFFSET, 1, 16);
+		input = MenuParts.CreateButton(120f, 30f, 1, 16);
 		input.Build(4, new Vector3(331.6f, 4, 212), parts.transform);
 		input.AddTextMesh(new Vector3(0f, 4, 0.5f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
 
@@ -835,8 +835,7 @@ public partial class MenuPortItemTable {
 			m_item      = item;
 			m_markList  = marks;
 
-			float height = MONSTER_NAME_H;
-			m_fname = MenuParts.CreateBuildVariableWindow(0, 142f, height, 4, false);
+			m_fname = MenuParts.CreateBuildVariableWindow(0, MONSTER_NAME_W, MONSTER_NAME_H, 4, false);
 
 			m_text = m_fname.AddTextMesh(new Vector3(-74, 4, 4), TEXT_SIZE3, TextAlignment.Left, TextAnchor.MiddleLeft, 0.6f).GetComponent<TextMesh>();
 			m_text.tabSize = MONSTER_NAME_TAB;

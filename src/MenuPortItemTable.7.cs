@@ -44,11 +44,11 @@ public partial class MenuPortItemTable
 				// A line break in the name picks the taller window.
 				if( 0 <= s.IndexOf( '\n' ) )
 				{
-					m_fname.VariableWindow( 0, 142, MONSTER_NAME_H, 4 );
+					m_fname.VariableWindow( 0, MONSTER_NAME_W, MONSTER_NAME_H, 4 );
 				}
 				else
 				{
-					m_fname.VariableWindow( 0, 142, 18, 4 );
+					m_fname.VariableWindow( 0, MONSTER_NAME_W, 18, 4 );
 				}
 
 				param = m_item.Receive();
