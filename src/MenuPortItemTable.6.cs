@@ -442,16 +442,16 @@ public partial class MenuPortItemTable {
 
 				{
 					// 現在のページ
-					int	j, j2;
+					int	j, entry;
 
-					for (j = 0, j2 = pageNo*2; j < 2; j++, j2++) {
+					for (j = 0, entry = pageNo*2; j < 2; j++, entry++) {
 						// A slot past the end of the list is blanked, so the second slot on an
 						// odd-length last page shows nothing.
-						if (j2 < plist.Length) {
+						if (entry < plist.Length) {
 							// 設定
-							texts[j,0].text = plist[j2].m_title;
-							texts[j,1].text = plist[j2].m_msg;
-							texts[j,2].text = plist[j2].m_code;
+							texts[j,0].text = plist[entry].m_title;
+							texts[j,1].text = plist[entry].m_msg;
+							texts[j,2].text = plist[entry].m_code;
 						} else {
 							// 未設定
 							texts[j,0].text = string.Empty;
@@ -491,7 +491,7 @@ public partial class MenuPortItemTable {
 		string	code	= NetConnection.s_inputCode;
 
 		foreach (char c in code) {
-			int		cc	= (int)c;
+			int		cc	= c;
 
 
 			// After every four characters the code gets a tab-dash-tab separator. Characters
