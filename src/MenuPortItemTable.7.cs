@@ -8,8 +8,8 @@ public partial class MenuPortItemTable
 		private void ReceiveParameters( short code )
 		{
 			if( 0 < code ) {
-				float ss	= float.MinValue;
-				float se	= float.MaxValue;
+				float maxX	= float.MinValue;
+				float minX	= float.MaxValue;
 
 				MenuPort.Param	param;
 
@@ -62,10 +62,10 @@ public partial class MenuPortItemTable
 				// character n is covered by this plate.
 				uint	work	= ((uint)param[4])|(((uint)param[5])<<16);
 				uint	check	= 1;
-				uint	s_no	= 0;
+				uint	charaNo	= 0;
 
 				// The loop ends when check shifts past bit 31, so at most 32 slots are tested and
-				// s_no stays below 32.
+				// charaNo stays below 32.
 				while( 0 != check )
 				{
 					if( 0 != ( work & check ) )
@@ -73,21 +73,21 @@ public partial class MenuPortItemTable
 						// A world position goes to screen space through the battle camera, then
 						// back to world space through the touch camera so the plate sits in menu
 						// space.
-						Vector3		pos	= NativeManager.GetMeshChara((int)s_no).m_chara.position;
+						Vector3		pos	= NativeManager.GetMeshChara((int)charaNo).m_chara.position;
 
 						pos	= MainLoop.m_camera.WorldToScreenPoint(pos);
 						pos	= TouchPad.m_camera.ScreenToWorldPoint(pos);
 
-						// se tracks the smallest x and ss the largest. With monsters at x 10 and
+						// minX tracks the smallest x and maxX the largest. With monsters at x 10 and
 						// 30 the plate centre is 10+(30-10)*0.5 = 20.
-						if( se > pos.x )
+						if( minX > pos.x )
 						{
-							se = pos.x;
+							minX = pos.x;
 						}
 
-						if( ss < pos.x )
+						if( maxX < pos.x )
 						{
-							ss = pos.x;
+							maxX = pos.x;
 						}
 
 						// Only the last matched monster sets the vertical position.
@@ -99,14 +99,14 @@ public partial class MenuPortItemTable
 						}
 					}
 					check <<= 1;
-					s_no++;
+					charaNo++;
 				}
 
-				// With no bits set, se and ss keep their float sentinels and the centre is not
+				// With no bits set, minX and maxX keep their float sentinels and the centre is not
 				// meaningful.
 				float	cy		= m_yPos + MONSTER_NAME_Y_OFFSET;
 
-				m_center.Set( se+(ss-se)*0.5f, 0, cy );
+				m_center.Set( minX+(maxX-minX)*0.5f, 0, cy );
 
 				m_frameHeight	= Math.Abs( m_size[1]-m_size[2] );
 
@@ -170,11 +170,11 @@ public partial class MenuPortItemTable
 			// 5<<4 = 80; a zero tens digit is sent as 1.
 			if( 1 < value )
 			{
-				int		numx	= value/10%10;
-				int		num1	= value%10;
+				int		tens	= value/10%10;
+				int		ones	= value%10;
 
-				m_num2( (0 == numx) ? 1 : numx<<4 );
-				m_num1( num1<<4 );
+				m_num2( (0 == tens) ? 1 : tens<<4 );
+				m_num1( ones<<4 );
 			}
 			else
 			{
@@ -232,21 +232,21 @@ public partial class MenuPortItemTable
 				// 3*m_width.
 				int				pos		= 1024*m_y+m_x;
 
-				int				goal	= 0;
+				int				offset	= 0;
 
 				Resources.UnloadAsset( asset );
 
-				int				height	= source.Length;
+				int				size	= source.Length;
 
-				while( height > goal )
+				while( size > offset )
 				{
 					int		line	= pos;
 
 					for( int i = 0; m_width > i; i++ )
 					{
-						dest[line].r	= source[goal++];
-						dest[line].g	= source[goal++];
-						dest[line].b	= source[goal++];
+						dest[line].r	= source[offset++];
+						dest[line].g	= source[offset++];
+						dest[line].b	= source[offset++];
 						line++;
 					}
 
