@@ -328,7 +328,7 @@ public partial class MenuPortItemTable
 	//-------------------------------------------------------
 	//ショップページ移動ボタン
 	//-------------------------------------------------------
-	private static void Sub_ShopPageing (MenuPortItem item, MenuParts parent, short idex, short prmNo, short prmSub, short visNo) {
+	private static void Sub_ShopPageing (MenuPortItem item, MenuParts parent, short parentPart, short prmNo, short prmSub, short visNo) {
 		MenuParts		but;
 		// Taken before the page text is added, so it records the frame's list size at that moment.
 		// It is stored below as the first index for each page.
@@ -343,7 +343,7 @@ public partial class MenuPortItemTable
 		but = MenuParts.CreateButtonIcon (10, 1, 0.9f, -1, 4);
 		but.Build (4, 7, 190f, 4f, 99f - 7.5f, page.transform);
 		item.AddParts (but);
-		item.SetTableForItemParam (prmNo, prmSub, idex, count);	//(頁ごとの)最初のインデックス
+		item.SetTableForItemParam (prmNo, prmSub, parentPart, count);	//(頁ごとの)最初のインデックス
 
 		//表示非表示
 		item.SetTableForCode (visNo, (short code) => {
