@@ -24,15 +24,15 @@ public partial class MenuPortItemTable
   public static MenuPortItem Make_MonsterName(short port, short type)
   {
     MenuPortItem item = new MenuPortItem(port, type);
-    MenuPortItemTable.bq bqVar = new MenuPortItemTable.bq();
-    bqVar.list = new MenuPortItemTable.MonsterNamePlate[4];
-    bqVar.mlist = new MenuPortItemTable.MonsterMarkList(item);
+    MonsterNameLayout layout = new MonsterNameLayout();
+    layout.list = new MonsterNamePlate[4];
+    layout.mlist = new MonsterMarkList(item);
     // All four name plates share one mark list.
     for (int index = 0; index < 4; ++index)
-      bqVar.list[index] = new MenuPortItemTable.MonsterNamePlate(item, bqVar.mlist, index);
-    // Codes 4 and 5 are routed to the closures on bqVar, which keeps the plate list alive.
-    item.SetTableForCode((short) 4, new MenuPortItem.FUNC_SetCode(bqVar.tb));
-    item.SetTableForCode((short) 5, new MenuPortItem.FUNC_SetCode(bqVar.td));
+      layout.list[index] = new MonsterNamePlate(item, layout.mlist, index);
+    // Codes 4 and 5 are routed to the methods of layout, which keeps the plate list alive.
+    item.SetTableForCode(4, new MenuPortItem.FUNC_SetCode(layout.PlacePlates));
+    item.SetTableForCode(5, new MenuPortItem.FUNC_SetCode(layout.PlaceMarks));
     return item;
   }
 

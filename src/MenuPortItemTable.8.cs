@@ -6,7 +6,7 @@ public partial class MenuPortItemTable
 	/// Codes 4 and 5 of the monster-name menu: where its plates and marks go, from what each plate's
 	/// ReceiveParameters stored.
 	/// </summary>
-	public class bq
+	public class MonsterNameLayout
 	{
 		public MonsterNamePlate[] list;
 		public MonsterMarkList mlist;
@@ -17,7 +17,7 @@ public partial class MenuPortItemTable
 		/// screen) at m_nameYpos, and lifted by MONSTER_NAME_UP_SIZE for each plate placed before it
 		/// that its box (m_name) would overlap. Code 0 hides every plate.
 		/// </summary>
-		public void tb(short code)
+		public void PlacePlates(short code)
 		{
 			for (int i = 0; i < list.Length; i++) {
 				MonsterNamePlate plate = list[i];
@@ -45,7 +45,7 @@ public partial class MenuPortItemTable
 		/// Code 5: clears the marks; a nonzero code then puts one mark for each shown plate, in the
 		/// plate's colour, under the plate's centre.
 		/// </summary>
-		public void td(short code)
+		public void PlaceMarks(short code)
 		{
 			mlist.Reset();
 			if (code == 0) {
