@@ -65,10 +65,10 @@ public partial class MenuPortItemTable
     MenuParts.APPLY_HERO = (byte) 1;
     menuParts.AddTextMesh(new Vector3(48f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     menuParts.AddTextMesh(new Vector3(138.5f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-    int param1 = (int) menuPortItem.AddParts(menuParts);
+    int frameIndex = (int) menuPortItem.AddParts(menuParts);
     // Param index 0 and 1 refer to the header text meshes in the order they were added above.
-    menuPortItem.SetTableForItemParam((short) 4, (short) 0, (int) (short) param1, (short) 1);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 1, (int) (short) param1, (short) 2);
+    menuPortItem.SetTableForItemParam((short) 4, (short) 0, (int) (short) frameIndex, (short) 1);
+    menuPortItem.SetTableForItemParam((short) 4, (short) 1, (int) (short) frameIndex, (short) 2);
     Sub_BackButton(menuPortItem).transform.parent = menuParts.transform;
     MenuPortItemTable.Sub_BattleTarget(menuPortItem, (short) 0, menuParts.transform, -102f, 4f, 182f);
     MenuPortItemTable.Sub_BattleTarget(menuPortItem, (short) 1, menuParts.transform, 102f, 4f, 182f);
@@ -85,10 +85,10 @@ public partial class MenuPortItemTable
     menuParts.AddTextMesh(new Vector3(48f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     menuParts.AddTextMesh(new Vector3(138.5f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     menuParts.AddTextMesh(new Vector3(191.5f, 4f, 236f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
-    int param1 = (int) menuPortItem.AddParts(menuParts);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 0, (int) (short) param1, (short) 1);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 1, (int) (short) param1, (short) 2);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 2, (int) (short) param1, (short) 3);
+    int frameIndex = (int) menuPortItem.AddParts(menuParts);
+    menuPortItem.SetTableForItemParam((short) 4, (short) 0, (int) (short) frameIndex, (short) 1);
+    menuPortItem.SetTableForItemParam((short) 4, (short) 1, (int) (short) frameIndex, (short) 2);
+    menuPortItem.SetTableForItemParam((short) 4, (short) 2, (int) (short) frameIndex, (short) 3);
     Sub_BackButton(menuPortItem).transform.parent = menuParts.transform;
     MenuPortItemTable.Sub_BattleTarget(menuPortItem, (short) 0, menuParts.transform, -102f, 4f, 182f);
     MenuPortItemTable.Sub_BattleTarget(menuPortItem, (short) 1, menuParts.transform, 102f, 4f, 182f);
@@ -128,10 +128,10 @@ public partial class MenuPortItemTable
     menuParts.AddTextMesh(new Vector3(48f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     menuParts.AddTextMesh(new Vector3(138.5f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     menuParts.AddTextMesh(new Vector3(191.5f, 4f, 236f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
-    int param1 = (int) menuPortItem.AddParts(menuParts);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 0, (int) (short) param1, (short) 1);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 1, (int) (short) param1, (short) 2);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 2, (int) (short) param1, (short) 3);
+    int frameIndex = (int) menuPortItem.AddParts(menuParts);
+    menuPortItem.SetTableForItemParam((short) 4, (short) 0, (int) (short) frameIndex, (short) 1);
+    menuPortItem.SetTableForItemParam((short) 4, (short) 1, (int) (short) frameIndex, (short) 2);
+    menuPortItem.SetTableForItemParam((short) 4, (short) 2, (int) (short) frameIndex, (short) 3);
     Sub_BackButton(menuPortItem).transform.parent = menuParts.transform;
     // The party grid uses x of ±107 instead of ±102 because these buttons are wider, at 166.
     MenuPortItemTable.Sub_BattlePartyTarget(menuPortItem, (short) 0, menuParts.transform, -107f, 4f, 182f);
@@ -181,7 +181,7 @@ public partial class MenuPortItemTable
     mp.AddIcon((byte) 4, -49f, 4f, 0.0f, 58, false, 1f);
     mp.Build(4, (byte) 7, x, y, z, parent);
     MenuParts.APPLY_HERO = (byte) 1;
-    GameObject text1 = mp.AddTextMesh(new Vector3(3f, 4f, 9f), 8.5f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
+    GameObject title = mp.AddTextMesh(new Vector3(3f, 4f, 9f), 8.5f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
     mp.AddTextMesh(new Vector3(-78f, 4f, -13f), 7.5f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
     short index = item.AddParts(mp);
     // Code 0 hides the button and returns early, so the button changer is not touched. Codes 1 to
@@ -189,7 +189,7 @@ public partial class MenuPortItemTable
     // every other code, including unlisted ones, passes 0.
     item.SetTableForCode(buttonId, (MenuPortItem.FUNC_SetCode) (code =>
     {
-      bool flag = false;
+      bool reversed = false;
       switch (code)
       {
         case 0:
@@ -197,7 +197,7 @@ public partial class MenuPortItemTable
           return;
         case 1:
           // Codes 1 and 4 share this layout and differ only in the button state below.
-          text1.transform.localPosition = new Vector3(3f, 4f, 9f);
+          title.transform.localPosition = new Vector3(3f, 4f, 9f);
           mp.gameObject.SetActiveRecursively(true);
           // m_list indices follow the order of the parts added in Sub_BattleTactics, so reordering
           // the ChangeParts/AddIcon calls there shifts these indices.
@@ -206,27 +206,27 @@ public partial class MenuPortItemTable
           break;
         case 2:
           mp.gameObject.SetActiveRecursively(true);
-          text1.transform.localPosition = new Vector3(-6f, 4f, 0.0f);
+          title.transform.localPosition = new Vector3(-6f, 4f, 0.0f);
           mp.m_list[1].m_intChanger(18);
           mp.m_list[2].m_intChanger(22);
           mp.m_list[3].m_intChanger(58);
           break;
         case 3:
           mp.gameObject.SetActiveRecursively(true);
-          text1.transform.localPosition = new Vector3(-6f, 4f, 0.0f);
+          title.transform.localPosition = new Vector3(-6f, 4f, 0.0f);
           mp.m_list[1].m_intChanger(18);
           mp.m_list[2].m_intChanger(24);
           mp.m_list[3].m_intChanger(40);
           break;
         case 4:
-          text1.transform.localPosition = new Vector3(3f, 4f, 9f);
+          title.transform.localPosition = new Vector3(3f, 4f, 9f);
           mp.gameObject.SetActiveRecursively(true);
           mp.m_list[2].m_intChanger(24);
           mp.m_list[3].m_intChanger(58);
-          flag = true;
+          reversed = true;
           break;
       }
-      mp.m_button.m_intChanger(flag ? 4 : 0);
+      mp.m_button.m_intChanger(reversed ? 4 : 0);
     }));
     item.SetTableForItemParam(buttonId, (short) 0, (int) index, (short) 1);
     item.SetTableForItemParam(buttonId, (short) 1, (int) index, (short) 4);
@@ -245,14 +245,14 @@ public partial class MenuPortItemTable
   {
     MenuParts p = MenuParts.CreateButton((float) w, 20f, buttonId, (short) 16);
     p.Build(4, (byte) 7, x, y, z, parent);
-    Transform trans = p.AddTextMesh(eIndent.CalcLocalPosition(p.gameObject, (byte) 4, 0.0f, 4f, 0.0f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f).transform;
+    Transform title = p.AddTextMesh(eIndent.CalcLocalPosition(p.gameObject, (byte) 4, 0.0f, 4f, 0.0f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f).transform;
     // Language 1 uses a left-aligned tabbed secondary line; other languages use a right-aligned
     // one at x 80.
     if ((int) GetLangages.m_langagesNumber == 1)
     {
-      GameObject gameObject = p.AddTextMesh(new Vector3(12f, 4f, -15f), 6f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.05f);
-      gameObject.GetComponent<TextMesh>().tabSize = 8f;
-      MenuParts.SetTextColor(gameObject.renderer, (byte) 6);
+      GameObject secondLine = p.AddTextMesh(new Vector3(12f, 4f, -15f), 6f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.05f);
+      secondLine.GetComponent<TextMesh>().tabSize = 8f;
+      MenuParts.SetTextColor(secondLine.renderer, (byte) 6);
     }
     else
       MenuParts.SetTextColor(p.AddTextMesh(new Vector3(80f, 4f, -15f), 6f, TextAlignment.Right, TextAnchor.MiddleRight, 1.05f).renderer, (byte) 6);
@@ -264,12 +264,12 @@ public partial class MenuPortItemTable
       switch (code)
       {
         case 1:
-          trans.localPosition = new Vector3(0.0f, 4f, 0.0f);
+          title.localPosition = new Vector3(0.0f, 4f, 0.0f);
           break;
         case 2:
           // Code 2 raises the title, by 10 in language 1 and by 8 otherwise, presumably to make
           // room for the second text line.
-          trans.localPosition = new Vector3(0.0f, 4f, (int) GetLangages.m_langagesNumber == 1 ? 10f : 8f);
+          title.localPosition = new Vector3(0.0f, 4f, (int) GetLangages.m_langagesNumber == 1 ? 10f : 8f);
           break;
       }
       p.gameObject.SetActiveRecursively(code != (short) 0);
@@ -282,54 +282,54 @@ public partial class MenuPortItemTable
   {
     MenuPortItem item = new MenuPortItem(port, type);
     // Type 2, the tactics grid, uses frame 198; magic and item use 199.
-    MenuParts parts1 = MenuParts.CreateBuildFrameParts(type == (short) 2 ? (short) 198 : (short) 199, (short) 6, 0.0f, 0.0f, -2f, false, true);
-    MenuParts parts2 = MenuParts.CreateBuildTextMenu((byte) 7, 0.0f, 4f, 83f, (Transform) null, 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-    parts2.transform.parent = parts1.transform;
+    MenuParts frame = MenuParts.CreateBuildFrameParts(type == (short) 2 ? (short) 198 : (short) 199, (short) 6, 0.0f, 0.0f, -2f, false, true);
+    MenuParts paging = MenuParts.CreateBuildTextMenu((byte) 7, 0.0f, 4f, 83f, (Transform) null, 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+    paging.transform.parent = frame.transform;
     MenuParts.APPLY_HERO = (byte) 1;
-    parts1.AddTextMesh(new Vector3(48f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+    frame.AddTextMesh(new Vector3(48f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     MenuParts.APPLY_HERO = (byte) 1;
-    parts1.AddTextMesh(new Vector3(138.5f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+    frame.AddTextMesh(new Vector3(138.5f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     MenuParts.APPLY_HERO = (byte) 1;
-    parts1.AddTextMesh(new Vector3(191.5f, 4f, 236f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
-    int param1 = (int) item.AddParts(parts1);
+    frame.AddTextMesh(new Vector3(191.5f, 4f, 236f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
+    int frameIndex = (int) item.AddParts(frame);
     // Id 4, sub 3 maps to the frame's first text entry; subs 0 to 2 map to the three header
     // meshes.
-    item.SetTableForItemParam((short) 4, (short) 3, (int) (short) param1, (short) 0);
-    item.SetTableForItemParam((short) 4, (short) 0, (int) (short) param1, (short) 1);
-    item.SetTableForItemParam((short) 4, (short) 1, (int) (short) param1, (short) 2);
-    item.SetTableForItemParam((short) 4, (short) 2, (int) (short) param1, (short) 3);
-    short index1 = item.AddParts(parts2);
-    item.SetTableForItemParam((short) 5, (short) 0, (int) (short) index1, (short) 0);
-    item.SetTableForCode((short) 5, (int) (short) index1);
-    MenuParts menuParts1 = MenuParts.CreateButtonIcon((byte) 3, (byte) 34, 1.2f, (sbyte) -1, (sbyte) 8);
-    menuParts1.Build(4, (byte) 7, -198f, 4f, 87f, parts2.transform);
-    item.SetTableForCode((short) 1, item.AddParts(menuParts1));
-    MenuParts menuParts2 = MenuParts.CreateButtonIcon((byte) 3, (byte) 35, 1.2f, (sbyte) -1, (sbyte) 4);
-    menuParts2.Build(4, (byte) 7, 198f, 4f, 87f, parts2.transform);
-    item.SetTableForCode((short) 1, item.AddParts(menuParts2));
-    Sub_BackButton(item).transform.parent = parts1.transform;
+    item.SetTableForItemParam((short) 4, (short) 3, (int) (short) frameIndex, (short) 0);
+    item.SetTableForItemParam((short) 4, (short) 0, (int) (short) frameIndex, (short) 1);
+    item.SetTableForItemParam((short) 4, (short) 1, (int) (short) frameIndex, (short) 2);
+    item.SetTableForItemParam((short) 4, (short) 2, (int) (short) frameIndex, (short) 3);
+    short pagingIndex = item.AddParts(paging);
+    item.SetTableForItemParam((short) 5, (short) 0, (int) (short) pagingIndex, (short) 0);
+    item.SetTableForCode((short) 5, (int) (short) pagingIndex);
+    MenuParts leftArrow = MenuParts.CreateButtonIcon((byte) 3, (byte) 34, 1.2f, (sbyte) -1, (sbyte) 8);
+    leftArrow.Build(4, (byte) 7, -198f, 4f, 87f, paging.transform);
+    item.SetTableForCode((short) 1, item.AddParts(leftArrow));
+    MenuParts rightArrow = MenuParts.CreateButtonIcon((byte) 3, (byte) 35, 1.2f, (sbyte) -1, (sbyte) 4);
+    rightArrow.Build(4, (byte) 7, 198f, 4f, 87f, paging.transform);
+    item.SetTableForCode((short) 1, item.AddParts(rightArrow));
+    Sub_BackButton(item).transform.parent = frame.transform;
     // Types other than 0, 1 or 2 get the frame and arrows but no grid buttons.
     switch (type)
     {
       case 0:
         // The same width is passed to all four buttons so the grid stays aligned.
         int w = (int) GetLangages.m_langagesNumber == 1 ? 156 : 136;
-        MenuPortItemTable.Sub_BattleMagic(item, (short) 0, parts1.transform, -102f, 4f, 182f, w);
-        MenuPortItemTable.Sub_BattleMagic(item, (short) 1, parts1.transform, 102f, 4f, 182f, w);
-        MenuPortItemTable.Sub_BattleMagic(item, (short) 2, parts1.transform, -102f, 4f, 124f, w);
-        MenuPortItemTable.Sub_BattleMagic(item, (short) 3, parts1.transform, 102f, 4f, 124f, w);
+        MenuPortItemTable.Sub_BattleMagic(item, (short) 0, frame.transform, -102f, 4f, 182f, w);
+        MenuPortItemTable.Sub_BattleMagic(item, (short) 1, frame.transform, 102f, 4f, 182f, w);
+        MenuPortItemTable.Sub_BattleMagic(item, (short) 2, frame.transform, -102f, 4f, 124f, w);
+        MenuPortItemTable.Sub_BattleMagic(item, (short) 3, frame.transform, 102f, 4f, 124f, w);
         break;
       case 1:
-        MenuPortItemTable.Sub_BattleItem(item, (short) 0, parts1.transform, -102f, 4f, 182f);
-        MenuPortItemTable.Sub_BattleItem(item, (short) 1, parts1.transform, 102f, 4f, 182f);
-        MenuPortItemTable.Sub_BattleItem(item, (short) 2, parts1.transform, -102f, 4f, 124f);
-        MenuPortItemTable.Sub_BattleItem(item, (short) 3, parts1.transform, 102f, 4f, 124f);
+        MenuPortItemTable.Sub_BattleItem(item, (short) 0, frame.transform, -102f, 4f, 182f);
+        MenuPortItemTable.Sub_BattleItem(item, (short) 1, frame.transform, 102f, 4f, 182f);
+        MenuPortItemTable.Sub_BattleItem(item, (short) 2, frame.transform, -102f, 4f, 124f);
+        MenuPortItemTable.Sub_BattleItem(item, (short) 3, frame.transform, 102f, 4f, 124f);
         break;
       case 2:
-        MenuPortItemTable.Sub_BattleTactics(item, (short) 0, parts1.transform, -102f, 4f, 182f);
-        MenuPortItemTable.Sub_BattleTactics(item, (short) 1, parts1.transform, 102f, 4f, 182f);
-        MenuPortItemTable.Sub_BattleTactics(item, (short) 2, parts1.transform, -102f, 4f, 124f);
-        MenuPortItemTable.Sub_BattleTactics(item, (short) 3, parts1.transform, 102f, 4f, 124f);
+        MenuPortItemTable.Sub_BattleTactics(item, (short) 0, frame.transform, -102f, 4f, 182f);
+        MenuPortItemTable.Sub_BattleTactics(item, (short) 1, frame.transform, 102f, 4f, 182f);
+        MenuPortItemTable.Sub_BattleTactics(item, (short) 2, frame.transform, -102f, 4f, 124f);
+        MenuPortItemTable.Sub_BattleTactics(item, (short) 3, frame.transform, 102f, 4f, 124f);
         break;
     }
     return item;
@@ -338,42 +338,42 @@ public partial class MenuPortItemTable
   public static MenuPortItem Make_BattleChangeButton(short port, short type)
   {
     MenuPortItem menuPortItem = new MenuPortItem(port, type);
-    MenuParts parts1 = MenuParts.CreateButton(120f, 20f, (short) 0, (short) 16);
-    parts1.Build(4, (byte) 7, -126f, 4f, 34f, (Transform) null);
-    parts1.AddTextMesh(eIndent.CalcLocalPosition(parts1.gameObject, (byte) 4, 0.0f, 4f, 0.0f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-    short index1 = menuPortItem.AddParts(parts1);
-    menuPortItem.SetTableForCode((short) 0, (int) (short) index1);
-    menuPortItem.SetTableForItemParam((short) 0, (short) 0, (int) (short) index1, (short) 1);
-    MenuParts parts2 = MenuParts.CreateButton(120f, 20f, (short) 1, (short) 16);
-    parts2.Build(4, (byte) 7, 57f, 4f, 34f, (Transform) null);
-    parts2.AddTextMesh(eIndent.CalcLocalPosition(parts1.gameObject, (byte) 4, 0.0f, 4f, 0.0f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-    short index2 = menuPortItem.AddParts(parts2);
-    menuPortItem.SetTableForCode((short) 1, (int) (short) index2);
-    menuPortItem.SetTableForItemParam((short) 1, (short) 0, (int) (short) index2, (short) 1);
-    // parts1 is reparented under parts2 only after both are built, so their positions were set in
-    // the same space before nesting.
-    parts1.transform.parent = parts2.transform;
+    MenuParts leftButton = MenuParts.CreateButton(120f, 20f, (short) 0, (short) 16);
+    leftButton.Build(4, (byte) 7, -126f, 4f, 34f, (Transform) null);
+    leftButton.AddTextMesh(eIndent.CalcLocalPosition(leftButton.gameObject, (byte) 4, 0.0f, 4f, 0.0f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+    short leftIndex = menuPortItem.AddParts(leftButton);
+    menuPortItem.SetTableForCode((short) 0, (int) (short) leftIndex);
+    menuPortItem.SetTableForItemParam((short) 0, (short) 0, (int) (short) leftIndex, (short) 1);
+    MenuParts rightButton = MenuParts.CreateButton(120f, 20f, (short) 1, (short) 16);
+    rightButton.Build(4, (byte) 7, 57f, 4f, 34f, (Transform) null);
+    rightButton.AddTextMesh(eIndent.CalcLocalPosition(leftButton.gameObject, (byte) 4, 0.0f, 4f, 0.0f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+    short rightIndex = menuPortItem.AddParts(rightButton);
+    menuPortItem.SetTableForCode((short) 1, (int) (short) rightIndex);
+    menuPortItem.SetTableForItemParam((short) 1, (short) 0, (int) (short) rightIndex, (short) 1);
+    // leftButton is reparented under rightButton only after both are built, so their positions
+    // were set in the same space before nesting.
+    leftButton.transform.parent = rightButton.transform;
     return menuPortItem;
   }
 
   public static MenuPortItem Make_BattleChangeInfo(short port, short type)
   {
-    int n1 = 293;
-    int n2 = 272;
+    int headerZ = 293;
+    int bodyZ = 272;
     MenuPortItem menuPortItem = new MenuPortItem(port, type);
     MenuParts parts = MenuParts.CreateBuildFrameParts((short) 205, (short) 6, 0.0f, 0.0f, -2f, false, true);
     MenuParts.APPLY_HERO = (byte) 1;
-    parts.AddTextMesh(new Vector3(48f, 4f, (float) n1), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+    parts.AddTextMesh(new Vector3(48f, 4f, (float) headerZ), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     MenuParts.APPLY_HERO = (byte) 1;
-    parts.AddTextMesh(new Vector3(138.5f, 4f, (float) n1), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+    parts.AddTextMesh(new Vector3(138.5f, 4f, (float) headerZ), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     MenuParts.APPLY_HERO = (byte) 1;
-    parts.AddTextMesh(new Vector3(191.5f, 4f, (float) n1), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
-    parts.AddTextMesh(new Vector3(282f, 4f, (float) n1), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
+    parts.AddTextMesh(new Vector3(191.5f, 4f, (float) headerZ), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
+    parts.AddTextMesh(new Vector3(282f, 4f, (float) headerZ), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
     // Clearing the bits here affects only the text meshes added after this line. The four header
     // meshes above keep whatever was set before.
     parts.m_textColorTargetBits = 0U;
-    parts.AddTextMesh(new Vector3(33f, 4f, (float) n2), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1.125f);
-    parts.AddTextMesh(new Vector3(257f, 4f, (float) n2), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1.125f);
+    parts.AddTextMesh(new Vector3(33f, 4f, (float) bodyZ), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1.125f);
+    parts.AddTextMesh(new Vector3(257f, 4f, (float) bodyZ), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1.125f);
     MenuParts.APPLY_HERO = (byte) 1;
     parts.AddTextMesh(new Vector3(95f, 4f, 55f), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
     parts.AddTextMesh(new Vector3(10f, 4f, 30f), 8f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
@@ -382,11 +382,11 @@ public partial class MenuPortItemTable
     // relies on the frame being the first part added.
     for (short index = 0; index < (short) 9; ++index)
       menuPortItem.SetTableForItemParam((short) 0, (short) index, 0, (short) index);
-    MenuParts parts2 = MenuParts.Create((byte) 2, false);
-    parts2.AddIcon((byte) 0, 0.0f, 0.0f, 0.0f, 0, true, 0.35f);
-    parts2.Build(4, (byte) 6, 48f, 4f, 44.5f, parts.transform);
+    MenuParts icon = MenuParts.Create((byte) 2, false);
+    icon.AddIcon((byte) 0, 0.0f, 0.0f, 0.0f, 0, true, 0.35f);
+    icon.Build(4, (byte) 6, 48f, 4f, 44.5f, parts.transform);
     // The icon part is sub id 9; the text color changer follows as sub id 10.
-    menuPortItem.SetTableForItemParam((short) 0, (short) 9, (int) (short) menuPortItem.AddParts(parts2), (short) 0);
+    menuPortItem.SetTableForItemParam((short) 0, (short) 9, (int) (short) menuPortItem.AddParts(icon), (short) 0);
     menuPortItem.SetTableForItemParamTextColorChanger((short) 0, (short) 10, parts);
     Sub_BackButton(menuPortItem).transform.parent = parts.transform;
     return menuPortItem;
@@ -412,22 +412,22 @@ public partial class MenuPortItemTable
     MenuPortItem item = new MenuPortItem(port, type);
     item.SetTableForCode((short) 0, (MenuPortItem.FUNC_SetCode) (code =>
     {
-      MenuPort.Param m_param = item.Receive();
-      Vector3 chara_pos = NativeManager.GetMeshChara(m_param[0]).m_chara.position;
+      MenuPort.Param param = item.Receive();
+      Vector3 chara_pos = NativeManager.GetMeshChara(param[0]).m_chara.position;
       // The vertical lift scales with param 1 and is capped at 160. A value of 50 gives 92.5; a
       // value of 100 gives 185, clamped to 160.
-      float num = m_param[1] * 1.85f;
-      if ((double) num > 160.0)
-        num = 160f;
+      float lift = param[1] * 1.85f;
+      if ((double) lift > 160.0)
+        lift = 160f;
       // The character position goes to the screen through the main camera, then back to world
       // space through the touch pad camera, so the number is drawn in the touch pad camera's
       // space.
-      Vector3 World = MainLoop.m_camera.WorldToScreenPoint(chara_pos);
-      Vector3 vector3 = TouchPad.m_camera.ScreenToWorldPoint(World);
+      Vector3 screenPos = MainLoop.m_camera.WorldToScreenPoint(chara_pos);
+      Vector3 pos = TouchPad.m_camera.ScreenToWorldPoint(screenPos);
       // The lift is added after the conversion, so it is in touch pad world units, not main scene
       // units.
-      vector3.z += num;
-      HoppingNumber.Create(vector3, (int) m_param[2]);
+      pos.z += lift;
+      HoppingNumber.Create(pos, (int) param[2]);
     }));
     return item;
   }
@@ -492,11 +492,11 @@ public partial class MenuPortItemTable
     float x = (float) (88 * (int) pos) + xdif;
     // Up/down buttons are placed from the right edge leftward, so a higher pos moves the column
     // left.
-    float num = 177f - x;
+    float buttonX = 177f - x;
     if (!bNoButton)
     {
-      MenuPortItemTable.Sub_CasinoUD(item, bid, (short) 2, parent.transform, true, num, 4f, 180f, 40f);
-      MenuPortItemTable.Sub_CasinoUD(item, bid, (short) 1, parent.transform, false, num, 4f, 95f, 40f);
+      MenuPortItemTable.Sub_CasinoUD(item, bid, (short) 2, parent.transform, true, buttonX, 4f, 180f, 40f);
+      MenuPortItemTable.Sub_CasinoUD(item, bid, (short) 1, parent.transform, false, buttonX, 4f, 95f, 40f);
     }
     // This text mesh must be the last entry in parent.m_list when the next line runs, because its
     // index is taken as m_list.Count - 1.
@@ -516,9 +516,9 @@ public partial class MenuPortItemTable
     // Same layout as Sub_CasinoUD with an 84-unit step and narrower buttons. For pos 1, x = 84:
     // the buttons sit at 158.5 - 84 = 74.5 and the text edge at 393 - 84 = 309.
     float x = (float) (84 * (int) pos);
-    float num = 158.5f - x;
-    MenuPortItemTable.Sub_CasinoUD(item, bid, (short) 2, parent.transform, true, num, 4f, 180f, 30f);
-    MenuPortItemTable.Sub_CasinoUD(item, bid, (short) 1, parent.transform, false, num, 4f, 95f, 30f);
+    float buttonX = 158.5f - x;
+    MenuPortItemTable.Sub_CasinoUD(item, bid, (short) 2, parent.transform, true, buttonX, 4f, 180f, 30f);
+    MenuPortItemTable.Sub_CasinoUD(item, bid, (short) 1, parent.transform, false, buttonX, 4f, 95f, 30f);
     parent.AddTextMesh(new Vector3((float) (393.0 - (double) x), 4f, 150f), 9f, TextAlignment.Right, TextAnchor.LowerRight, 1f);
     // This relies on the text mesh just added being the last entry in m_list, as in Sub_CasinoUD.
     item.SetTableForItemParam((short) ((int) pos + 1), (short) 0, (int) (short) parentIndex, (short) (parent.m_list.Count - 1));
