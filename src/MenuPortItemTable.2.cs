@@ -5,19 +5,19 @@ public partial class MenuPortItemTable
   public static MenuPortItem Make_BattleAction(short port, short type)
   {
     MenuPortItem menuPortItem = new MenuPortItem(port, type);
-    MenuParts menuParts = MenuParts.CreateBuildFrameParts((short) 198, (short) 6, 0.0f, 0.0f, -2f, false);
+    MenuParts menuParts = MenuParts.CreateBuildFrameParts(198, 6, 0.0f, 0.0f, -2f, false);
     // APPLY_HERO is static state read by the next AddTextMesh. It is set right before each call
     // that needs it, because any other build in between could change it.
-    MenuParts.APPLY_HERO = (byte) 1;
+    MenuParts.APPLY_HERO = 1;
     menuParts.AddTextMesh(new Vector3(48f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 0, (int) menuPortItem.AddParts(menuParts), (short) 1);
+    menuPortItem.SetTableForItemParam(4, 0, menuPortItem.AddParts(menuParts), 1);
     Sub_BackButton(menuPortItem).transform.parent = menuParts.transform;
     // Buttons 0 to 3 fill a 2x2 grid: x of -102 and 102, rows at z 182 and 124. The same layout is
     // reused by the other battle menus.
-    MenuPortItemTable.Sub_BattleAction(menuPortItem, (short) 0, (short) 10, menuParts.transform, -102f, 4f, 182f, 136, 20f);
-    MenuPortItemTable.Sub_BattleAction(menuPortItem, (short) 1, (short) 12, menuParts.transform, 102f, 4f, 182f, 136, 20f);
-    MenuPortItemTable.Sub_BattleAction(menuPortItem, (short) 2, (short) 9, menuParts.transform, -102f, 4f, 124f, 136, 20f);
-    MenuPortItemTable.Sub_BattleAction(menuPortItem, (short) 3, (short) 8, menuParts.transform, 102f, 4f, 124f, 136, 20f);
+    Sub_BattleAction(menuPortItem, 0, 10, menuParts.transform, -102f, 4f, 182f, 136, 20f);
+    Sub_BattleAction(menuPortItem, 1, 12, menuParts.transform, 102f, 4f, 182f, 136, 20f);
+    Sub_BattleAction(menuPortItem, 2, 9, menuParts.transform, -102f, 4f, 124f, 136, 20f);
+    Sub_BattleAction(menuPortItem, 3, 8, menuParts.transform, 102f, 4f, 124f, 136, 20f);
     return menuPortItem;
   }
 
@@ -31,8 +31,8 @@ public partial class MenuPortItemTable
     for (int index = 0; index < 4; ++index)
       layout.list[index] = new MonsterNamePlate(item, layout.mlist, index);
     // Codes 4 and 5 are routed to the methods of layout, which keeps the plate list alive.
-    item.SetTableForCode(4, new MenuPortItem.FUNC_SetCode(layout.PlacePlates));
-    item.SetTableForCode(5, new MenuPortItem.FUNC_SetCode(layout.PlaceMarks));
+    item.SetTableForCode(4, layout.PlacePlates);
+    item.SetTableForCode(5, layout.PlaceMarks);
     return item;
   }
 
@@ -44,56 +44,56 @@ public partial class MenuPortItemTable
     float y,
     float z)
   {
-    MenuParts menuParts = MenuParts.CreateButton(142f, 20f, buttonId, (short) 16);
-    menuParts.ChangeParts((byte) 6, true);
+    MenuParts menuParts = MenuParts.CreateButton(142f, 20f, buttonId, 16);
+    menuParts.ChangeParts(6, true);
     // The icon index is 5 + buttonId, so each of the four buttons shows a distinct icon.
-    menuParts.AddIcon((byte) 3, -26f, 0.0f, 0.0f, 5 + (int) buttonId, false, 0.5f);
-    menuParts.Build(4, (byte) 7, x, y, z, parent);
+    menuParts.AddIcon(3, -26f, 0.0f, 0.0f, 5 + buttonId, false, 0.5f);
+    menuParts.Build(4, 7, x, y, z, parent);
     // Set after Build and right before the text mesh that should use it.
-    MenuParts.APPLY_HERO = (byte) 1;
+    MenuParts.APPLY_HERO = 1;
     // A tab size of 25 sets the column spacing for tab-separated text on the button.
     menuParts.AddTextMesh(new Vector3(-76f, 4f, 5f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 0.55f).GetComponent<TextMesh>().tabSize = 25f;
     short parts = item.AddParts(menuParts);
-    item.SetTableForCode(buttonId, (int) parts);
-    item.SetTableForItemParam(buttonId, (short) 0, (int) parts, (short) 2);
+    item.SetTableForCode(buttonId, parts);
+    item.SetTableForItemParam(buttonId, 0, parts, 2);
   }
 
   public static MenuPortItem Make_BattleTarget(short port, short type)
   {
     MenuPortItem menuPortItem = new MenuPortItem(port, type);
-    MenuParts menuParts = MenuParts.CreateBuildFrameParts((short) 199, (short) 6, 0.0f, 0.0f, -2f, false);
-    MenuParts.APPLY_HERO = (byte) 1;
+    MenuParts menuParts = MenuParts.CreateBuildFrameParts(199, 6, 0.0f, 0.0f, -2f, false);
+    MenuParts.APPLY_HERO = 1;
     menuParts.AddTextMesh(new Vector3(48f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     menuParts.AddTextMesh(new Vector3(138.5f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-    int frameIndex = (int) menuPortItem.AddParts(menuParts);
+    int frameIndex = menuPortItem.AddParts(menuParts);
     // Param index 0 and 1 refer to the header text meshes in the order they were added above.
-    menuPortItem.SetTableForItemParam((short) 4, (short) 0, (int) (short) frameIndex, (short) 1);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 1, (int) (short) frameIndex, (short) 2);
+    menuPortItem.SetTableForItemParam(4, 0, frameIndex, 1);
+    menuPortItem.SetTableForItemParam(4, 1, frameIndex, 2);
     Sub_BackButton(menuPortItem).transform.parent = menuParts.transform;
-    MenuPortItemTable.Sub_BattleTarget(menuPortItem, (short) 0, menuParts.transform, -102f, 4f, 182f);
-    MenuPortItemTable.Sub_BattleTarget(menuPortItem, (short) 1, menuParts.transform, 102f, 4f, 182f);
-    MenuPortItemTable.Sub_BattleTarget(menuPortItem, (short) 2, menuParts.transform, -102f, 4f, 124f);
-    MenuPortItemTable.Sub_BattleTarget(menuPortItem, (short) 3, menuParts.transform, 102f, 4f, 124f);
+    Sub_BattleTarget(menuPortItem, 0, menuParts.transform, -102f, 4f, 182f);
+    Sub_BattleTarget(menuPortItem, 1, menuParts.transform, 102f, 4f, 182f);
+    Sub_BattleTarget(menuPortItem, 2, menuParts.transform, -102f, 4f, 124f);
+    Sub_BattleTarget(menuPortItem, 3, menuParts.transform, 102f, 4f, 124f);
     return menuPortItem;
   }
 
   public static MenuPortItem Make_BattleEnemyTarget(short port, short type)
   {
     MenuPortItem menuPortItem = new MenuPortItem(port, type);
-    MenuParts menuParts = MenuParts.CreateBuildFrameParts((short) 201, (short) 6, 0.0f, 0.0f, -2f, false);
-    MenuParts.APPLY_HERO = (byte) 1;
+    MenuParts menuParts = MenuParts.CreateBuildFrameParts(201, 6, 0.0f, 0.0f, -2f, false);
+    MenuParts.APPLY_HERO = 1;
     menuParts.AddTextMesh(new Vector3(48f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     menuParts.AddTextMesh(new Vector3(138.5f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     menuParts.AddTextMesh(new Vector3(191.5f, 4f, 236f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
-    int frameIndex = (int) menuPortItem.AddParts(menuParts);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 0, (int) (short) frameIndex, (short) 1);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 1, (int) (short) frameIndex, (short) 2);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 2, (int) (short) frameIndex, (short) 3);
+    int frameIndex = menuPortItem.AddParts(menuParts);
+    menuPortItem.SetTableForItemParam(4, 0, frameIndex, 1);
+    menuPortItem.SetTableForItemParam(4, 1, frameIndex, 2);
+    menuPortItem.SetTableForItemParam(4, 2, frameIndex, 3);
     Sub_BackButton(menuPortItem).transform.parent = menuParts.transform;
-    MenuPortItemTable.Sub_BattleTarget(menuPortItem, (short) 0, menuParts.transform, -102f, 4f, 182f);
-    MenuPortItemTable.Sub_BattleTarget(menuPortItem, (short) 1, menuParts.transform, 102f, 4f, 182f);
-    MenuPortItemTable.Sub_BattleTarget(menuPortItem, (short) 2, menuParts.transform, -102f, 4f, 124f);
-    MenuPortItemTable.Sub_BattleTarget(menuPortItem, (short) 3, menuParts.transform, 102f, 4f, 124f);
+    Sub_BattleTarget(menuPortItem, 0, menuParts.transform, -102f, 4f, 182f);
+    Sub_BattleTarget(menuPortItem, 1, menuParts.transform, 102f, 4f, 182f);
+    Sub_BattleTarget(menuPortItem, 2, menuParts.transform, -102f, 4f, 124f);
+    Sub_BattleTarget(menuPortItem, 3, menuParts.transform, 102f, 4f, 124f);
     return menuPortItem;
   }
 
@@ -105,39 +105,39 @@ public partial class MenuPortItemTable
     float y,
     float z)
   {
-    MenuParts menuParts = MenuParts.CreateButton(166f, 20f, buttonId, (short) 16);
-    menuParts.ChangeParts((byte) 3, false);
-    menuParts.Build(4, (byte) 7, x, y, z, parent);
+    MenuParts menuParts = MenuParts.CreateButton(166f, 20f, buttonId, 16);
+    menuParts.ChangeParts(3, false);
+    menuParts.Build(4, 7, x, y, z, parent);
     // This differs from the value 1 used elsewhere. It must be set before the text mesh below.
-    MenuParts.APPLY_HERO = (byte) 2;
-    if ((int) GetLangages.m_langagesNumber == 1)
+    MenuParts.APPLY_HERO = 2;
+    if (GetLangages.m_langagesNumber == 1)
       menuParts.AddTextMesh(new Vector3(0.0f, 4f, -0.5f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1.1f);
     else
       menuParts.AddTextMesh(new Vector3(0.0f, 4f, -0.5f), 7.05f, TextAlignment.Center, TextAnchor.MiddleCenter, 1.1f);
     short parts = item.AddParts(menuParts);
-    item.SetTableForCode(buttonId, (int) parts);
-    item.SetTableForItemParam(buttonId, (short) 0, (int) parts, (short) 1);
-    item.SetTableForItemParamTextColorChanger(buttonId, (short) 1, menuParts);
+    item.SetTableForCode(buttonId, parts);
+    item.SetTableForItemParam(buttonId, 0, parts, 1);
+    item.SetTableForItemParamTextColorChanger(buttonId, 1, menuParts);
   }
 
   public static MenuPortItem Make_BattlePartyTarget(short port, short type)
   {
     MenuPortItem menuPortItem = new MenuPortItem(port, type);
-    MenuParts menuParts = MenuParts.CreateBuildFrameParts((short) 201, (short) 6, 0.0f, 0.0f, -2f, false);
-    MenuParts.APPLY_HERO = (byte) 1;
+    MenuParts menuParts = MenuParts.CreateBuildFrameParts(201, 6, 0.0f, 0.0f, -2f, false);
+    MenuParts.APPLY_HERO = 1;
     menuParts.AddTextMesh(new Vector3(48f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     menuParts.AddTextMesh(new Vector3(138.5f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     menuParts.AddTextMesh(new Vector3(191.5f, 4f, 236f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
-    int frameIndex = (int) menuPortItem.AddParts(menuParts);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 0, (int) (short) frameIndex, (short) 1);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 1, (int) (short) frameIndex, (short) 2);
-    menuPortItem.SetTableForItemParam((short) 4, (short) 2, (int) (short) frameIndex, (short) 3);
+    int frameIndex = menuPortItem.AddParts(menuParts);
+    menuPortItem.SetTableForItemParam(4, 0, frameIndex, 1);
+    menuPortItem.SetTableForItemParam(4, 1, frameIndex, 2);
+    menuPortItem.SetTableForItemParam(4, 2, frameIndex, 3);
     Sub_BackButton(menuPortItem).transform.parent = menuParts.transform;
     // The party grid uses x of ±107 instead of ±102 because these buttons are wider, at 166.
-    MenuPortItemTable.Sub_BattlePartyTarget(menuPortItem, (short) 0, menuParts.transform, -107f, 4f, 182f);
-    MenuPortItemTable.Sub_BattlePartyTarget(menuPortItem, (short) 1, menuParts.transform, 107f, 4f, 182f);
-    MenuPortItemTable.Sub_BattlePartyTarget(menuPortItem, (short) 2, menuParts.transform, -107f, 4f, 124f);
-    MenuPortItemTable.Sub_BattlePartyTarget(menuPortItem, (short) 3, menuParts.transform, 107f, 4f, 124f);
+    Sub_BattlePartyTarget(menuPortItem, 0, menuParts.transform, -107f, 4f, 182f);
+    Sub_BattlePartyTarget(menuPortItem, 1, menuParts.transform, 107f, 4f, 182f);
+    Sub_BattlePartyTarget(menuPortItem, 2, menuParts.transform, -107f, 4f, 124f);
+    Sub_BattlePartyTarget(menuPortItem, 3, menuParts.transform, 107f, 4f, 124f);
     return menuPortItem;
   }
 
@@ -150,18 +150,18 @@ public partial class MenuPortItemTable
     float z)
   {
     // Language 1 gets a wider button: 156 instead of 136.
-    MenuParts menuParts = (int) GetLangages.m_langagesNumber != 1 ? MenuParts.CreateButton(136f, 20f, buttonId, (short) 16) : MenuParts.CreateButton(156f, 20f, buttonId, (short) 16);
-    menuParts.ChangeParts((byte) 0, false);
-    menuParts.AddIcon((byte) 3, 8f, 4f, 0.0f, 0, false, 0.8f);
-    menuParts.ChangeParts((byte) 6, false);
-    menuParts.AddIcon((byte) 6, 0.0f, 6f, 0.0f, 0, false, 0.6f);
-    menuParts.Build(4, (byte) 7, x, y, z, parent);
+    MenuParts menuParts = GetLangages.m_langagesNumber != 1 ? MenuParts.CreateButton(136f, 20f, buttonId, 16) : MenuParts.CreateButton(156f, 20f, buttonId, 16);
+    menuParts.ChangeParts(0, false);
+    menuParts.AddIcon(3, 8f, 4f, 0.0f, 0, false, 0.8f);
+    menuParts.ChangeParts(6, false);
+    menuParts.AddIcon(6, 0.0f, 6f, 0.0f, 0, false, 0.6f);
+    menuParts.Build(4, 7, x, y, z, parent);
     menuParts.AddTextMesh(new Vector3(-36f, 4f, 0.0f), 8.5f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.05f);
     short parts = item.AddParts(menuParts);
-    item.SetTableForCode(buttonId, (int) parts);
-    item.SetTableForItemParam(buttonId, (short) 0, (int) parts, (short) 1);
-    item.SetTableForItemParam(buttonId, (short) 1, (int) parts, (short) 2);
-    item.SetTableForItemParam(buttonId, (short) 2, (int) parts, (short) 3);
+    item.SetTableForCode(buttonId, parts);
+    item.SetTableForItemParam(buttonId, 0, parts, 1);
+    item.SetTableForItemParam(buttonId, 1, parts, 2);
+    item.SetTableForItemParam(buttonId, 2, parts, 3);
   }
 
   public static void Sub_BattleTactics(
@@ -172,22 +172,22 @@ public partial class MenuPortItemTable
     float y,
     float z)
   {
-    MenuParts mp = MenuParts.CreateButton(136f, 20f, buttonId, (short) 16);
-    mp.ChangeParts((byte) 2, false);
-    mp.AddIcon((byte) 3, 41f, 4f, 10f, 0, false, 0.275f);
-    mp.ChangeParts((byte) 1, false);
-    mp.AddIcon((byte) 4, -42f, 4f, 4f, 24, false, 1f);
-    mp.ChangeParts((byte) 3, false);
-    mp.AddIcon((byte) 4, -49f, 4f, 0.0f, 58, false, 1f);
-    mp.Build(4, (byte) 7, x, y, z, parent);
-    MenuParts.APPLY_HERO = (byte) 1;
+    MenuParts mp = MenuParts.CreateButton(136f, 20f, buttonId, 16);
+    mp.ChangeParts(2, false);
+    mp.AddIcon(3, 41f, 4f, 10f, 0, false, 0.275f);
+    mp.ChangeParts(1, false);
+    mp.AddIcon(4, -42f, 4f, 4f, 24, false, 1f);
+    mp.ChangeParts(3, false);
+    mp.AddIcon(4, -49f, 4f, 0.0f, 58, false, 1f);
+    mp.Build(4, 7, x, y, z, parent);
+    MenuParts.APPLY_HERO = 1;
     GameObject title = mp.AddTextMesh(new Vector3(3f, 4f, 9f), 8.5f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
     mp.AddTextMesh(new Vector3(-78f, 4f, -13f), 7.5f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
     short index = item.AddParts(mp);
     // Code 0 hides the button and returns early, so the button changer is not touched. Codes 1 to
     // 4 show the button and set icon and text layout. Only code 4 passes 4 to the button changer;
     // every other code, including unlisted ones, passes 0.
-    item.SetTableForCode(buttonId, (MenuPortItem.FUNC_SetCode) (code =>
+    item.SetTableForCode(buttonId, code =>
     {
       bool reversed = false;
       switch (code)
@@ -227,11 +227,11 @@ public partial class MenuPortItemTable
           break;
       }
       mp.m_button.m_intChanger(reversed ? 4 : 0);
-    }));
-    item.SetTableForItemParam(buttonId, (short) 0, (int) index, (short) 1);
-    item.SetTableForItemParam(buttonId, (short) 1, (int) index, (short) 4);
-    item.SetTableForItemParam(buttonId, (short) 2, (int) index, (short) 5);
-    item.SetTableForItemParamTextColorChanger(buttonId, (short) 3, mp);
+    });
+    item.SetTableForItemParam(buttonId, 0, index, 1);
+    item.SetTableForItemParam(buttonId, 1, index, 4);
+    item.SetTableForItemParam(buttonId, 2, index, 5);
+    item.SetTableForItemParamTextColorChanger(buttonId, 3, mp);
   }
 
   public static void Sub_BattleMagic(
@@ -243,23 +243,23 @@ public partial class MenuPortItemTable
     float z,
     int w = 136)
   {
-    MenuParts p = MenuParts.CreateButton((float) w, 20f, buttonId, (short) 16);
-    p.Build(4, (byte) 7, x, y, z, parent);
-    Transform title = p.AddTextMesh(eIndent.CalcLocalPosition(p.gameObject, (byte) 4, 0.0f, 4f, 0.0f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f).transform;
+    MenuParts p = MenuParts.CreateButton(w, 20f, buttonId, 16);
+    p.Build(4, 7, x, y, z, parent);
+    Transform title = p.AddTextMesh(eIndent.CalcLocalPosition(p.gameObject, 4, 0.0f, 4f, 0.0f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f).transform;
     // Language 1 uses a left-aligned tabbed secondary line; other languages use a right-aligned
     // one at x 80.
-    if ((int) GetLangages.m_langagesNumber == 1)
+    if (GetLangages.m_langagesNumber == 1)
     {
       GameObject secondLine = p.AddTextMesh(new Vector3(12f, 4f, -15f), 6f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.05f);
       secondLine.GetComponent<TextMesh>().tabSize = 8f;
-      MenuParts.SetTextColor(secondLine.renderer, (byte) 6);
+      MenuParts.SetTextColor(secondLine.renderer, 6);
     }
     else
-      MenuParts.SetTextColor(p.AddTextMesh(new Vector3(80f, 4f, -15f), 6f, TextAlignment.Right, TextAnchor.MiddleRight, 1.05f).renderer, (byte) 6);
+      MenuParts.SetTextColor(p.AddTextMesh(new Vector3(80f, 4f, -15f), 6f, TextAlignment.Right, TextAnchor.MiddleRight, 1.05f).renderer, 6);
     short index = item.AddParts(p);
     // Only codes 1 and 2 move the title text. Code 0 hides the whole button, and any nonzero code
     // shows it.
-    item.SetTableForCode(buttonId, (MenuPortItem.FUNC_SetCode) (code =>
+    item.SetTableForCode(buttonId, code =>
     {
       switch (code)
       {
@@ -269,67 +269,67 @@ public partial class MenuPortItemTable
         case 2:
           // Code 2 raises the title, by 10 in language 1 and by 8 otherwise, presumably to make
           // room for the second text line.
-          title.localPosition = new Vector3(0.0f, 4f, (int) GetLangages.m_langagesNumber == 1 ? 10f : 8f);
+          title.localPosition = new Vector3(0.0f, 4f, GetLangages.m_langagesNumber == 1 ? 10f : 8f);
           break;
       }
-      p.gameObject.SetActiveRecursively(code != (short) 0);
-    }));
-    item.SetTableForItemParam(buttonId, (short) 0, (int) index, (short) 1);
-    item.SetTableForItemParam(buttonId, (short) 1, (int) index, (short) 2);
+      p.gameObject.SetActiveRecursively(code != 0);
+    });
+    item.SetTableForItemParam(buttonId, 0, index, 1);
+    item.SetTableForItemParam(buttonId, 1, index, 2);
   }
 
   public static MenuPortItem Make_BattleIM(short port, short type)
   {
     MenuPortItem item = new MenuPortItem(port, type);
     // Type 2, the tactics grid, uses frame 198; magic and item use 199.
-    MenuParts frame = MenuParts.CreateBuildFrameParts(type == (short) 2 ? (short) 198 : (short) 199, (short) 6, 0.0f, 0.0f, -2f, false, true);
-    MenuParts paging = MenuParts.CreateBuildTextMenu((byte) 7, 0.0f, 4f, 83f, (Transform) null, 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+    MenuParts frame = MenuParts.CreateBuildFrameParts(type == 2 ? 198 : 199, 6, 0.0f, 0.0f, -2f, false, true);
+    MenuParts paging = MenuParts.CreateBuildTextMenu(7, 0.0f, 4f, 83f, null, 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     paging.transform.parent = frame.transform;
-    MenuParts.APPLY_HERO = (byte) 1;
+    MenuParts.APPLY_HERO = 1;
     frame.AddTextMesh(new Vector3(48f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-    MenuParts.APPLY_HERO = (byte) 1;
+    MenuParts.APPLY_HERO = 1;
     frame.AddTextMesh(new Vector3(138.5f, 4f, 236f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-    MenuParts.APPLY_HERO = (byte) 1;
+    MenuParts.APPLY_HERO = 1;
     frame.AddTextMesh(new Vector3(191.5f, 4f, 236f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
-    int frameIndex = (int) item.AddParts(frame);
+    int frameIndex = item.AddParts(frame);
     // Id 4, sub 3 maps to the frame's first text entry; subs 0 to 2 map to the three header
     // meshes.
-    item.SetTableForItemParam((short) 4, (short) 3, (int) (short) frameIndex, (short) 0);
-    item.SetTableForItemParam((short) 4, (short) 0, (int) (short) frameIndex, (short) 1);
-    item.SetTableForItemParam((short) 4, (short) 1, (int) (short) frameIndex, (short) 2);
-    item.SetTableForItemParam((short) 4, (short) 2, (int) (short) frameIndex, (short) 3);
+    item.SetTableForItemParam(4, 3, frameIndex, 0);
+    item.SetTableForItemParam(4, 0, frameIndex, 1);
+    item.SetTableForItemParam(4, 1, frameIndex, 2);
+    item.SetTableForItemParam(4, 2, frameIndex, 3);
     short pagingIndex = item.AddParts(paging);
-    item.SetTableForItemParam((short) 5, (short) 0, (int) (short) pagingIndex, (short) 0);
-    item.SetTableForCode((short) 5, (int) (short) pagingIndex);
-    MenuParts leftArrow = MenuParts.CreateButtonIcon((byte) 3, (byte) 34, 1.2f, (sbyte) -1, (sbyte) 8);
-    leftArrow.Build(4, (byte) 7, -198f, 4f, 87f, paging.transform);
-    item.SetTableForCode((short) 1, item.AddParts(leftArrow));
-    MenuParts rightArrow = MenuParts.CreateButtonIcon((byte) 3, (byte) 35, 1.2f, (sbyte) -1, (sbyte) 4);
-    rightArrow.Build(4, (byte) 7, 198f, 4f, 87f, paging.transform);
-    item.SetTableForCode((short) 1, item.AddParts(rightArrow));
+    item.SetTableForItemParam(5, 0, pagingIndex, 0);
+    item.SetTableForCode(5, pagingIndex);
+    MenuParts leftArrow = MenuParts.CreateButtonIcon(3, 34, 1.2f, -1, 8);
+    leftArrow.Build(4, 7, -198f, 4f, 87f, paging.transform);
+    item.SetTableForCode(1, item.AddParts(leftArrow));
+    MenuParts rightArrow = MenuParts.CreateButtonIcon(3, 35, 1.2f, -1, 4);
+    rightArrow.Build(4, 7, 198f, 4f, 87f, paging.transform);
+    item.SetTableForCode(1, item.AddParts(rightArrow));
     Sub_BackButton(item).transform.parent = frame.transform;
     // Types other than 0, 1 or 2 get the frame and arrows but no grid buttons.
     switch (type)
     {
       case 0:
         // The same width is passed to all four buttons so the grid stays aligned.
-        int w = (int) GetLangages.m_langagesNumber == 1 ? 156 : 136;
-        MenuPortItemTable.Sub_BattleMagic(item, (short) 0, frame.transform, -102f, 4f, 182f, w);
-        MenuPortItemTable.Sub_BattleMagic(item, (short) 1, frame.transform, 102f, 4f, 182f, w);
-        MenuPortItemTable.Sub_BattleMagic(item, (short) 2, frame.transform, -102f, 4f, 124f, w);
-        MenuPortItemTable.Sub_BattleMagic(item, (short) 3, frame.transform, 102f, 4f, 124f, w);
+        int w = GetLangages.m_langagesNumber == 1 ? 156 : 136;
+        Sub_BattleMagic(item, 0, frame.transform, -102f, 4f, 182f, w);
+        Sub_BattleMagic(item, 1, frame.transform, 102f, 4f, 182f, w);
+        Sub_BattleMagic(item, 2, frame.transform, -102f, 4f, 124f, w);
+        Sub_BattleMagic(item, 3, frame.transform, 102f, 4f, 124f, w);
         break;
       case 1:
-        MenuPortItemTable.Sub_BattleItem(item, (short) 0, frame.transform, -102f, 4f, 182f);
-        MenuPortItemTable.Sub_BattleItem(item, (short) 1, frame.transform, 102f, 4f, 182f);
-        MenuPortItemTable.Sub_BattleItem(item, (short) 2, frame.transform, -102f, 4f, 124f);
-        MenuPortItemTable.Sub_BattleItem(item, (short) 3, frame.transform, 102f, 4f, 124f);
+        Sub_BattleItem(item, 0, frame.transform, -102f, 4f, 182f);
+        Sub_BattleItem(item, 1, frame.transform, 102f, 4f, 182f);
+        Sub_BattleItem(item, 2, frame.transform, -102f, 4f, 124f);
+        Sub_BattleItem(item, 3, frame.transform, 102f, 4f, 124f);
         break;
       case 2:
-        MenuPortItemTable.Sub_BattleTactics(item, (short) 0, frame.transform, -102f, 4f, 182f);
-        MenuPortItemTable.Sub_BattleTactics(item, (short) 1, frame.transform, 102f, 4f, 182f);
-        MenuPortItemTable.Sub_BattleTactics(item, (short) 2, frame.transform, -102f, 4f, 124f);
-        MenuPortItemTable.Sub_BattleTactics(item, (short) 3, frame.transform, 102f, 4f, 124f);
+        Sub_BattleTactics(item, 0, frame.transform, -102f, 4f, 182f);
+        Sub_BattleTactics(item, 1, frame.transform, 102f, 4f, 182f);
+        Sub_BattleTactics(item, 2, frame.transform, -102f, 4f, 124f);
+        Sub_BattleTactics(item, 3, frame.transform, 102f, 4f, 124f);
         break;
     }
     return item;
@@ -338,18 +338,18 @@ public partial class MenuPortItemTable
   public static MenuPortItem Make_BattleChangeButton(short port, short type)
   {
     MenuPortItem menuPortItem = new MenuPortItem(port, type);
-    MenuParts leftButton = MenuParts.CreateButton(120f, 20f, (short) 0, (short) 16);
-    leftButton.Build(4, (byte) 7, -126f, 4f, 34f, (Transform) null);
-    leftButton.AddTextMesh(eIndent.CalcLocalPosition(leftButton.gameObject, (byte) 4, 0.0f, 4f, 0.0f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+    MenuParts leftButton = MenuParts.CreateButton(120f, 20f, 0, 16);
+    leftButton.Build(4, 7, -126f, 4f, 34f, null);
+    leftButton.AddTextMesh(eIndent.CalcLocalPosition(leftButton.gameObject, 4, 0.0f, 4f, 0.0f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     short leftIndex = menuPortItem.AddParts(leftButton);
-    menuPortItem.SetTableForCode((short) 0, (int) (short) leftIndex);
-    menuPortItem.SetTableForItemParam((short) 0, (short) 0, (int) (short) leftIndex, (short) 1);
-    MenuParts rightButton = MenuParts.CreateButton(120f, 20f, (short) 1, (short) 16);
-    rightButton.Build(4, (byte) 7, 57f, 4f, 34f, (Transform) null);
-    rightButton.AddTextMesh(eIndent.CalcLocalPosition(leftButton.gameObject, (byte) 4, 0.0f, 4f, 0.0f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+    menuPortItem.SetTableForCode(0, leftIndex);
+    menuPortItem.SetTableForItemParam(0, 0, leftIndex, 1);
+    MenuParts rightButton = MenuParts.CreateButton(120f, 20f, 1, 16);
+    rightButton.Build(4, 7, 57f, 4f, 34f, null);
+    rightButton.AddTextMesh(eIndent.CalcLocalPosition(leftButton.gameObject, 4, 0.0f, 4f, 0.0f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     short rightIndex = menuPortItem.AddParts(rightButton);
-    menuPortItem.SetTableForCode((short) 1, (int) (short) rightIndex);
-    menuPortItem.SetTableForItemParam((short) 1, (short) 0, (int) (short) rightIndex, (short) 1);
+    menuPortItem.SetTableForCode(1, rightIndex);
+    menuPortItem.SetTableForItemParam(1, 0, rightIndex, 1);
     // leftButton is reparented under rightButton only after both are built, so their positions
     // were set in the same space before nesting.
     leftButton.transform.parent = rightButton.transform;
@@ -361,33 +361,33 @@ public partial class MenuPortItemTable
     int headerZ = 293;
     int bodyZ = 272;
     MenuPortItem menuPortItem = new MenuPortItem(port, type);
-    MenuParts parts = MenuParts.CreateBuildFrameParts((short) 205, (short) 6, 0.0f, 0.0f, -2f, false, true);
-    MenuParts.APPLY_HERO = (byte) 1;
-    parts.AddTextMesh(new Vector3(48f, 4f, (float) headerZ), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-    MenuParts.APPLY_HERO = (byte) 1;
-    parts.AddTextMesh(new Vector3(138.5f, 4f, (float) headerZ), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-    MenuParts.APPLY_HERO = (byte) 1;
-    parts.AddTextMesh(new Vector3(191.5f, 4f, (float) headerZ), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
-    parts.AddTextMesh(new Vector3(282f, 4f, (float) headerZ), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
+    MenuParts parts = MenuParts.CreateBuildFrameParts(205, 6, 0.0f, 0.0f, -2f, false, true);
+    MenuParts.APPLY_HERO = 1;
+    parts.AddTextMesh(new Vector3(48f, 4f, headerZ), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+    MenuParts.APPLY_HERO = 1;
+    parts.AddTextMesh(new Vector3(138.5f, 4f, headerZ), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+    MenuParts.APPLY_HERO = 1;
+    parts.AddTextMesh(new Vector3(191.5f, 4f, headerZ), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
+    parts.AddTextMesh(new Vector3(282f, 4f, headerZ), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
     // Clearing the bits here affects only the text meshes added after this line. The four header
     // meshes above keep whatever was set before.
     parts.m_textColorTargetBits = 0U;
-    parts.AddTextMesh(new Vector3(33f, 4f, (float) bodyZ), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1.125f);
-    parts.AddTextMesh(new Vector3(257f, 4f, (float) bodyZ), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1.125f);
-    MenuParts.APPLY_HERO = (byte) 1;
+    parts.AddTextMesh(new Vector3(33f, 4f, bodyZ), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1.125f);
+    parts.AddTextMesh(new Vector3(257f, 4f, bodyZ), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1.125f);
+    MenuParts.APPLY_HERO = 1;
     parts.AddTextMesh(new Vector3(95f, 4f, 55f), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
     parts.AddTextMesh(new Vector3(10f, 4f, 30f), 8f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
     menuPortItem.AddParts(parts);
     // Sub ids 0 to 8 map one-to-one onto the frame's entries of the same index. The part index 0
     // relies on the frame being the first part added.
-    for (short index = 0; index < (short) 9; ++index)
-      menuPortItem.SetTableForItemParam((short) 0, (short) index, 0, (short) index);
-    MenuParts icon = MenuParts.Create((byte) 2, false);
-    icon.AddIcon((byte) 0, 0.0f, 0.0f, 0.0f, 0, true, 0.35f);
-    icon.Build(4, (byte) 6, 48f, 4f, 44.5f, parts.transform);
+    for (short index = 0; index < 9; ++index)
+      menuPortItem.SetTableForItemParam(0, index, 0, index);
+    MenuParts icon = MenuParts.Create(2, false);
+    icon.AddIcon(0, 0.0f, 0.0f, 0.0f, 0, true, 0.35f);
+    icon.Build(4, 6, 48f, 4f, 44.5f, parts.transform);
     // The icon part is sub id 9; the text color changer follows as sub id 10.
-    menuPortItem.SetTableForItemParam((short) 0, (short) 9, (int) (short) menuPortItem.AddParts(icon), (short) 0);
-    menuPortItem.SetTableForItemParamTextColorChanger((short) 0, (short) 10, parts);
+    menuPortItem.SetTableForItemParam(0, 9, menuPortItem.AddParts(icon), 0);
+    menuPortItem.SetTableForItemParamTextColorChanger(0, 10, parts);
     Sub_BackButton(menuPortItem).transform.parent = parts.transform;
     return menuPortItem;
   }
@@ -395,14 +395,14 @@ public partial class MenuPortItemTable
   public static MenuPortItem Make_BattleGo(short port, short type)
   {
     MenuPortItem item = new MenuPortItem(port, type);
-    MenuParts parts = MenuParts.CreateBuildFrameParts((short) 202, (short) 6, 0.0f, 0.0f, -2f, false);
+    MenuParts parts = MenuParts.CreateBuildFrameParts(202, 6, 0.0f, 0.0f, -2f, false);
     // The frame is added before the button so it keeps part index 0.
     item.AddParts(parts);
     // Language 1 uses a 180-wide go button; other languages use the default of 136.
-    if ((int) GetLangages.m_langagesNumber == 1)
-      MenuPortItemTable.Sub_BattleMagic(item, (short) 0, parts.transform, 0.0f, 4f, 144f, 180);
+    if (GetLangages.m_langagesNumber == 1)
+      Sub_BattleMagic(item, 0, parts.transform, 0.0f, 4f, 144f, 180);
     else
-      MenuPortItemTable.Sub_BattleMagic(item, (short) 0, parts.transform, 0.0f, 4f, 144f);
+      Sub_BattleMagic(item, 0, parts.transform, 0.0f, 4f, 144f);
     Sub_BackButton(item).transform.parent = parts.transform;
     return item;
   }
@@ -410,14 +410,14 @@ public partial class MenuPortItemTable
   public static MenuPortItem Make_BattleHoppingNumber(short port, short type)
   {
     MenuPortItem item = new MenuPortItem(port, type);
-    item.SetTableForCode((short) 0, (MenuPortItem.FUNC_SetCode) (code =>
+    item.SetTableForCode(0, code =>
     {
       MenuPort.Param param = item.Receive();
       Vector3 chara_pos = NativeManager.GetMeshChara(param[0]).m_chara.position;
       // The vertical lift scales with param 1 and is capped at 160. A value of 50 gives 92.5; a
       // value of 100 gives 185, clamped to 160.
       float lift = param[1] * 1.85f;
-      if ((double) lift > 160.0)
+      if (lift > 160.0)
         lift = 160f;
       // The character position goes to the screen through the main camera, then back to world
       // space through the touch pad camera, so the number is drawn in the touch pad camera's
@@ -427,8 +427,8 @@ public partial class MenuPortItemTable
       // The lift is added after the conversion, so it is in touch pad world units, not main scene
       // units.
       pos.z += lift;
-      HoppingNumber.Create(pos, (int) param[2]);
-    }));
+      HoppingNumber.Create(pos, param[2]);
+    });
     return item;
   }
 
@@ -436,23 +436,23 @@ public partial class MenuPortItemTable
   {
     MenuPortItem item = new MenuPortItem(port, type);
     // The frame is positioned relative to the message window.
-    MenuParts waku = MenuParts.Create((byte) 4, false);
-    waku.AddSquare(Vector3.zero, (sbyte) 0, true, 110f, 24f);
-    waku.Build((byte) 1, eIndent.CalcPosition(MenuMessage.m_window.gameObject, (byte) 7, 0.0f, 0.0f, 1f));
+    MenuParts waku = MenuParts.Create(4, false);
+    waku.AddSquare(Vector3.zero, 0, true, 110f, 24f);
+    waku.Build(1, eIndent.CalcPosition(MenuMessage.m_window.gameObject, 7, 0.0f, 0.0f, 1f));
     item.AddParts(waku);
-    MenuParts parts = MenuParts.CreateButton(90f, 4f, (short) 0, (short) 1024);
-    parts.Build((byte) 4, new Vector3(0.0f, 4f, -24.5f), waku.transform);
+    MenuParts parts = MenuParts.CreateButton(90f, 4f, 0, 1024);
+    parts.Build(4, new Vector3(0.0f, 4f, -24.5f), waku.transform);
     parts.AddTextMesh(new Vector3(0.0f, 6f, 1f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     // The button's toggle state is left to outside code.
     parts.m_externalToggle = true;
     item.AddParts(parts);
     // Part index 1 is hard coded, which holds because the button is the second part added after
     // the frame.
-    item.SetTableForItemParam((short) 0, (short) 0, 1, (short) 1);
-    item.SetTableForItemParam((short) 0, (short) 1, 1, (short) 0);
+    item.SetTableForItemParam(0, 0, 1, 1);
+    item.SetTableForItemParam(0, 1, 1, 0);
     // Every code re-places the frame against the message window's current position, so the frame
     // follows the window if it moves.
-    item.SetTableForCode((short) 0, (MenuPortItem.FUNC_SetCode) (code => waku.transform.position = eIndent.CalcPosition(MenuMessage.m_window.gameObject, (byte) 7, 0.0f, 0.0f, 1f)));
+    item.SetTableForCode(0, code => waku.transform.position = eIndent.CalcPosition(MenuMessage.m_window.gameObject, 7, 0.0f, 0.0f, 1f));
     return item;
   }
 
@@ -468,11 +468,11 @@ public partial class MenuPortItemTable
     float size)
   {
     MenuParts parts = MenuParts.CreateButton(size, 10f, bid, pad);
-    parts.ChangeParts((byte) 8, false, true);
-    parts.AddIcon((byte) 4, 0.0f, 4f, 0.0f, bUp ? 0 : 1, false, 0.3f);
+    parts.ChangeParts(8, false, true);
+    parts.AddIcon(4, 0.0f, 4f, 0.0f, bUp ? 0 : 1, false, 0.3f);
     // The button is built with no parent and reparented only after AddParts, so Build places it in
     // world space before nesting.
-    parts.Build(4, (byte) 7, x, y, z, (Transform) null);
+    parts.Build(4, 7, x, y, z, null);
     item.AddParts(parts);
     parts.transform.parent = parent;
     return parts;
@@ -489,21 +489,21 @@ public partial class MenuPortItemTable
   {
     // Column offset grows 88 units per pos, plus xdif. For pos 1 with xdif 0, x = 88: the buttons
     // sit at 177 - 88 = 89 and the text's right edge at 411.5 - 88 = 323.5.
-    float x = (float) (88 * (int) pos) + xdif;
+    float x = 88 * pos + xdif;
     // Up/down buttons are placed from the right edge leftward, so a higher pos moves the column
     // left.
     float buttonX = 177f - x;
     if (!bNoButton)
     {
-      MenuPortItemTable.Sub_CasinoUD(item, bid, (short) 2, parent.transform, true, buttonX, 4f, 180f, 40f);
-      MenuPortItemTable.Sub_CasinoUD(item, bid, (short) 1, parent.transform, false, buttonX, 4f, 95f, 40f);
+      Sub_CasinoUD(item, bid, 2, parent.transform, true, buttonX, 4f, 180f, 40f);
+      Sub_CasinoUD(item, bid, 1, parent.transform, false, buttonX, 4f, 95f, 40f);
     }
     // This text mesh must be the last entry in parent.m_list when the next line runs, because its
     // index is taken as m_list.Count - 1.
-    parent.AddTextMesh(new Vector3((float) (411.5 - (double) x), 4f, 150f), 9f, TextAlignment.Right, TextAnchor.LowerRight, 1f);
+    parent.AddTextMesh(new Vector3((float) (411.5 - x), 4f, 150f), 9f, TextAlignment.Right, TextAnchor.LowerRight, 1f);
     // Item param ids are pos + 1, so pos 0 uses id 1. Adding any text mesh between this line and
     // the previous one would point the entry at the wrong mesh.
-    item.SetTableForItemParam((short) ((int) pos + 1), (short) 0, (int) (short) parentIndex, (short) (parent.m_list.Count - 1));
+    item.SetTableForItemParam((short) (pos + 1), 0, (int) (short) parentIndex, (short) (parent.m_list.Count - 1));
   }
 
   private static void Sub_CasinoBuyUD(
@@ -515,13 +515,13 @@ public partial class MenuPortItemTable
   {
     // Same layout as Sub_CasinoUD with an 84-unit step and narrower buttons. For pos 1, x = 84:
     // the buttons sit at 158.5 - 84 = 74.5 and the text edge at 393 - 84 = 309.
-    float x = (float) (84 * (int) pos);
+    float x = 84 * pos;
     float buttonX = 158.5f - x;
-    MenuPortItemTable.Sub_CasinoUD(item, bid, (short) 2, parent.transform, true, buttonX, 4f, 180f, 30f);
-    MenuPortItemTable.Sub_CasinoUD(item, bid, (short) 1, parent.transform, false, buttonX, 4f, 95f, 30f);
-    parent.AddTextMesh(new Vector3((float) (393.0 - (double) x), 4f, 150f), 9f, TextAlignment.Right, TextAnchor.LowerRight, 1f);
+    Sub_CasinoUD(item, bid, 2, parent.transform, true, buttonX, 4f, 180f, 30f);
+    Sub_CasinoUD(item, bid, 1, parent.transform, false, buttonX, 4f, 95f, 30f);
+    parent.AddTextMesh(new Vector3((float) (393.0 - x), 4f, 150f), 9f, TextAlignment.Right, TextAnchor.LowerRight, 1f);
     // This relies on the text mesh just added being the last entry in m_list, as in Sub_CasinoUD.
-    item.SetTableForItemParam((short) ((int) pos + 1), (short) 0, (int) (short) parentIndex, (short) (parent.m_list.Count - 1));
+    item.SetTableForItemParam((short) (pos + 1), 0, (int) (short) parentIndex, (short) (parent.m_list.Count - 1));
   }
 
   private static MenuParts Sub_CasinoEnter(
@@ -533,10 +533,10 @@ public partial class MenuPortItemTable
     short did)
   {
     MenuParts parts = MenuParts.CreateButton(68.5f, 23.5f, bid, pad);
-    parts.Build(4, (byte) 7, 96f, 4f, 34f, (Transform) null);
+    parts.Build(4, 7, 96f, 4f, 34f, null);
     parts.AddTextMesh(new Vector3(0.0f, 8f, 0.0f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     // The enter button is registered before it is reparented, mirroring Sub_CasinoUD.
-    item.SetTableForItemParam(cid, did, (int) item.AddParts(parts), (short) 1);
+    item.SetTableForItemParam(cid, did, item.AddParts(parts), 1);
     parts.transform.parent = parent;
     return parts;
   }
@@ -550,10 +550,10 @@ public partial class MenuPortItemTable
     short did)
   {
     MenuParts parts = MenuParts.CreateButton(96.5f, 26f, bid, pad);
-    parts.Build(4, (byte) 7, 91f, 4f, 138f, (Transform) null);
+    parts.Build(4, 7, 91f, 4f, 138f, null);
     parts.AddTextMesh(new Vector3(0.0f, 8f, 0.0f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
     // The start button uses the same register-then-reparent order as the enter button.
-    item.SetTableForItemParam(cid, did, (int) item.AddParts(parts), (short) 1);
+    item.SetTableForItemParam(cid, did, item.AddParts(parts), 1);
     parts.transform.parent = parent;
     return parts;
   }
