@@ -14,10 +14,10 @@ public partial class MenuPortItemTable
     Sub_BackButton(menuPortItem).transform.parent = menuParts.transform;
     // Buttons 0 to 3 fill a 2x2 grid: x of -102 and 102, rows at z 182 and 124. The same layout is
     // reused by the other battle menus.
-    Sub_BattleAction(menuPortItem, 0, 10, menuParts.transform, -102f, 4f, 182f, 136, 20f);
-    Sub_BattleAction(menuPortItem, 1, 12, menuParts.transform, 102f, 4f, 182f, 136, 20f);
-    Sub_BattleAction(menuPortItem, 2, 9, menuParts.transform, -102f, 4f, 124f, 136, 20f);
-    Sub_BattleAction(menuPortItem, 3, 8, menuParts.transform, 102f, 4f, 124f, 136, 20f);
+    Sub_BattleAction(menuPortItem, 0, 10, menuParts.transform, -BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y1, 136, 20f);
+    Sub_BattleAction(menuPortItem, 1, 12, menuParts.transform, BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y1, 136, 20f);
+    Sub_BattleAction(menuPortItem, 2, 9, menuParts.transform, -BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y2, 136, 20f);
+    Sub_BattleAction(menuPortItem, 3, 8, menuParts.transform, BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y2, 136, 20f);
     return menuPortItem;
   }
 
@@ -70,10 +70,10 @@ public partial class MenuPortItemTable
     menuPortItem.SetTableForItemParam(4, 0, frameIndex, 1);
     menuPortItem.SetTableForItemParam(4, 1, frameIndex, 2);
     Sub_BackButton(menuPortItem).transform.parent = menuParts.transform;
-    Sub_BattleTarget(menuPortItem, 0, menuParts.transform, -102f, 4f, 182f);
-    Sub_BattleTarget(menuPortItem, 1, menuParts.transform, 102f, 4f, 182f);
-    Sub_BattleTarget(menuPortItem, 2, menuParts.transform, -102f, 4f, 124f);
-    Sub_BattleTarget(menuPortItem, 3, menuParts.transform, 102f, 4f, 124f);
+    Sub_BattleTarget(menuPortItem, 0, menuParts.transform, -BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y1);
+    Sub_BattleTarget(menuPortItem, 1, menuParts.transform, BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y1);
+    Sub_BattleTarget(menuPortItem, 2, menuParts.transform, -BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y2);
+    Sub_BattleTarget(menuPortItem, 3, menuParts.transform, BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y2);
     return menuPortItem;
   }
 
@@ -90,10 +90,10 @@ public partial class MenuPortItemTable
     menuPortItem.SetTableForItemParam(4, 1, frameIndex, 2);
     menuPortItem.SetTableForItemParam(4, 2, frameIndex, 3);
     Sub_BackButton(menuPortItem).transform.parent = menuParts.transform;
-    Sub_BattleTarget(menuPortItem, 0, menuParts.transform, -102f, 4f, 182f);
-    Sub_BattleTarget(menuPortItem, 1, menuParts.transform, 102f, 4f, 182f);
-    Sub_BattleTarget(menuPortItem, 2, menuParts.transform, -102f, 4f, 124f);
-    Sub_BattleTarget(menuPortItem, 3, menuParts.transform, 102f, 4f, 124f);
+    Sub_BattleTarget(menuPortItem, 0, menuParts.transform, -BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y1);
+    Sub_BattleTarget(menuPortItem, 1, menuParts.transform, BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y1);
+    Sub_BattleTarget(menuPortItem, 2, menuParts.transform, -BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y2);
+    Sub_BattleTarget(menuPortItem, 3, menuParts.transform, BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y2);
     return menuPortItem;
   }
 
@@ -226,7 +226,7 @@ public partial class MenuPortItemTable
           reversed = true;
           break;
       }
-      mp.m_button.m_intChanger(reversed ? 4 : 0);
+      mp.m_button.m_intChanger(reversed ? MenuParts.BUTTON_STATE_REVERSE : MenuParts.BUTTON_STATE_NORMAL);
     });
     item.SetTableForItemParam(buttonId, 0, index, 1);
     item.SetTableForItemParam(buttonId, 1, index, 4);
@@ -252,10 +252,10 @@ public partial class MenuPortItemTable
     {
       GameObject secondLine = p.AddTextMesh(new Vector3(12f, 4f, -15f), 6f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.05f);
       secondLine.GetComponent<TextMesh>().tabSize = 8f;
-      MenuParts.SetTextColor(secondLine.renderer, 6);
+      MenuParts.SetTextColor(secondLine.renderer, MenuParts.TEXT_COLOR_GREEN);
     }
     else
-      MenuParts.SetTextColor(p.AddTextMesh(new Vector3(80f, 4f, -15f), 6f, TextAlignment.Right, TextAnchor.MiddleRight, 1.05f).renderer, 6);
+      MenuParts.SetTextColor(p.AddTextMesh(new Vector3(80f, 4f, -15f), 6f, TextAlignment.Right, TextAnchor.MiddleRight, 1.05f).renderer, MenuParts.TEXT_COLOR_GREEN);
     short index = item.AddParts(p);
     // Only codes 1 and 2 move the title text. Code 0 hides the whole button, and any nonzero code
     // shows it.
@@ -301,10 +301,10 @@ public partial class MenuPortItemTable
     short pagingIndex = item.AddParts(paging);
     item.SetTableForItemParam(5, 0, pagingIndex, 0);
     item.SetTableForCode(5, pagingIndex);
-    MenuParts leftArrow = MenuParts.CreateButtonIcon(3, 34, 1.2f, -1, 8);
+    MenuParts leftArrow = MenuParts.CreateButtonIcon(3, 34, 1.2f, -1, PAD_L);
     leftArrow.Build(4, 7, -198f, 4f, 87f, paging.transform);
     item.SetTableForCode(1, item.AddParts(leftArrow));
-    MenuParts rightArrow = MenuParts.CreateButtonIcon(3, 35, 1.2f, -1, 4);
+    MenuParts rightArrow = MenuParts.CreateButtonIcon(3, 35, 1.2f, -1, PAD_R);
     rightArrow.Build(4, 7, 198f, 4f, 87f, paging.transform);
     item.SetTableForCode(1, item.AddParts(rightArrow));
     Sub_BackButton(item).transform.parent = frame.transform;
@@ -314,22 +314,22 @@ public partial class MenuPortItemTable
       case 0:
         // The same width is passed to all four buttons so the grid stays aligned.
         int w = GetLangages.m_langagesNumber == 1 ? 156 : 136;
-        Sub_BattleMagic(item, 0, frame.transform, -102f, 4f, 182f, w);
-        Sub_BattleMagic(item, 1, frame.transform, 102f, 4f, 182f, w);
-        Sub_BattleMagic(item, 2, frame.transform, -102f, 4f, 124f, w);
-        Sub_BattleMagic(item, 3, frame.transform, 102f, 4f, 124f, w);
+        Sub_BattleMagic(item, 0, frame.transform, -BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y1, w);
+        Sub_BattleMagic(item, 1, frame.transform, BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y1, w);
+        Sub_BattleMagic(item, 2, frame.transform, -BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y2, w);
+        Sub_BattleMagic(item, 3, frame.transform, BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y2, w);
         break;
       case 1:
-        Sub_BattleItem(item, 0, frame.transform, -102f, 4f, 182f);
-        Sub_BattleItem(item, 1, frame.transform, 102f, 4f, 182f);
-        Sub_BattleItem(item, 2, frame.transform, -102f, 4f, 124f);
-        Sub_BattleItem(item, 3, frame.transform, 102f, 4f, 124f);
+        Sub_BattleItem(item, 0, frame.transform, -BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y1);
+        Sub_BattleItem(item, 1, frame.transform, BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y1);
+        Sub_BattleItem(item, 2, frame.transform, -BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y2);
+        Sub_BattleItem(item, 3, frame.transform, BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y2);
         break;
       case 2:
-        Sub_BattleTactics(item, 0, frame.transform, -102f, 4f, 182f);
-        Sub_BattleTactics(item, 1, frame.transform, 102f, 4f, 182f);
-        Sub_BattleTactics(item, 2, frame.transform, -102f, 4f, 124f);
-        Sub_BattleTactics(item, 3, frame.transform, 102f, 4f, 124f);
+        Sub_BattleTactics(item, 0, frame.transform, -BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y1);
+        Sub_BattleTactics(item, 1, frame.transform, BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y1);
+        Sub_BattleTactics(item, 2, frame.transform, -BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y2);
+        Sub_BattleTactics(item, 3, frame.transform, BATTLE_BUTTON_X, 4f, BATTLE_BUTTON_Y2);
         break;
     }
     return item;
@@ -495,8 +495,8 @@ public partial class MenuPortItemTable
     float buttonX = 177f - x;
     if (!bNoButton)
     {
-      Sub_CasinoUD(item, bid, 2, parent.transform, true, buttonX, 4f, 180f, 40f);
-      Sub_CasinoUD(item, bid, 1, parent.transform, false, buttonX, 4f, 95f, 40f);
+      Sub_CasinoUD(item, bid, PAD_U, parent.transform, true, buttonX, 4f, 180f, 40f);
+      Sub_CasinoUD(item, bid, PAD_D, parent.transform, false, buttonX, 4f, 95f, 40f);
     }
     // This text mesh must be the last entry in parent.m_list when the next line runs, because its
     // index is taken as m_list.Count - 1.
@@ -517,8 +517,8 @@ public partial class MenuPortItemTable
     // the buttons sit at 158.5 - 84 = 74.5 and the text edge at 393 - 84 = 309.
     float x = 84 * pos;
     float buttonX = 158.5f - x;
-    Sub_CasinoUD(item, bid, 2, parent.transform, true, buttonX, 4f, 180f, 30f);
-    Sub_CasinoUD(item, bid, 1, parent.transform, false, buttonX, 4f, 95f, 30f);
+    Sub_CasinoUD(item, bid, PAD_U, parent.transform, true, buttonX, 4f, 180f, 30f);
+    Sub_CasinoUD(item, bid, PAD_D, parent.transform, false, buttonX, 4f, 95f, 30f);
     parent.AddTextMesh(new Vector3((float) (393.0 - x), 4f, 150f), 9f, TextAlignment.Right, TextAnchor.LowerRight, 1f);
     // This relies on the text mesh just added being the last entry in m_list, as in Sub_CasinoUD.
     item.SetTableForItemParam((short) (pos + 1), 0, (int) (short) parentIndex, (short) (parent.m_list.Count - 1));
