@@ -213,26 +213,27 @@ public class TouchPad : MonoBehaviour
 		l_btTalk.renderer.enabled = b;
 	}
 
-	private static bool IsEnable(int a = 0)
+	private static bool IsEnable(int bits = 0)
 	{
-		// True only when, among the masked bits, exactly the bits of a are set. Bits 0x10000 and
-		// 0x20000 and the low flags must be clear, so a=0 means "nothing blocking".
-		return (Global.Flag & (a | 0x0001 | 0x0002 | 0x0004 | PAD_FL | 0x20000 | 0x10000)) == a;
+		// True only when, among the masked bits, exactly the given bits are set. The pause,
+		// cleaner, fade, screen effect, player lock and GUI lock flags must be clear, so bits=0
+		// means "nothing blocking".
+		return (Global.Flag & (bits | Global.FLAG_FADE | Global.FLAG_SCREEN_EFFECT | Global.FLAG_PLAYER_LOCK | Global.FLAG_GUI_LOCK | Global.FLAG_CLEANER | Global.FLAG_PAUSE)) == bits;
 	}
 
 	private static bool IsTouchRot()
 	{
-		return IsEnable(PAD_BL);
+		return IsEnable(Global.FLAG_TOUCH_ROT);
 	}
 
 	private static bool IsTouchDir()
 	{
-		return IsEnable(PAD_R);
+		return IsEnable(Global.FLAG_TOUCH_DIR);
 	}
 
 	private static bool IsTouchMap()
 	{
-		return IsEnable(PAD_BR);
+		return IsEnable(Global.FLAG_TOUCH_MAP);
 	}
 
 	public static void AdjustMenuZPos(Transform r)
@@ -297,7 +298,7 @@ public class TouchPad : MonoBehaviour
 
 	IEnumerator Start()
 	{
-		while ( (Global.Flag & 0x10000) != 0) yield return 0;
+		while ( (Global.Flag & Global.FLAG_PAUSE) != 0) yield return 0;
 
 		// 回転バー作成
 		l_RotBar = MenuParts.CreateButton(SCREEN_WIDTH_SIZE,12f,-1,0);
@@ -482,16 +483,16 @@ public class TouchPad : MonoBehaviour
 
 		m_pad.Update();
 
-		if ((Global.Flag & 0x10000) == 0)
+		if ((Global.Flag & Global.FLAG_PAUSE) == 0)
 		{
 		    bool isPressESC = Input.GetKey(KeyCode.Escape);
 		    m_bToggleESC = !m_bPressESC && isPressESC;
             m_bPressESC = isPressESC;
 		}
 
-	    bool bTouchRot = TouchPad.IsEnable(PAD_BL);
-	    bool bTouchDir = TouchPad.IsEnable(PAD_R);
-	    bool bTouchMap = TouchPad.IsEnable(PAD_BR);
+	    bool bTouchRot = IsEnable(Global.FLAG_TOUCH_ROT);
+	    bool bTouchDir = IsEnable(Global.FLAG_TOUCH_DIR);
+	    bool bTouchMap = IsEnable(Global.FLAG_TOUCH_MAP);
 
 	    if (l_bEnable != bTouchDir)
 		{
