@@ -248,7 +248,7 @@ public class TouchPad : MonoBehaviour
 
 	void Awake()
 	{
-		TouchPad.l_self = this;
+		l_self = this;
 		m_camera = camera;
 		// Initializes unloadabled members
 		SetVisibleColMove(false);
@@ -272,12 +272,12 @@ public class TouchPad : MonoBehaviour
 	{
 		MenuParts	menu = MenuParts.CreateButton(
 			40f * size,32f * size,
-			(short)-1,key
+			-1,key
 			);
 
 		if (iconSize == 0) iconSize = 1.2f;
 
-		menu.ChangeParts(3,false,false);
+		menu.ChangeParts(MenuParts.ICON_MENU,false,false);
 		menu.AddIcon(4,0f,4f,0,no,false,iconSize);
 		menu.Build(pivotIndent,eIndent.CalcScreenPosition(posIndent,x,y,z),null);
 		menu.transform.parent = l_self.transform;
@@ -302,7 +302,7 @@ public class TouchPad : MonoBehaviour
 
 		// 回転バー作成
 		l_RotBar = MenuParts.CreateButton(SCREEN_WIDTH_SIZE,12f,-1,0);
-		l_RotBar.ChangeParts(3,true,false);
+		l_RotBar.ChangeParts(MenuParts.ICON_MENU,true,false);
 		l_RotBar.AddContiguousIcon(4,0f,4f,1f,
 			42,
 			3,
@@ -310,7 +310,7 @@ public class TouchPad : MonoBehaviour
 			false,0.85f);
 		l_RotBar.AddIcon(4,-198f,4f,1f,0,false,0.85f);
 		l_RotBar.AddIcon(4,198f,4f,1f,1,false,0.85f);
-		l_RotBar.Build(7,eIndent.CalcScreenPosition(7,0f,TouchPad.c_btnDepth,-4.0F),null);
+		l_RotBar.Build(7,eIndent.CalcScreenPosition(7,0f,c_btnDepth,-4.0F),null);
 		l_RotBar.transform.parent = transform;
 
 		// マップボタン作成
@@ -326,7 +326,7 @@ public class TouchPad : MonoBehaviour
 			,1.0f,"Command Button");
 
 		// トレーナーTALKボタン作成
-		l_btTalk = CreateMenuButton(PAD_B,PAD_UDLR,
+		l_btTalk = CreateMenuButton(PAD_B,15,
 			4,8,
 			c_btnTalkX,c_btnDepth,c_btnTalkY
 			,c_btnTalkScale,"Talk Button",1f);
@@ -377,7 +377,7 @@ public class TouchPad : MonoBehaviour
 		s_MoveThreshold = padz * c_MoveThreshold;
 		s_AnyThreshold = padz * c_AnyThreshold;
 		s_moveNakaLimit = padz * c_moveNakaLimit;
-		((Collider)m_siColMove.collider as SphereCollider).radius = padz * c_padColRad;
+		(m_siColMove.collider as SphereCollider).radius = padz * c_padColRad;
 		padz *= c_PadBaseScaleXY;
 
 		// サイズ変更
@@ -401,18 +401,18 @@ public class TouchPad : MonoBehaviour
 		Vector3 vpos = m_pressRay.origin - m_siColMove.transform.position ;
 
 		Vector2 vec = new Vector2(vpos.x,vpos.z);
-		float	a = vec.magnitude;
+		float	dist = vec.magnitude;
 
 		if ( begin )
 		{
-			float rotDiff = a - l_rotStart;
+			float rotDiff = dist - l_rotStart;
 			vec = new Vector2(m_pressRay.origin.x,m_pressRay.origin.z) - l_prsStart;
-			float m = vec.magnitude;
+			float moved = vec.magnitude;
 
 			// The drag becomes a move once the finger leaves the ring, or once it has travelled
 			// past the reverse limit and has also moved outward, come near the centre, or gone
 			// past the begin limit. Until then a small wobble stays a tap.
-			if ( a > s_MoveRingLimit || ((m > s_MoveReversLimit) && ( (rotDiff > s_MoveReversLimit ) || (a < s_MoveThreshold) || (m > s_MoveBeginLimit))))
+			if ( dist > s_MoveRingLimit || ((moved > s_MoveReversLimit) && ( (rotDiff > s_MoveReversLimit ) || (dist < s_MoveThreshold) || (moved > s_MoveBeginLimit))))
 			{
 				l_NoMove = false;
 				l_RotBar.renderer.enabled = false;
@@ -428,12 +428,12 @@ public class TouchPad : MonoBehaviour
 			vpos.y = 0;
 
 			// The knob is drawn clamped inside the ring. The direction below still uses the
-			// unclamped distance a.
+			// unclamped distance dist.
 			vpos = Vector3.ClampMagnitude(vpos,s_moveNakaLimit);
 			vpos.y = c_MoveThreshold;
 			m_siMovePad.position = m_siColMove.transform.position + vpos;
 
-			if ( (a > s_MoveThreshold) || (a > s_MoveRingLimit) )
+			if ( (dist > s_MoveThreshold) || (dist > s_MoveRingLimit) )
 			{
 				vec = vec.normalized;
 
