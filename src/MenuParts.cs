@@ -635,8 +635,8 @@ public class MenuParts : MonoBehaviour
         s_info[partsNo].SetPartsOffset(m, no);
     }
 
-    public static void SetTextColor(Renderer a, int color) {
-        a.sharedMaterial = l_colorFontList[color];
+    public static void SetTextColor(Renderer textRenderer, int color) {
+        textRenderer.sharedMaterial = l_colorFontList[color];
     }
 
     public void SetEnableButtonTextColorChange() {
@@ -865,7 +865,7 @@ public class MenuParts : MonoBehaviour
         obj.transform.localPosition = pos;
         // Text is turned 90 degrees about X to lie in the XZ plane the menu meshes use.
         obj.transform.Rotate(90.0f, 0.0f, 0.0f);
-        obj.layer = 8;
+        obj.layer = CONST.LAYER_MENU;
         obj.name = "Text";
         return obj;
     }
@@ -890,7 +890,7 @@ public class MenuParts : MonoBehaviour
         obj.transform.parent = transform;
         obj.transform.position = eIndent.CalcScreenPosition(indent, x, y, z);
         obj.transform.Rotate(90.0f, 0.0f, 0.0f);
-        obj.layer = 8;
+        obj.layer = CONST.LAYER_MENU;
         obj.name = "Text";
         return obj;
     }
@@ -975,8 +975,7 @@ public class MenuParts : MonoBehaviour
     //生成して初期化
     public static MenuParts CreateBuildVariableWindow(int no, float sizeW, float sizeH, int indent, bool bCloneMaterial) {
         MenuParts instance = new GameObject().AddComponent<MenuParts>();
-        // Part 4 is the PARTS_WINDOW0 sheet entry.
-        instance.m_maker = new MeshMaker(MenuParts.s_info[instance.m_nowParts = 4].GetMaterial(bCloneMaterial));
+        instance.m_maker = new MeshMaker(s_info[instance.m_nowParts = PARTS_WINDOW0].GetMaterial(bCloneMaterial));
         instance.AddSquare(Vector3.zero, no, true, sizeW, sizeH);
         instance.m_maker.Build(instance.m_uol, instance.gameObject, indent);
         return instance;
@@ -998,7 +997,7 @@ public class MenuParts : MonoBehaviour
 
     public static MenuParts CreateWindow0(float width, float height) {
         MenuParts instance = new GameObject().AddComponent<MenuParts>();
-        instance.m_maker = new MeshMaker(MenuParts.s_info[instance.m_nowParts = 4].GetMaterial(false));
+        instance.m_maker = new MeshMaker(s_info[instance.m_nowParts = PARTS_WINDOW0].GetMaterial(false));
         instance.AddSquare(Vector3.zero, 0, true, width, height);
         return instance;
     }
@@ -1011,7 +1010,7 @@ public class MenuParts : MonoBehaviour
         MenuParts instance = new GameObject().AddComponent<MenuParts>();
         // Buttons always clone their material, since state changes edit its shader, colour and
         // offset.
-        instance.m_maker = new MeshMaker(MenuParts.s_info[instance.m_nowParts = 7].GetMaterial(true));
+        instance.m_maker = new MeshMaker(s_info[instance.m_nowParts = PARTS_BUTTON].GetMaterial(true));
         instance.AddButton(Vector3.zero, width, height, buttonId, gamepad, buttonType, color);
         return instance;
     }
@@ -1047,7 +1046,7 @@ public class MenuParts : MonoBehaviour
         obj.transform.position = pos;
         obj.transform.parent = parent;
         obj.transform.Rotate(90.0f, 0.0f, 0.0f);
-        obj.layer = 8;
+        obj.layer = CONST.LAYER_MENU;
         return parts;
     }
 
@@ -1065,9 +1064,9 @@ public class MenuParts : MonoBehaviour
             parts.m_list.Add(new IFrame(bDynamicMesh, meshFilter));
         }
         obj.transform.position = eIndent.CalcScreenPosition(indent, x, y, z);
-        obj.layer = 8;
+        obj.layer = CONST.LAYER_MENU;
         // Frame meshes use the PARTS_WINDOW0 material shared with all other frames.
-        obj.renderer.sharedMaterial = MenuParts.s_info[4].GetMaterial(false);
+        obj.renderer.sharedMaterial = s_info[PARTS_WINDOW0].GetMaterial(false);
         obj.renderer.enabled = false;
         if (frameNo >= 0) {
             // m_list[0] is the IFrame added above; a negative frameNo leaves the mesh empty.
