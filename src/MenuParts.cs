@@ -247,7 +247,7 @@ public class MenuParts : MonoBehaviour
             m_intChanger = value => {
                 bool useClearColor = false;
                 int textColorIndex = 0;
-                Shader shader = MenuParts.l_pictureShader;
+                Shader shader = l_pictureShader;
                 bool useParts = false;
                 switch (value) {
                     case 0:
@@ -266,12 +266,12 @@ public class MenuParts : MonoBehaviour
                         break;
                     case 3:
                         m_bEnable = false;
-                        shader = MenuParts.l_grayShader;
+                        shader = l_grayShader;
                         textColorIndex = 3;
                         break;
                     case 4:
                         m_bEnable = false;
-                        shader = MenuParts.l_reverseShader;
+                        shader = l_reverseShader;
                         useParts = true;
                         textColorIndex = 4;
                         break;
@@ -335,7 +335,7 @@ public class MenuParts : MonoBehaviour
                 // from vertexIndex change.
                 MeshFilter meshFilter = parts.GetComponent<MeshFilter>();
                 Vector2[] uv = meshFilter.mesh.uv;
-                MenuParts.s_info[partsNo].SetUV(uv, value, vertexIndex);
+                s_info[partsNo].SetUV(uv, value, vertexIndex);
                 meshFilter.mesh.uv = uv;
             };
         }
@@ -352,7 +352,7 @@ public class MenuParts : MonoBehaviour
         public IText(TextMesh textMesh, Transform transform, float fsize) {
             // APPLY_HERO is one-shot: it is cleared after every IText built this way, so each text
             // that needs the marker handling must set it again.
-            if (MenuParts.APPLY_HERO == 1) {
+            if (APPLY_HERO == 1) {
                 m_stringChanger = str => {
                     // A '^' must be followed by one code character; both are removed before
                     // display. Text without '^' resets scale and size.
@@ -361,7 +361,7 @@ public class MenuParts : MonoBehaviour
                         switch (str[pos + 1]) {
                             //主役の名前
                             case '0':
-                                transform.localScale = new Vector3(MenuParts.HIRO_NAME_SCALE, 1.0f, 1.0f);
+                                transform.localScale = new Vector3(HIRO_NAME_SCALE, 1.0f, 1.0f);
                                 textMesh.characterSize = fsize;
                                 break;
                             //主人公のステータス
@@ -385,7 +385,7 @@ public class MenuParts : MonoBehaviour
                             //りゅかのステータス文字
                             case '5':
                                 //上限値は1.0
-                                float scale = 1.4f * MenuParts.HIRO_NAME_SCALE;
+                                float scale = 1.4f * HIRO_NAME_SCALE;
                                 if(scale > 1.0f) {
                                     scale = 1.0f;
                                 }
@@ -411,7 +411,7 @@ public class MenuParts : MonoBehaviour
                     textMesh.text = str;
                 };
             }
-            MenuParts.APPLY_HERO = 0;
+            APPLY_HERO = 0;
             m_intChanger = value => textMesh.renderer.sharedMaterial = l_colorFontList[value];
         }
     }
@@ -727,8 +727,8 @@ public class MenuParts : MonoBehaviour
     /// </summary>
     public Vector3 CalcPartsCenterPosition(int indent, float dx = 1, float dy = 1) {
         Vector3 center = m_maker.CalcBoundsPosition(indent, 0, 0, 0);
-        dx *= MenuParts.s_info[m_nowParts].m_dps;
-        dy *= MenuParts.s_info[m_nowParts].m_dps;
+        dx *= s_info[m_nowParts].m_dps;
+        dy *= s_info[m_nowParts].m_dps;
         switch (indent) {
             case 0: break;
             case 1: center += new Vector3(-dx * 0.5f, 0, 0); break;
@@ -756,52 +756,52 @@ public class MenuParts : MonoBehaviour
         // The icon records the vertex index before its quad is added, so it can later rewrite
         // exactly that quad's UVs.
         m_list.Add(new IIcon(this, m_nowParts, m_maker.GetNowVertexIndex()));
-        MenuParts.s_info[m_nowParts].AddParts(m_maker, pos, no, bInBounds);
+        s_info[m_nowParts].AddParts(m_maker, pos, no, bInBounds);
     }
 
     public void AddIcon(int indent, int no, bool bInBounds) {
         m_list.Add(new IIcon(this, m_nowParts, m_maker.GetNowVertexIndex()));
-        MenuParts.s_info[m_nowParts].AddParts(m_maker, CalcPartsCenterPosition(indent, 1.0f, 1.0f), no, bInBounds);
+        s_info[m_nowParts].AddParts(m_maker, CalcPartsCenterPosition(indent, 1.0f, 1.0f), no, bInBounds);
     }
 
     public void AddIcon(Vector3 pos, int no, bool bInBounds, float size) {
         m_list.Add(new IIcon(this, m_nowParts, m_maker.GetNowVertexIndex()));
-        MenuParts.s_info[m_nowParts].AddParts(m_maker, pos, no, bInBounds, size);
+        s_info[m_nowParts].AddParts(m_maker, pos, no, bInBounds, size);
     }
 
     public void AddIcon(int indent, int no, bool bInBounds, float size) {
         m_list.Add(new IIcon(this, m_nowParts, m_maker.GetNowVertexIndex()));
-        MenuParts.s_info[m_nowParts].AddParts(m_maker, CalcPartsCenterPosition(indent, size, size), no, bInBounds, size);
+        s_info[m_nowParts].AddParts(m_maker, CalcPartsCenterPosition(indent, size, size), no, bInBounds, size);
     }
 
     public void AddIcon(Vector3 pos, int no, bool bInBounds, float sizeW, float sizeH) {
         m_list.Add(new IIcon(this, m_nowParts, m_maker.GetNowVertexIndex()));
-        MenuParts.s_info[m_nowParts].AddParts(m_maker, pos, no, bInBounds, sizeW, sizeH);
+        s_info[m_nowParts].AddParts(m_maker, pos, no, bInBounds, sizeW, sizeH);
     }
 
     public void AddIcon(int indent, int no, bool bInBounds, float sizeW, float sizeH) {
         m_list.Add(new IIcon(this, m_nowParts, m_maker.GetNowVertexIndex()));
         // sizeW and sizeH are in units; CalcPartsCenterPosition takes cells.
-        float dps = MenuParts.s_info[m_nowParts].m_dps;
-        MenuParts.s_info[m_nowParts].AddParts(m_maker, CalcPartsCenterPosition(indent, sizeW / dps, sizeH / dps), no, bInBounds, sizeW, sizeH);
+        float dps = s_info[m_nowParts].m_dps;
+        s_info[m_nowParts].AddParts(m_maker, CalcPartsCenterPosition(indent, sizeW / dps, sizeH / dps), no, bInBounds, sizeW, sizeH);
     }
 
     public void AddIcon(int indent, float x, float y, float z, int no, bool bInBounds, float size = 1.0f) {
         Vector3 pos = CalcPartsPosition(indent, x, y, z, size, size);
         m_list.Add(new IIcon(this, m_nowParts, m_maker.GetNowVertexIndex()));
-        MenuParts.s_info[m_nowParts].AddParts(m_maker, pos, no, bInBounds, size);
+        s_info[m_nowParts].AddParts(m_maker, pos, no, bInBounds, size);
     }
 
     public void AddContiguousIcon(int indent, float x, float y, float z, int no, int noWidth, int noHeight, bool bInBounds, float size) {
         Vector3 pos = CalcPartsPosition(indent, x, y, z, (noWidth * size), (noHeight * size));
         // Placeholder keeps m_list indices in step with the parts added.
         m_list.Add(IBase.s_dummy);
-        MenuParts.s_info[m_nowParts].AddContiguousParts(m_maker, pos, no, noWidth, noHeight, bInBounds, size);
+        s_info[m_nowParts].AddContiguousParts(m_maker, pos, no, noWidth, noHeight, bInBounds, size);
     }
 
     public void AddSquare(Vector3 pos, int no, bool bInBounds, float sizeW, float sizeH) {
         m_list.Add(IBase.s_dummy);
-        MenuParts.s_info[m_nowParts].AddSquare(m_maker, pos, no, bInBounds, sizeW, sizeH);
+        s_info[m_nowParts].AddSquare(m_maker, pos, no, bInBounds, sizeW, sizeH);
     }
 
     public void SetButtonIcon(short buttonId, short gamepad) {
@@ -832,7 +832,7 @@ public class MenuParts : MonoBehaviour
         m_gamepad = gamepad;
         m_button = new IButton(this, m_maker.GetNowMaterial(), color);
         m_list.Add(m_button);
-        MenuParts.s_info[m_nowParts].AddSquare(m_maker, pos, buttonType, true, sizeW, sizeH);
+        s_info[m_nowParts].AddSquare(m_maker, pos, buttonType, true, sizeW, sizeH);
     }
 
     public void AddButtonIcon(Vector3 pos, int no, float size, short buttonId, short gamepad) {
@@ -840,7 +840,7 @@ public class MenuParts : MonoBehaviour
         m_gamepad = gamepad;
         m_button = new IButton(m_maker.GetNowMaterial());
         m_list.Add(m_button);
-        MenuParts.s_info[m_nowParts].AddParts(m_maker, pos, no, true, size);
+        s_info[m_nowParts].AddParts(m_maker, pos, no, true, size);
     }
 
     //テキスト
@@ -942,20 +942,20 @@ public class MenuParts : MonoBehaviour
         // Vertex index before the frame, used by Apply to place the fill quads.
         int index = m_maker.GetNowVertexIndex();
         Vector3 pos = new Vector3(x, y, z);
-        MenuParts.s_info[m_nowParts].AddBar(m_maker, pos, no, true, w);
+        s_info[m_nowParts].AddBar(m_maker, pos, no, true, w);
         // The fill spans the inner width plus both caps, less adjustX, and is centred by half of
         // adjustX.
-        w += MenuParts.s_info[m_nowParts].m_dps * 2 - adjustX;
+        w += s_info[m_nowParts].m_dps * 2 - adjustX;
         pos.x += adjustX * 0.5f;
         // The fill sits 0.5 below the frame, and the back quad another 0.5 below.
         pos.y -= 0.5f;
-        m_maker.SetVertex(pos, w, MenuParts.s_info[m_nowParts].m_dps);
-        MenuParts.s_info[m_nowParts].SetUV(MeshMaker.s_uv, barNo, 0);
+        m_maker.SetVertex(pos, w, s_info[m_nowParts].m_dps);
+        s_info[m_nowParts].SetUV(MeshMaker.s_uv, barNo, 0);
         m_maker.Apply(false, index);
         if (backNo >= 0) {
             pos.y -= 0.5f;
-            m_maker.SetVertex(pos, w, MenuParts.s_info[m_nowParts].m_dps);
-            MenuParts.s_info[m_nowParts].SetUV(MeshMaker.s_uv, backNo, 0);
+            m_maker.SetVertex(pos, w, s_info[m_nowParts].m_dps);
+            s_info[m_nowParts].SetUV(MeshMaker.s_uv, backNo, 0);
             m_maker.Apply(false, index);
             // With a back quad the IBar drives the second fill quad, and negative values reach the
             // first.
@@ -969,7 +969,7 @@ public class MenuParts : MonoBehaviour
     public void VariableWindow(int no, float sizeW, float sizeH, int indent) {
         // Rebuilds the whole mesh from scratch, so any other parts on this object are removed.
         m_maker.Clear();
-        MenuParts.s_info[m_nowParts].AddSquare(m_maker, Vector3.zero, no, true, sizeW, sizeH);
+        s_info[m_nowParts].AddSquare(m_maker, Vector3.zero, no, true, sizeW, sizeH);
         m_maker.ReBuild(gameObject, indent);
     }
     //生成して初期化
@@ -982,12 +982,12 @@ public class MenuParts : MonoBehaviour
     }
 
     public static Vector3 CalcSquareSize(int partsNo, float sizeW, float sizeH) {
-        return MenuParts.s_info[partsNo].CalcSquareSize(sizeW, sizeH);
+        return s_info[partsNo].CalcSquareSize(sizeW, sizeH);
     }
 
     public static T Create<T>(int partsNo, bool bCloneMaterial = false) where T : MenuParts {
         T instance = new GameObject().AddComponent<T>();
-        instance.m_maker = new MeshMaker(MenuParts.s_info[instance.m_nowParts = partsNo].GetMaterial(bCloneMaterial));
+        instance.m_maker = new MeshMaker(s_info[instance.m_nowParts = partsNo].GetMaterial(bCloneMaterial));
         return instance;
     }
 
@@ -1017,7 +1017,7 @@ public class MenuParts : MonoBehaviour
 
     public static MenuParts CreateButtonIcon(int partsNo, int no, float size, short buttonId, short gamepad) {
         MenuParts instance = new GameObject().AddComponent<MenuParts>();
-        instance.m_maker = new MeshMaker(MenuParts.s_info[instance.m_nowParts = partsNo].GetMaterial(true));
+        instance.m_maker = new MeshMaker(s_info[instance.m_nowParts = partsNo].GetMaterial(true));
         instance.AddButtonIcon(Vector3.zero, no, size, buttonId, gamepad);
         return instance;
     }
