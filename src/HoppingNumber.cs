@@ -14,7 +14,7 @@ public class HoppingNumber : MenuParts {
 	/// Vertical offset per tick for a digit's hop; any step past the end of the table hides that
 	/// digit.
 	/// </summary>
-	private static float[] c_db =
+	private static float[] c_hopOffsets =
 	{   0.0f,  0.0f, -4.0f,-4.0f, -6.0f, -6.0f, -6.0f, -6.0f,
 	 -4.0f, -4.0f, -2.0f, -2.0f,  0.0f, 0.0f, -2.0f, -2.0f,
 	  0.0f,  0.0f,  0.0f,  0.0f,  0.0f, 0.0f,  0.0f,  0.0f,
@@ -44,10 +44,10 @@ public class HoppingNumber : MenuParts {
 		int div = c_firstColom;
 		Vector3 pos = Vector3.zero;
 		
-		float dx = s_info[(int)ID.PARTS_NUMBER_018].m_dps;	
-		int wait = (int)1;
+		float dx = s_info[ID.PARTS_NUMBER_018].m_dps;	
+		int wait = 1;
 		
-		m_maker = new MeshMaker(s_info[(int)(m_nowParts=ID.PARTS_NUMBER_018)].GetMaterial(false));
+		m_maker = new MeshMaker(s_info[m_nowParts=ID.PARTS_NUMBER_018].GetMaterial(false));
 		
 		bool first = false;
 		// Leading zeros are skipped until the first non-zero digit, so zero itself adds no digits.
@@ -91,7 +91,7 @@ public class HoppingNumber : MenuParts {
 	
 	protected void internalUpdate () {
 		// uv変更
-		int sum = 0;
+		int finished = 0;
 		Vector2[] uv = m_mesh.uv;
 		Vector3[] vertices = m_mesh.vertices;
 		Mesh mymesh = m_meshFilter.mesh;
@@ -102,8 +102,8 @@ public class HoppingNumber : MenuParts {
 			m_waits[i] += 2;  
 
 			if ( m_waits[i] >= 0 ) {
-				if ( m_waits[i] < c_db.Length) {
-					float v = c_db[m_waits[i]];
+				if ( m_waits[i] < c_hopOffsets.Length) {
+					float v = c_hopOffsets[m_waits[i]];
 					for ( int j = 0 ; j < 4 ; j++ ) {
 						vertices[ptr].z = m_vertices[ptr].z-v;
 						uv[ptr] = m_uv[ptr];
@@ -111,7 +111,7 @@ public class HoppingNumber : MenuParts {
 					}
 				}
 				else {
-					sum++;
+					finished++;
 					for ( int j = 0 ; j < 4 ; j++ ) {
 						uv[ptr].y = 0.0f;
 						ptr++;
@@ -129,7 +129,7 @@ public class HoppingNumber : MenuParts {
 			}
 		}
 		// Once every digit has run past the table the object and both meshes are destroyed.
-		if ( sum == m_num ) {
+		if ( finished == m_num ) {
 			Destroy(m_mesh);
 			Destroy(m_meshFilter.mesh);
 			Destroy(m_meshFilter);
