@@ -68,7 +68,7 @@ public class Riseup : BillboardObject {
 	}
 	//フィールド用に設定
 	public override void SetFieldMode() {
-		m_riseup.gameObject.layer = 9;
+		m_riseup.gameObject.layer = CONST.LAYER_FIELD;
 		// This makes the quad about 0.96 × 28.8 ≈ 27.6 units wide.
 		m_riseup.localScale = Vector3.one * 28.8f;
 	}
