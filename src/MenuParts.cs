@@ -246,34 +246,34 @@ public class MenuParts : MonoBehaviour
             // disabled, 3 greyed, 4 inverted. Unknown values act as normal.
             m_intChanger = value => {
                 bool useClearColor = false;
-                int textColorIndex = 0;
+                int textColorIndex = TEXT_COLOR_WHITE;
                 Shader shader = l_pictureShader;
                 bool useParts = false;
                 switch (value) {
-                    case 0:
+                    case BUTTON_STATE_NORMAL:
                     default:
                         m_bEnable = true;
                         break;
-                    case 1:
+                    case BUTTON_STATE_PUSHED:
                         m_bEnable = true;
                         useParts = true;
                         break;
-                    case 2:
+                    case BUTTON_STATE_UNVISIBLE:
                         m_bEnable = false;
                         // Hidden is done by a clear colour, so the mesh stays in place but draws
                         // nothing.
                         useClearColor = true;
                         break;
-                    case 3:
+                    case BUTTON_STATE_GRAY:
                         m_bEnable = false;
                         shader = l_grayShader;
-                        textColorIndex = 3;
+                        textColorIndex = TEXT_COLOR_GRAY;
                         break;
-                    case 4:
+                    case BUTTON_STATE_REVERSE:
                         m_bEnable = false;
                         shader = l_reverseShader;
                         useParts = true;
-                        textColorIndex = 4;
+                        textColorIndex = TEXT_COLOR_BLACK;
                         break;
                 }
                 if (m_enableTextColorChange) {
@@ -688,7 +688,7 @@ public class MenuParts : MonoBehaviour
 
     public void SetPush(bool bPushed) {
         if (m_button != null) {
-            m_button.Change(bPushed ? 1 : 0);
+            m_button.Change(bPushed ? BUTTON_STATE_PUSHED : BUTTON_STATE_NORMAL);
         }
     }
 
@@ -855,7 +855,7 @@ public class MenuParts : MonoBehaviour
         textMesh.characterSize = size * BIAS_FONT_SIZE;
         textMesh.text = string.Empty;
         pos.z += BIAS_FONT_Y;
-        meshRenderer.sharedMaterial = l_colorFontList[0];
+        meshRenderer.sharedMaterial = l_colorFontList[TEXT_COLOR_WHITE];
         meshRenderer.enabled = false;
         m_uol.Adds(meshRenderer, textMesh, obj);
         //テキストカラーを変えるフラグを立てる
@@ -881,7 +881,7 @@ public class MenuParts : MonoBehaviour
         textMesh.characterSize = size * BIAS_FONT_SIZE;
         textMesh.text = string.Empty;
         z += BIAS_FONT_Y;
-        meshRenderer.sharedMaterial = l_colorFontList[0];
+        meshRenderer.sharedMaterial = l_colorFontList[TEXT_COLOR_WHITE];
         meshRenderer.enabled = false;
         m_uol.Adds(meshRenderer, textMesh, obj);
         //テキストカラーを変えるフラグを立てる
@@ -1034,7 +1034,7 @@ public class MenuParts : MonoBehaviour
         textMesh.lineSpacing = lineSpace * BIAS_FONT_LINE;
         textMesh.characterSize = size * BIAS_FONT_SIZE;
         textMesh.text = string.Empty;
-        meshRenderer.sharedMaterial = l_colorFontList[0];
+        meshRenderer.sharedMaterial = l_colorFontList[TEXT_COLOR_WHITE];
         meshRenderer.enabled = false;
         parts.m_uol.Adds(meshRenderer, textMesh, obj);
         //テキストカラーを変えるフラグを立てる
