@@ -1,29 +1,29 @@
 using UnityEngine;
 public partial class MenuPortItemTable
-{	// MenuPortItemTable
+{
 	public static MenuPortItem Make_Casino_Slot(short port, short type)
 	{
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
 		MenuParts menuParts = MenuParts.CreateWindow0(116f, 32f);
-		MenuParts menuParts2 = MenuParts.CreateBuildFrameParts(207, 6, 0f, 0f, -2f, false, false);
+		MenuParts frame = MenuParts.CreateBuildFrameParts(207, 6, 0f, 0f, -2f, false, false);
 		menuParts.Build(2, 5, 2f, 0f, 77f, null);
 		menuParts.AddTextMesh(new Vector3(-12f, 4f, -28f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 1f);
 		menuParts.AddTextMesh(new Vector3(-128f, 4f, -7.2f), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
 		menuPortItem.AddParts(menuParts, false);
 		menuPortItem.SetTableForItemParam(0, 0, 0, 1);
 		menuPortItem.SetTableForItemParam(0, 1, 0, 2);
-		menuParts2.AddTextMesh(new Vector3(11.5f, 4f, 237f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
-		menuParts2.AddTextMesh(new Vector3(205.5f, 4f, 150f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 1f);
-		menuPortItem.AddParts(menuParts2, false);
+		frame.AddTextMesh(new Vector3(11.5f, 4f, 237f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
+		frame.AddTextMesh(new Vector3(205.5f, 4f, 150f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 1f);
+		menuPortItem.AddParts(frame, false);
 		menuPortItem.SetTableForCode(0, 1);
 		menuPortItem.SetTableForItemParam(0, 2, 1, 1);
 		menuPortItem.SetTableForItemParam(0, 4, 1, 2);
 		// The frame is attached under the window only after both are registered with AddParts, so
 		// the buttons added next follow the window.
-		menuParts2.transform.parent = menuParts.transform;
-		MenuPortItemTable.Sub_CasinoStart(menuPortItem, 0, 16, menuParts2.transform, 0, 3);
-		MenuPortItemTable.Sub_CasinoUD(menuPortItem, 0, 1, menuParts2, 1, false, 256f);
-		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts2.transform;
+		frame.transform.parent = menuParts.transform;
+		Sub_CasinoStart(menuPortItem, 0, 16, frame.transform, 0, 3);
+		Sub_CasinoUD(menuPortItem, 0, 1, frame, 1, false, 256f);
+		Sub_BackButton(menuPortItem, false).transform.parent = frame.transform;
 		return menuPortItem;
 	}
 	public static MenuPortItem Make_Casino_CoinShop(short port, short type)
@@ -40,16 +40,16 @@ public partial class MenuPortItemTable
 		menuPortItem.SetTableForItemParam(0, 2, 0, 3);
 		menuPortItem.SetTableForItemParam(0, 4, 0, 4);
 		MenuPortItemTable.Sub_CasinoEnter(menuPortItem, 0, 16, menuParts.transform, 0, 3);
-		short num = 0;
-		short num2 = 1;
-		while (num < 5)
+		short digit = 0;
+		short step = 1;
+		while (digit < 5)
 		{
 			// Each pass sets one digit's up/down buttons, with a step of 1, 10, 100, 1000 and
 			// 10000. The step is a short, so a sixth digit (100000) would not fit; the loop bound
 			// must stay at 5.
-			MenuPortItemTable.Sub_CasinoBuyUD(menuPortItem, num, num2, menuParts, 0);
-			num += 1;
-			num2 *= 10;
+			Sub_CasinoBuyUD(menuPortItem, digit, step, menuParts, 0);
+			digit += 1;
+			step *= 10;
 		}
 		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
 		return menuPortItem;
@@ -58,8 +58,8 @@ public partial class MenuPortItemTable
 	{
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
 		MenuParts menuParts = MenuParts.CreateBuildFrameParts(208, 0, 0f, 0f, 4f, false, false);
-		MenuParts menuParts2 = MenuParts.CreateBuildFrameParts(207, 6, 0f, 0f, -2f, false, false);
-		MenuParts menuParts3 = MenuParts.CreateBuildVariableWindow(0, 170f, 14f, 0, false);
+		MenuParts frame = MenuParts.CreateBuildFrameParts(207, 6, 0f, 0f, -2f, false, false);
+		MenuParts window = MenuParts.CreateBuildVariableWindow(0, 170f, 14f, 0, false);
 		MenuParts[] buttons = new MenuParts[6];
 		menuParts.AddTextMesh(new Vector3(8f, 4f, -11.5f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1.03f);
 		menuParts.AddTextMesh(new Vector3(442f, 4f, -11.5f), 9.5f, TextAlignment.Right, TextAnchor.UpperRight, 1.03f);
@@ -70,34 +70,34 @@ public partial class MenuPortItemTable
 		menuPortItem.SetTableForItemParam(0, 1, 0, 2);
 		menuPortItem.SetTableForItemParam(0, 2, 0, 3);
 		menuPortItem.SetTableForItemParam(0, 3, 0, 4);
-		menuParts2.AddTextMesh(new Vector3(11.5f, 4f, 237f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
-		menuParts2.AddTextMesh(new Vector3(205.5f, 4f, 150f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 1f);
+		frame.AddTextMesh(new Vector3(11.5f, 4f, 237f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
+		frame.AddTextMesh(new Vector3(205.5f, 4f, 150f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 1f);
 		// The index returned by AddParts is used here, unlike the slot screen, which hardcodes
 		// part 1. Keep using the returned index if parts are added before this one.
-		short num = menuPortItem.AddParts(menuParts2, false);
-		menuPortItem.SetTableForCode(0, num);
-		menuPortItem.SetTableForItemParam(0, 4, (int)num, 1);
-		menuPortItem.SetTableForItemParam(0, 7, (int)num, 2);
+		short frameIndex = menuPortItem.AddParts(frame, false);
+		menuPortItem.SetTableForCode(0, frameIndex);
+		menuPortItem.SetTableForItemParam(0, 4, frameIndex, 1);
+		menuPortItem.SetTableForItemParam(0, 7, frameIndex, 2);
 		// The lower frame is attached under the top frame, which lets the children added below
 		// move with it.
-		menuParts2.transform.parent = menuParts.transform;
-		MenuPortItemTable.Sub_CasinoStart(menuPortItem, 0, 16, menuParts2.transform, 0, 5);
-		MenuPortItemTable.Sub_CasinoUD(menuPortItem, 0, 1, menuParts2, (int)num, false, 256f);
-		MenuPortItemTable.Sub_CasinoUD(menuPortItem, 1, 10, menuParts2, (int)num, false, 256f);
-		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts2.transform;
-		menuParts3.transform.position = eIndent.CalcScreenPosition(3, -2f, 0f, 62.5f);
-		menuParts3.AddTextMesh(new Vector3(12f, 4f, -8.5f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1.16f);
-		menuParts3.transform.parent = menuParts.transform;
-		menuPortItem.SetTableForItemParam(0, 6, (int)menuPortItem.AddParts(menuParts3, false), 1);
+		frame.transform.parent = menuParts.transform;
+		Sub_CasinoStart(menuPortItem, 0, 16, frame.transform, 0, 5);
+		Sub_CasinoUD(menuPortItem, 0, 1, frame, frameIndex, false, 256f);
+		Sub_CasinoUD(menuPortItem, 1, 10, frame, frameIndex, false, 256f);
+		Sub_BackButton(menuPortItem, false).transform.parent = frame.transform;
+		window.transform.position = eIndent.CalcScreenPosition(3, -2f, 0f, 62.5f);
+		window.AddTextMesh(new Vector3(12f, 4f, -8.5f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1.16f);
+		window.transform.parent = menuParts.transform;
+		menuPortItem.SetTableForItemParam(0, 6, menuPortItem.AddParts(window, false), 1);
 		menuPortItem.SetTableForCode(1, delegate(short code)
 		{
 			// Any nonzero code shows the window, but only codes 1 and 2 move and resize it. Other
 			// nonzero values keep whatever layout was set last.
-			menuParts3.gameObject.SetActiveRecursively(code != 0);
+			window.gameObject.SetActiveRecursively(code != 0);
 			if (code == 1)
 			{
-				menuParts3.transform.position = eIndent.CalcScreenPosition(3, -2f, 0f, 62.5f);
-				menuParts3.VariableWindow(0, 170f, 14f, 0);
+				window.transform.position = eIndent.CalcScreenPosition(3, -2f, 0f, 62.5f);
+				window.VariableWindow(0, 170f, 14f, 0);
 				return;
 			}
 			if (code != 2)
@@ -105,24 +105,24 @@ public partial class MenuPortItemTable
 				return;
 			}
 			// Code 2 gives a taller window (37.5 instead of 14), moved right by 8 and up to 85.
-			menuParts3.transform.position = eIndent.CalcScreenPosition(3, -2f, 8f, 85f);
-			menuParts3.VariableWindow(0, 170f, 37.5f, 0);
+			window.transform.position = eIndent.CalcScreenPosition(3, -2f, 8f, 85f);
+			window.VariableWindow(0, 170f, 37.5f, 0);
 		});
-		for (short num3 = 0; num3 < 5; num3 += 1)
+		for (short i = 0; i < 5; i += 1)
 		{
-			MenuParts menuParts4 = buttons[(int)num3] = MenuParts.CreateButton(40f, 16f, num3, 16);
+			MenuParts button = buttons[i] = MenuParts.CreateButton(40f, 16f, i, 16);
 			// The five bet buttons are spaced 86 apart in a row, at x 52, 138, 224, 310 and 396.
 			// The sixth button below them reuses the middle x of 224.
-			menuParts4.Build(4, 3, (float)(52 + 86 * num3), 0f, -150f, null);
-			menuParts4.AddTextMesh(new Vector3(0f, 4f, 0f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-			menuPortItem.SetTableForItemParam(4, num3, (int)menuPortItem.AddParts(menuParts4, false), 1);
-			menuParts4.transform.parent = menuParts.transform;
+			button.Build(4, 3, 52 + 86 * i, 0f, -150f, null);
+			button.AddTextMesh(new Vector3(0f, 4f, 0f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+			menuPortItem.SetTableForItemParam(4, i, menuPortItem.AddParts(button, false), 1);
+			button.transform.parent = menuParts.transform;
 		}
-		MenuParts menuParts5 = buttons[5] = MenuParts.CreateButton(40f, 16f, 5, 16);
-		menuParts5.Build(4, 3, 224f, 0f, -210f, null);
-		menuParts5.AddTextMesh(new Vector3(0f, 4f, 0f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-		menuPortItem.SetTableForItemParam(4, 5, (int)menuPortItem.AddParts(menuParts5, false), 1);
-		menuParts5.transform.parent = menuParts.transform;
+		MenuParts lowerButton = buttons[5] = MenuParts.CreateButton(40f, 16f, 5, 16);
+		lowerButton.Build(4, 3, 224f, 0f, -210f, null);
+		lowerButton.AddTextMesh(new Vector3(0f, 4f, 0f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+		menuPortItem.SetTableForItemParam(4, 5, menuPortItem.AddParts(lowerButton, false), 1);
+		lowerButton.transform.parent = menuParts.transform;
 		menuPortItem.SetTableForCode(2, delegate(short code)
 		{
 			for (int i = 0; i < 6; i += 1)
@@ -140,10 +140,10 @@ public partial class MenuPortItemTable
 		MenuParts menuParts = MenuParts.CreateBuildFrameParts(227, 6, 0f, 0f, -2f, false, false);
 		menuParts.AddTextMesh(new Vector3(442.5f, 4f, 404.5f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 3.07f);
 		menuPortItem.SetTableForItemParam(6, 0, (int)menuPortItem.AddParts(menuParts, false), 1);
-		for (short num = 0; num < 6; num += 1)
+		for (short row = 0; row < 6; row += 1)
 		{
 			// The six gift rows step down by 58 from 393: 393, 335, 277, 219, 161 and 103.
-			MenuPortItemTable.Sub_ShopBuyButton(menuPortItem, menuParts, 393 - 58 * num, num, false);
+			Sub_ShopBuyButton(menuPortItem, menuParts, 393 - 58 * row, row, false);
 		}
 		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
 		return menuPortItem;
@@ -169,12 +169,12 @@ public partial class MenuPortItemTable
 		{
 			page.SetActiveRecursively(code != 0);
 		});
-		short num = menuPortItem.AddParts(menuParts, false);
-		for (short num2 = 0; num2 < 5; num2 += 1)
+		short frameIndex = menuPortItem.AddParts(menuParts, false);
+		for (short i = 0; i < 5; i += 1)
 		{
 			// Params 0 to 4 map to the frame's text slots 1 to 5, in the order the text meshes
 			// were added above.
-			menuPortItem.SetTableForItemParam(4, num2, (int)num, (int)(1 + num2));
+			menuPortItem.SetTableForItemParam(4, i, frameIndex, 1 + i);
 		}
 		menuParts2 = MenuParts.Create(0, false);
 		menuParts2.AddIcon(0, 0f, 0f, 0f, 0, true, 0.9f);
@@ -192,49 +192,49 @@ public partial class MenuPortItemTable
 	{
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
 		MenuParts menuParts = MenuParts.CreateBuildFrameParts(209, 6, 0f, 0f, -2f, false, false);
-		short num = menuPortItem.AddParts(menuParts, false);
+		short frameIndex = menuPortItem.AddParts(menuParts, false);
 		menuParts.AddTextMesh(new Vector3(12.5f, 4f, 238.5f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.15f);
 		menuParts.AddTextMesh(new Vector3(221.5f, 4f, 239.5f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
 		menuParts.AddTextMesh(new Vector3(444f, 4f, 238.5f), 9f, TextAlignment.Left, TextAnchor.MiddleRight, 1.15f);
 		menuParts.AddTextMesh(new Vector3(205.5f, 4f, 150f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 1f);
-		MenuPortItemTable.Sub_CasinoUD(menuPortItem, 0, 1, menuParts, (int)num, false, 256f);
-		MenuPortItemTable.Sub_CasinoUD(menuPortItem, 1, 10, menuParts, (int)num, false, 256f);
+		Sub_CasinoUD(menuPortItem, 0, 1, menuParts, frameIndex, false, 256f);
+		Sub_CasinoUD(menuPortItem, 1, 10, menuParts, frameIndex, false, 256f);
 		MenuPortItemTable.Sub_CasinoStart(menuPortItem, 0, 16, menuParts.transform, 0, 3);
 		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
-		menuPortItem.SetTableForItemParam(0, 0, (int)num, 1);
-		menuPortItem.SetTableForItemParam(0, 1, (int)num, 2);
-		menuPortItem.SetTableForItemParam(0, 2, (int)num, 3);
-		menuPortItem.SetTableForItemParam(0, 4, (int)num, 4);
+		menuPortItem.SetTableForItemParam(0, 0, frameIndex, 1);
+		menuPortItem.SetTableForItemParam(0, 1, frameIndex, 2);
+		menuPortItem.SetTableForItemParam(0, 2, frameIndex, 3);
+		menuPortItem.SetTableForItemParam(0, 4, frameIndex, 4);
 		return menuPortItem;
 	}
 	public static MenuPortItem Make_Casino_FightStadiumSelect(short port, short type)
 	{
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
 		MenuParts menuParts = MenuParts.CreateBuildFrameParts(210, 6, 0f, 0f, -2f, false, true);
-		short num = menuPortItem.AddParts(menuParts, false);
+		short index = menuPortItem.AddParts(menuParts, false);
 		menuParts.AddTextMesh(new Vector3(10.5f, 4f, 326.5f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
 		menuParts.AddTextMesh(new Vector3(440f, 4f, 326.5f), 9f, TextAlignment.Right, TextAnchor.MiddleRight, 1f);
-		menuPortItem.SetTableForItemParam(4, 0, (int)num, 1);
-		menuPortItem.SetTableForItemParam(4, 1, (int)num, 2);
+		menuPortItem.SetTableForItemParam(4, 0, index, 1);
+		menuPortItem.SetTableForItemParam(4, 1, index, 2);
 		menuPortItem.SetTableForCode(4, delegate(short code)
 		{
 			// A nonzero code swaps the frame to 211, and zero restores 210.
-			menuParts.m_list[0].m_intChanger((int)((code != 0) ? 211 : 210));
+			menuParts.m_list[0].m_intChanger((code != 0) ? 211 : 210);
 		});
-		for (short num2 = 0; num2 < 4; num2 += 1)
+		for (short i = 0; i < 4; i += 1)
 		{
 			// The four selection buttons step down by 55 from z 264: 264, 209, 154 and 99.
-			float y = 264 - 55 * num2;
-			MenuParts menuParts2 = MenuParts.CreateButton(190f, 14f, num2, 16);
-			menuParts2.Build(4, 6, 118f, 4f, y, menuParts.transform);
-			menuParts2.AddTextMesh(new Vector3(0f, 4f, 0f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-			menuParts2.AddTextMesh(new Vector3(180f, 4f, 0f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
-			num = menuPortItem.AddParts(menuParts2, false);
-			// This reassigns num to each button's own part index. The frame's index is used only
+			float y = 264 - 55 * i;
+			MenuParts button = MenuParts.CreateButton(190f, 14f, i, 16);
+			button.Build(4, 6, 118f, 4f, y, menuParts.transform);
+			button.AddTextMesh(new Vector3(0f, 4f, 0f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+			button.AddTextMesh(new Vector3(180f, 4f, 0f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
+			index = menuPortItem.AddParts(button, false);
+			// This reuses index for each button's own part index. The frame's index is used only
 			// by the two params above.
-			menuPortItem.SetTableForCode(num2, num);
-			menuPortItem.SetTableForItemParam(num2, 0, (int)num, 1);
-			menuPortItem.SetTableForItemParam(num2, 1, (int)num, 2);
+			menuPortItem.SetTableForCode(i, index);
+			menuPortItem.SetTableForItemParam(i, 0, index, 1);
+			menuPortItem.SetTableForItemParam(i, 1, index, 2);
 		}
 		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
 		return menuPortItem;
