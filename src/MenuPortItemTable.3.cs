@@ -269,20 +269,20 @@ public partial class MenuPortItemTable
 		menuParts.AddTextMesh(new Vector3(8f, 4f, -43f), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
 		menuParts.AddTextMesh(new Vector3(8f, 4f, -62f), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
 		menuParts.AddTextMesh(new Vector3(2f, 4f, -2f), 8.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
-		short num = item.AddParts(menuParts, false);
-		item.SetTableForCode(no, num);
+		short index = item.AddParts(menuParts, false);
+		item.SetTableForCode(no, index);
 		// Item params map to text slots out of order: 0 to 1, then 1 to 3 go to 4 to 6, param 4
 		// goes to slot 0, and param 5 goes to slot 7.
-		item.SetTableForItemParam(no, 0, (int)num, 1);
-		item.SetTableForItemParam(no, 1, (int)num, 4);
-		item.SetTableForItemParam(no, 2, (int)num, 5);
-		item.SetTableForItemParam(no, 3, (int)num, 6);
-		item.SetTableForItemParam(no, 4, (int)num, 0);
-		item.SetTableForItemParam(no, 5, (int)num, 7);
+		item.SetTableForItemParam(no, 0, index, 1);
+		item.SetTableForItemParam(no, 1, index, 4);
+		item.SetTableForItemParam(no, 2, index, 5);
+		item.SetTableForItemParam(no, 3, index, 6);
+		item.SetTableForItemParam(no, 4, index, 0);
+		item.SetTableForItemParam(no, 5, index, 7);
 		item.SetTableForItemParamTextColorChanger(no, 6, menuParts);
 		// The changer uses entries 2 and 3 of m_list, so the order of the AddIcon calls above must
 		// not change.
-		item.SetTableForItemParam(no, 7, new MenuPortItemTable.StatusIconChanger(nowMaterial, menuParts.m_list[2], menuParts.m_list[3]));
+		item.SetTableForItemParam(no, 7, new StatusIconChanger(nowMaterial, menuParts.m_list[2], menuParts.m_list[3]));
 		return menuParts;
 	}
 	public static MenuPortItem Make_LeftCharaList(short port, short type)
@@ -290,21 +290,21 @@ public partial class MenuPortItemTable
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
 		MenuParts menuParts = MenuParts.CreateBuildDummy(6, 0f, 0f, 0f);
 		menuPortItem.AddParts(menuParts, false);
-		for (short num = 0; num < 4; num += 1)
+		for (short i = 0; i < 4; i += 1)
 		{
 			// Character buttons are stacked 92 apart from z 429: 429, 337, 245 and 153.
-			MenuPortItemTable.Sub_CharaButton(menuPortItem, num, menuParts.transform, 6, 5f, 4f, (float)(429 - 92 * num));
+			Sub_CharaButton(menuPortItem, i, menuParts.transform, 6, 5f, 4f, 429 - 92 * i);
 		}
-		MenuParts menuParts2 = MenuParts.CreateButton(120f, 24f, -1, 2);
-		menuParts2.ChangeParts(8, false, true);
-		menuParts2.AddIcon(4, 0f, 4f, 0f, 0, false, 0.5f);
-		menuParts2.Build(4, 6, 80f, 4f, 462.5f, menuParts.transform);
-		menuPortItem.AddParts(menuParts2, false);
-		MenuParts menuParts3 = MenuParts.CreateButton(120f, 24f, -1, 1);
-		menuParts3.ChangeParts(8, false, true);
-		menuParts3.AddIcon(4, 0f, 4f, 0f, 1, false, 0.5f);
-		menuParts3.Build(4, 6, 80f, 4f, 34f, menuParts.transform);
-		menuPortItem.AddParts(menuParts3, false);
+		MenuParts upArrow = MenuParts.CreateButton(120f, 24f, -1, 2);
+		upArrow.ChangeParts(8, false, true);
+		upArrow.AddIcon(4, 0f, 4f, 0f, 0, false, 0.5f);
+		upArrow.Build(4, 6, 80f, 4f, 462.5f, menuParts.transform);
+		menuPortItem.AddParts(upArrow, false);
+		MenuParts downArrow = MenuParts.CreateButton(120f, 24f, -1, 1);
+		downArrow.ChangeParts(8, false, true);
+		downArrow.AddIcon(4, 0f, 4f, 0f, 1, false, 0.5f);
+		downArrow.Build(4, 6, 80f, 4f, 34f, menuParts.transform);
+		menuPortItem.AddParts(downArrow, false);
 		menuPortItem.SetTableForCode(4, delegate(short code)
 		{
 			if (code != 0)
@@ -312,28 +312,28 @@ public partial class MenuPortItemTable
 				// The cursor arrow follows the chosen character, where code 1 is the first button.
 				// Rows step by 92, matching the button spacing above: code 1 gives 462.5 and code
 				// 2 gives 370.5, which puts the arrow 33.5 above its button.
-				menuParts2.transform.position = eIndent.CalcScreenPosition(6, 80f, 4f, (462.5f - 92 * (code - 1)));
-				menuParts2.gameObject.SetActiveRecursively(true);
-				menuParts3.gameObject.SetActiveRecursively(true);
+				upArrow.transform.position = eIndent.CalcScreenPosition(6, 80f, 4f, (462.5f - 92 * (code - 1)));
+				upArrow.gameObject.SetActiveRecursively(true);
+				downArrow.gameObject.SetActiveRecursively(true);
 				return;
 			}
 			// Code 0 hides both arrows together.
-			menuParts2.gameObject.SetActiveRecursively(false);
-			menuParts3.gameObject.SetActiveRecursively(false);
+			upArrow.gameObject.SetActiveRecursively(false);
+			downArrow.gameObject.SetActiveRecursively(false);
 		});
-		MenuParts menuParts4 = MenuParts.CreateBuildFrameParts(-1, 6, 0f, 0f, -2f, true, true);
-		menuParts4.SetButtonColliderOut(-1, 128);
-		menuPortItem.SetTableForItemParam(4, 0, menuParts4.m_list[0]);
-		menuPortItem.AddParts(menuParts4, false);
+		MenuParts frame = MenuParts.CreateBuildFrameParts(-1, 6, 0f, 0f, -2f, true, true);
+		frame.SetButtonColliderOut(-1, 128);
+		menuPortItem.SetTableForItemParam(4, 0, frame.m_list[0]);
+		menuPortItem.AddParts(frame, false);
 		return menuPortItem;
 	}
 	public static MenuPortItem Make_TargetCharaList(short port, short type)
 	{
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
 		MenuParts menuParts = MenuPortItemTable.Sub_BackButton(menuPortItem, false);
-		for (short num = 0; num < 3; num += 1)
+		for (short i = 0; i < 3; i += 1)
 		{
-			MenuPortItemTable.Sub_CharaButton(menuPortItem, num, menuParts.transform, 8, -222.25f, 4f, (float)(414 - 98 * num));
+			Sub_CharaButton(menuPortItem, i, menuParts.transform, 8, -222.25f, 4f, 414 - 98 * i);
 		}
 		return menuPortItem;
 	}
@@ -341,20 +341,20 @@ public partial class MenuPortItemTable
 	{
 		// The fixed style uses a larger icon (1.2 against 0.86) with different offsets, so the
 		// icon fits the button without the normal layout.
-		float num = bFix ? 1.2f : 0.86f;
-		int num2 = bFix ? 8 : 0;
-		int num3 = bFix ? 7 : 14;
+		float iconSize = bFix ? 1.2f : 0.86f;
+		int iconX = bFix ? 8 : 0;
+		int iconZ = bFix ? 7 : 14;
 		MenuParts menuParts = MenuParts.CreateButton(77f, 40f, buttonId, 16);
 		menuParts.ChangeParts(3, false, false);
-		menuParts.AddIcon(4, (float)num2, 4f, (float)num3, icon, false, num);
+		menuParts.AddIcon(4, iconX, 4f, iconZ, icon, false, iconSize);
 		menuParts.Build(0, 8, x, y, z, parent);
 		// The label is placed by local position within the built button, so it must come after
 		// Build.
 		menuParts.AddTextMesh(eIndent.CalcLocalPosition(menuParts.gameObject, 7, 0f, 4f, 8f), 9.5f, TextAlignment.Center, TextAnchor.LowerCenter, 1f);
-		short num4 = item.AddParts(menuParts, false);
-		item.SetTableForCode(id, num4);
-		item.SetTableForItemParam(id, 0, (int)num4, 1);
-		item.SetTableForItemParam(id, 1, (int)num4, 2);
+		short index = item.AddParts(menuParts, false);
+		item.SetTableForCode(id, index);
+		item.SetTableForItemParam(id, 0, index, 1);
+		item.SetTableForItemParam(id, 1, index, 2);
 	}
 	public static MenuPortItem Make_RootMenu(short port, short type)
 	{
@@ -391,7 +391,7 @@ public partial class MenuPortItemTable
 		MenuParts menuParts = MenuParts.CreateButton(166f, 18f, no, 16);
 		// A button's z is start minus diffy times its number. With start 382 and diffy 67, button
 		// 2 sits at 248.
-		menuParts.Build(4, 8, -146f, 4f, (float)(start - diffy * (int)no), parent);
+		menuParts.Build(4, 8, -146f, 4f, start - diffy * no, parent);
 		MenuParts.APPLY_HERO = 1;
 		GameObject text = menuParts.AddTextMesh(new Vector3(0.35f, 4f, -0.15f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1.05f);
 		if (bSubText)
@@ -400,17 +400,17 @@ public partial class MenuPortItemTable
 			// right-align it.
 			if (GetLangages.m_langagesNumber == 1)
 			{
-				GameObject gameObject = menuParts.AddTextMesh(new Vector3(23f, 4f, -15f), 6f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.05f);
-				gameObject.GetComponent<TextMesh>().tabSize = 8f;
-				MenuParts.SetTextColor(gameObject.renderer, 6);
+				GameObject subText = menuParts.AddTextMesh(new Vector3(23f, 4f, -15f), 6f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.05f);
+				subText.GetComponent<TextMesh>().tabSize = 8f;
+				MenuParts.SetTextColor(subText.renderer, 6);
 			}
 			else
 			{
-				GameObject gameObject2 = menuParts.AddTextMesh(new Vector3(94f, 4f, -15f), 6f, TextAlignment.Right, TextAnchor.MiddleRight, 1.05f);
-				MenuParts.SetTextColor(gameObject2.renderer, 6);
+				GameObject subText = menuParts.AddTextMesh(new Vector3(94f, 4f, -15f), 6f, TextAlignment.Right, TextAnchor.MiddleRight, 1.05f);
+				MenuParts.SetTextColor(subText.renderer, 6);
 			}
 		}
-		short num = item.AddParts(menuParts, false);
+		short index = item.AddParts(menuParts, false);
 		item.SetTableForCode(no, delegate(short code)
 		{
 			if (code != 0)
@@ -430,10 +430,10 @@ public partial class MenuPortItemTable
 			// label where it was.
 			menuParts.gameObject.SetActiveRecursively(code != 0);
 		});
-		item.SetTableForItemParam(no, 0, (int)num, 1);
+		item.SetTableForItemParam(no, 0, index, 1);
 		if (bSubText)
 		{
-			item.SetTableForItemParam(no, 1, (int)num, 2);
+			item.SetTableForItemParam(no, 1, index, 2);
 		}
 		return text.renderer;
 	}
@@ -442,11 +442,11 @@ public partial class MenuPortItemTable
 		MenuPortItem item = new MenuPortItem(port, type);
 		MenuParts menuParts = MenuPortItemTable.Sub_BackButton(item, false);
 		Renderer[] textList = new Renderer[6];
-		for (short num = 0; num < 6; num += 1)
+		for (short i = 0; i < 6; i += 1)
 		{
 			// The first four buttons get the smaller sub text line and the last two do not, so
 			// item param 1 exists only for buttons 0 to 3.
-			textList[(int)num] = MenuPortItemTable.Sub_NameButton(item, num, menuParts.transform, 382, 67, num < 4);
+			textList[i] = Sub_NameButton(item, i, menuParts.transform, 382, 67, i < 4);
 		}
 		// The delegates below capture item and textList, not this local, so clearing it has no
 		// effect on them.
@@ -456,51 +456,51 @@ public partial class MenuPortItemTable
 			// The show code indexes name_button_param directly, so it must be a valid index there.
 			// The row's num should not exceed 6, because only six name buttons exist after the
 			// back button.
-			short num2 = MenuPortItemTable.name_button_param[(int)code].num;
-			float num3 = MenuPortItemTable.name_button_param[(int)code].start;
-			float num4 = MenuPortItemTable.name_button_param[(int)code].diffy;
+			short count = name_button_param[code].num;
+			float z = name_button_param[code].start;
+			float diffy = name_button_param[code].diffy;
 			// The parameter is reused as the loop counter. After the first loop it equals the
 			// number of buttons shown, so the second loop hides only the rest.
-			for (code = 0; code < num2; code += 1)
+			for (code = 0; code < count; code += 1)
 			{
 				// Name buttons are read back as parts 1 to 6, in the order Sub_NameButton added
 				// them. Adding any part between the back button and these buttons would shift
 				// every index here.
-				MenuParts menuParts3 = item.m_partsList[1 + (int)code];
-				menuParts3.gameObject.SetActiveRecursively(true);
-				menuParts3.transform.position = eIndent.CalcScreenPosition(8, -146f, 4f, num3);
+				MenuParts button = item.m_partsList[1 + code];
+				button.gameObject.SetActiveRecursively(true);
+				button.transform.position = eIndent.CalcScreenPosition(8, -146f, 4f, z);
 				// Showing a new set of buttons resets each button and its text to state 0, so no
 				// highlight left by code 7 carries over.
-				menuParts3.m_button.m_intChanger(0);
-				MenuParts.SetTextColor(textList[(int)code], 0);
+				button.m_button.m_intChanger(0);
+				MenuParts.SetTextColor(textList[code], 0);
 				// Buttons are stacked downward from the row's start value by diffy each. With
 				// start 382 and diffy 67 they sit at 382, 315, 248 and so on.
-				num3 -= num4;
+				z -= diffy;
 			}
 			while (code < 6)
 			{
-				item.m_partsList[1 + (int)code].gameObject.SetActiveRecursively(false);
+				item.m_partsList[1 + code].gameObject.SetActiveRecursively(false);
 				code += 1;
 			}
 		});
 		item.SetTableForCode(7, delegate(short code)
 		{
-			for (short num2 = 0; num2 < 6; num2 += 1)
+			for (short i = 0; i < 6; i += 1)
 			{
-				MenuParts menuParts3 = item.m_partsList[1 + (int)num2];
+				MenuParts button = item.m_partsList[1 + i];
 				// Only buttons left active by code 6 are touched. A code that matches no active
 				// button clears every highlight.
-				if (menuParts3.gameObject.active)
+				if (button.gameObject.active)
 				{
-					if (num2 == code)
+					if (i == code)
 					{
-						menuParts3.m_button.m_intChanger(4);
-						MenuParts.SetTextColor(textList[(int)num2], 4);
+						button.m_button.m_intChanger(4);
+						MenuParts.SetTextColor(textList[i], 4);
 					}
 					else
 					{
-						menuParts3.m_button.m_intChanger(0);
-						MenuParts.SetTextColor(textList[(int)num2], 0);
+						button.m_button.m_intChanger(0);
+						MenuParts.SetTextColor(textList[i], 0);
 					}
 				}
 			}
