@@ -22,7 +22,7 @@ public partial class MenuPortItemTable
 		// the buttons added next follow the window.
 		frame.transform.parent = menuParts.transform;
 		Sub_CasinoStart(menuPortItem, 0, 16, frame.transform, 0, 3);
-		Sub_CasinoUD(menuPortItem, 0, 1, frame, 1, false, 256f);
+		Sub_CasinoUD(menuPortItem, 0, 1, frame, 1, false, CASION_BET_X_DIF);
 		Sub_BackButton(menuPortItem, false).transform.parent = frame.transform;
 		return menuPortItem;
 	}
@@ -82,8 +82,8 @@ public partial class MenuPortItemTable
 		// move with it.
 		frame.transform.parent = menuParts.transform;
 		Sub_CasinoStart(menuPortItem, 0, 16, frame.transform, 0, 5);
-		Sub_CasinoUD(menuPortItem, 0, 1, frame, frameIndex, false, 256f);
-		Sub_CasinoUD(menuPortItem, 1, 10, frame, frameIndex, false, 256f);
+		Sub_CasinoUD(menuPortItem, 0, 1, frame, frameIndex, false, CASION_BET_X_DIF);
+		Sub_CasinoUD(menuPortItem, 1, 10, frame, frameIndex, false, CASION_BET_X_DIF);
 		Sub_BackButton(menuPortItem, false).transform.parent = frame.transform;
 		window.transform.position = eIndent.CalcScreenPosition(3, -2f, 0f, 62.5f);
 		window.AddTextMesh(new Vector3(12f, 4f, -8.5f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1.16f);
@@ -197,8 +197,8 @@ public partial class MenuPortItemTable
 		menuParts.AddTextMesh(new Vector3(221.5f, 4f, 239.5f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
 		menuParts.AddTextMesh(new Vector3(444f, 4f, 238.5f), 9f, TextAlignment.Left, TextAnchor.MiddleRight, 1.15f);
 		menuParts.AddTextMesh(new Vector3(205.5f, 4f, 150f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 1f);
-		Sub_CasinoUD(menuPortItem, 0, 1, menuParts, frameIndex, false, 256f);
-		Sub_CasinoUD(menuPortItem, 1, 10, menuParts, frameIndex, false, 256f);
+		Sub_CasinoUD(menuPortItem, 0, 1, menuParts, frameIndex, false, CASION_BET_X_DIF);
+		Sub_CasinoUD(menuPortItem, 1, 10, menuParts, frameIndex, false, CASION_BET_X_DIF);
 		MenuPortItemTable.Sub_CasinoStart(menuPortItem, 0, 16, menuParts.transform, 0, 3);
 		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
 		menuPortItem.SetTableForItemParam(0, 0, frameIndex, 1);
@@ -252,7 +252,7 @@ public partial class MenuPortItemTable
 	}
 	private static MenuParts Sub_CharaButton(MenuPortItem item, short no, Transform parent, int indent, float x, float y, float z)
 	{
-		MenuParts menuParts = MenuParts.CreateButton(120f, 53f, no, 16);
+		MenuParts menuParts = MenuParts.CreateButton(CHARA_BUTTON_W, CHARA_BUTTON_H, no, 16);
 		menuParts.ChangeParts(1, false, false);
 		menuParts.AddIcon(0, 12f, 2f, 0f, 0, false, 0.95f);
 		menuParts.ChangeParts(13, true, false);
@@ -370,7 +370,7 @@ public partial class MenuPortItemTable
 	public static MenuPortItem Make_Pageing(short port, short type)
 	{
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
-		MenuParts menuParts = MenuParts.CreateBuildTextMenu(8, -146f, 8f, 99f, null, 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+		MenuParts menuParts = MenuParts.CreateBuildTextMenu(8, -146f, 8f, PAGEING_YPOS, null, 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
 		menuPortItem.AddParts(menuParts, false);
 		menuPortItem.SetTableForCode(0, delegate(short code)
 		{
@@ -379,10 +379,10 @@ public partial class MenuPortItemTable
 		menuPortItem.SetTableForItemParam(0, 0, 0, 0);
 		MenuParts menuParts2 = MenuParts.CreateButtonIcon(10, 0, 1f, -1, 8);
 		// The arrows are built under the page text, so code 0 hides them together with it.
-		menuParts2.Build(4, 8, -235.5f, 4f, 99f, menuParts.transform);
+		menuParts2.Build(4, 8, -235.5f, 4f, PAGEING_YPOS, menuParts.transform);
 		menuPortItem.AddParts(menuParts2, false);
 		menuParts2 = MenuParts.CreateButtonIcon(10, 1, 1f, -1, 4);
-		menuParts2.Build(4, 8, -56.2f, 4f, 99f, menuParts.transform);
+		menuParts2.Build(4, 8, -56.2f, 4f, PAGEING_YPOS, menuParts.transform);
 		menuPortItem.AddParts(menuParts2, false);
 		return menuPortItem;
 	}
@@ -391,7 +391,7 @@ public partial class MenuPortItemTable
 		MenuParts menuParts = MenuParts.CreateButton(166f, 18f, no, 16);
 		// A button's z is start minus diffy times its number. With start 382 and diffy 67, button
 		// 2 sits at 248.
-		menuParts.Build(4, 8, -146f, 4f, start - diffy * no, parent);
+		menuParts.Build(4, 8, NAME_BUTTON_X, 4f, start - diffy * no, parent);
 		MenuParts.APPLY_HERO = 1;
 		GameObject text = menuParts.AddTextMesh(new Vector3(0.35f, 4f, -0.15f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1.05f);
 		if (bSubText)
@@ -446,7 +446,7 @@ public partial class MenuPortItemTable
 		{
 			// The first four buttons get the smaller sub text line and the last two do not, so
 			// item param 1 exists only for buttons 0 to 3.
-			textList[i] = Sub_NameButton(item, i, menuParts.transform, 382, 67, i < 4);
+			textList[i] = Sub_NameButton(item, i, menuParts.transform, NAME_BUTTON_Y, NAME_BUTTON_DY, i < 4);
 		}
 		// The delegates below capture item and textList, not this local, so clearing it has no
 		// effect on them.
@@ -468,7 +468,7 @@ public partial class MenuPortItemTable
 				// every index here.
 				MenuParts button = item.m_partsList[1 + code];
 				button.gameObject.SetActiveRecursively(true);
-				button.transform.position = eIndent.CalcScreenPosition(8, -146f, 4f, z);
+				button.transform.position = eIndent.CalcScreenPosition(8, NAME_BUTTON_X, 4f, z);
 				// Showing a new set of buttons resets each button and its text to state 0, so no
 				// highlight left by code 7 carries over.
 				button.m_button.m_intChanger(0);
