@@ -13,7 +13,7 @@ public partial class MenuPortItemTable
 	// $$참가멤버 선택각 버튼총수:4를 정한다 $$	// $$$$
     public static void Sub_ItemButton( MenuPortItem item, short no, Transform parent )
 	{
-		MenuParts m = MenuParts.CreateButton( 170.0f, 22.0f, no, 16 );
+		MenuParts m = MenuParts.CreateButton( ITEM_BUTTON_W, 22.0f, no, 16 );
 		m.ChangeParts( 0, false, false );
 		m.AddIcon( 3, 18.0f, 4.0f, 0.0f, 0, false, 0.8f );	// $$ 마름모 참가멤벅명 $$	// $$
 		m.ChangeParts( 6, false, false );
@@ -24,7 +24,7 @@ public partial class MenuPortItemTable
 		
 		// Rows are stacked downward by NAME_BUTTON_DY per slot number, so slot 3 sits
 		// 3*NAME_BUTTON_DY below slot 0.
-		m.Build( 4, 8, -146.0f, 4.0f, NAME_BUTTON_Y-NAME_BUTTON_DY*no, parent );
+		m.Build( 4, 8, NAME_BUTTON_X, 4.0f, NAME_BUTTON_Y-NAME_BUTTON_DY*no, parent );
 		
 		// $$ 참가멤버의 이름 $$	// $$
 		m.AddTextMesh( new Vector3( -38.0f, 4.0f, 0.0f ), 9.0f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.05f );
