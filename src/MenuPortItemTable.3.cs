@@ -1,29 +1,29 @@
 using UnityEngine;
 public partial class MenuPortItemTable
-{	// MenuPortItemTable
+{
 	public static MenuPortItem Make_Casino_Slot(short port, short type)
 	{
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
 		MenuParts menuParts = MenuParts.CreateWindow0(116f, 32f);
-		MenuParts menuParts2 = MenuParts.CreateBuildFrameParts(207, 6, 0f, 0f, -2f, false, false);
+		MenuParts frame = MenuParts.CreateBuildFrameParts(207, 6, 0f, 0f, -2f, false, false);
 		menuParts.Build(2, 5, 2f, 0f, 77f, null);
 		menuParts.AddTextMesh(new Vector3(-12f, 4f, -28f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 1f);
 		menuParts.AddTextMesh(new Vector3(-128f, 4f, -7.2f), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
 		menuPortItem.AddParts(menuParts, false);
 		menuPortItem.SetTableForItemParam(0, 0, 0, 1);
 		menuPortItem.SetTableForItemParam(0, 1, 0, 2);
-		menuParts2.AddTextMesh(new Vector3(11.5f, 4f, 237f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
-		menuParts2.AddTextMesh(new Vector3(205.5f, 4f, 150f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 1f);
-		menuPortItem.AddParts(menuParts2, false);
+		frame.AddTextMesh(new Vector3(11.5f, 4f, 237f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
+		frame.AddTextMesh(new Vector3(205.5f, 4f, 150f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 1f);
+		menuPortItem.AddParts(frame, false);
 		menuPortItem.SetTableForCode(0, 1);
 		menuPortItem.SetTableForItemParam(0, 2, 1, 1);
 		menuPortItem.SetTableForItemParam(0, 4, 1, 2);
 		// The frame is attached under the window only after both are registered with AddParts, so
 		// the buttons added next follow the window.
-		menuParts2.transform.parent = menuParts.transform;
-		MenuPortItemTable.Sub_CasinoStart(menuPortItem, 0, 16, menuParts2.transform, 0, 3);
-		MenuPortItemTable.Sub_CasinoUD(menuPortItem, 0, 1, menuParts2, 1, false, 256f);
-		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts2.transform;
+		frame.transform.parent = menuParts.transform;
+		Sub_CasinoStart(menuPortItem, 0, 16, frame.transform, 0, 3);
+		Sub_CasinoUD(menuPortItem, 0, 1, frame, 1, false, CASION_BET_X_DIF);
+		Sub_BackButton(menuPortItem, false).transform.parent = frame.transform;
 		return menuPortItem;
 	}
 	public static MenuPortItem Make_Casino_CoinShop(short port, short type)
@@ -40,16 +40,16 @@ public partial class MenuPortItemTable
 		menuPortItem.SetTableForItemParam(0, 2, 0, 3);
 		menuPortItem.SetTableForItemParam(0, 4, 0, 4);
 		MenuPortItemTable.Sub_CasinoEnter(menuPortItem, 0, 16, menuParts.transform, 0, 3);
-		short num = 0;
-		short num2 = 1;
-		while (num < 5)
+		short digit = 0;
+		short step = 1;
+		while (digit < 5)
 		{
 			// Each pass sets one digit's up/down buttons, with a step of 1, 10, 100, 1000 and
 			// 10000. The step is a short, so a sixth digit (100000) would not fit; the loop bound
 			// must stay at 5.
-			MenuPortItemTable.Sub_CasinoBuyUD(menuPortItem, num, num2, menuParts, 0);
-			num += 1;
-			num2 *= 10;
+			Sub_CasinoBuyUD(menuPortItem, digit, step, menuParts, 0);
+			digit += 1;
+			step *= 10;
 		}
 		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
 		return menuPortItem;
@@ -58,8 +58,8 @@ public partial class MenuPortItemTable
 	{
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
 		MenuParts menuParts = MenuParts.CreateBuildFrameParts(208, 0, 0f, 0f, 4f, false, false);
-		MenuParts menuParts2 = MenuParts.CreateBuildFrameParts(207, 6, 0f, 0f, -2f, false, false);
-		MenuParts menuParts3 = MenuParts.CreateBuildVariableWindow(0, 170f, 14f, 0, false);
+		MenuParts frame = MenuParts.CreateBuildFrameParts(207, 6, 0f, 0f, -2f, false, false);
+		MenuParts window = MenuParts.CreateBuildVariableWindow(0, 170f, 14f, 0, false);
 		MenuParts[] buttons = new MenuParts[6];
 		menuParts.AddTextMesh(new Vector3(8f, 4f, -11.5f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1.03f);
 		menuParts.AddTextMesh(new Vector3(442f, 4f, -11.5f), 9.5f, TextAlignment.Right, TextAnchor.UpperRight, 1.03f);
@@ -70,34 +70,34 @@ public partial class MenuPortItemTable
 		menuPortItem.SetTableForItemParam(0, 1, 0, 2);
 		menuPortItem.SetTableForItemParam(0, 2, 0, 3);
 		menuPortItem.SetTableForItemParam(0, 3, 0, 4);
-		menuParts2.AddTextMesh(new Vector3(11.5f, 4f, 237f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
-		menuParts2.AddTextMesh(new Vector3(205.5f, 4f, 150f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 1f);
+		frame.AddTextMesh(new Vector3(11.5f, 4f, 237f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
+		frame.AddTextMesh(new Vector3(205.5f, 4f, 150f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 1f);
 		// The index returned by AddParts is used here, unlike the slot screen, which hardcodes
 		// part 1. Keep using the returned index if parts are added before this one.
-		short num = menuPortItem.AddParts(menuParts2, false);
-		menuPortItem.SetTableForCode(0, num);
-		menuPortItem.SetTableForItemParam(0, 4, (int)num, 1);
-		menuPortItem.SetTableForItemParam(0, 7, (int)num, 2);
+		short frameIndex = menuPortItem.AddParts(frame, false);
+		menuPortItem.SetTableForCode(0, frameIndex);
+		menuPortItem.SetTableForItemParam(0, 4, frameIndex, 1);
+		menuPortItem.SetTableForItemParam(0, 7, frameIndex, 2);
 		// The lower frame is attached under the top frame, which lets the children added below
 		// move with it.
-		menuParts2.transform.parent = menuParts.transform;
-		MenuPortItemTable.Sub_CasinoStart(menuPortItem, 0, 16, menuParts2.transform, 0, 5);
-		MenuPortItemTable.Sub_CasinoUD(menuPortItem, 0, 1, menuParts2, (int)num, false, 256f);
-		MenuPortItemTable.Sub_CasinoUD(menuPortItem, 1, 10, menuParts2, (int)num, false, 256f);
-		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts2.transform;
-		menuParts3.transform.position = eIndent.CalcScreenPosition(3, -2f, 0f, 62.5f);
-		menuParts3.AddTextMesh(new Vector3(12f, 4f, -8.5f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1.16f);
-		menuParts3.transform.parent = menuParts.transform;
-		menuPortItem.SetTableForItemParam(0, 6, (int)menuPortItem.AddParts(menuParts3, false), 1);
+		frame.transform.parent = menuParts.transform;
+		Sub_CasinoStart(menuPortItem, 0, 16, frame.transform, 0, 5);
+		Sub_CasinoUD(menuPortItem, 0, 1, frame, frameIndex, false, CASION_BET_X_DIF);
+		Sub_CasinoUD(menuPortItem, 1, 10, frame, frameIndex, false, CASION_BET_X_DIF);
+		Sub_BackButton(menuPortItem, false).transform.parent = frame.transform;
+		window.transform.position = eIndent.CalcScreenPosition(3, -2f, 0f, 62.5f);
+		window.AddTextMesh(new Vector3(12f, 4f, -8.5f), 9.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1.16f);
+		window.transform.parent = menuParts.transform;
+		menuPortItem.SetTableForItemParam(0, 6, menuPortItem.AddParts(window, false), 1);
 		menuPortItem.SetTableForCode(1, delegate(short code)
 		{
 			// Any nonzero code shows the window, but only codes 1 and 2 move and resize it. Other
 			// nonzero values keep whatever layout was set last.
-			menuParts3.gameObject.SetActiveRecursively(code != 0);
+			window.gameObject.SetActiveRecursively(code != 0);
 			if (code == 1)
 			{
-				menuParts3.transform.position = eIndent.CalcScreenPosition(3, -2f, 0f, 62.5f);
-				menuParts3.VariableWindow(0, 170f, 14f, 0);
+				window.transform.position = eIndent.CalcScreenPosition(3, -2f, 0f, 62.5f);
+				window.VariableWindow(0, 170f, 14f, 0);
 				return;
 			}
 			if (code != 2)
@@ -105,24 +105,24 @@ public partial class MenuPortItemTable
 				return;
 			}
 			// Code 2 gives a taller window (37.5 instead of 14), moved right by 8 and up to 85.
-			menuParts3.transform.position = eIndent.CalcScreenPosition(3, -2f, 8f, 85f);
-			menuParts3.VariableWindow(0, 170f, 37.5f, 0);
+			window.transform.position = eIndent.CalcScreenPosition(3, -2f, 8f, 85f);
+			window.VariableWindow(0, 170f, 37.5f, 0);
 		});
-		for (short num3 = 0; num3 < 5; num3 += 1)
+		for (short i = 0; i < 5; i += 1)
 		{
-			MenuParts menuParts4 = buttons[(int)num3] = MenuParts.CreateButton(40f, 16f, num3, 16);
+			MenuParts button = buttons[i] = MenuParts.CreateButton(40f, 16f, i, 16);
 			// The five bet buttons are spaced 86 apart in a row, at x 52, 138, 224, 310 and 396.
 			// The sixth button below them reuses the middle x of 224.
-			menuParts4.Build(4, 3, (float)(52 + 86 * num3), 0f, -150f, null);
-			menuParts4.AddTextMesh(new Vector3(0f, 4f, 0f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-			menuPortItem.SetTableForItemParam(4, num3, (int)menuPortItem.AddParts(menuParts4, false), 1);
-			menuParts4.transform.parent = menuParts.transform;
+			button.Build(4, 3, 52 + 86 * i, 0f, -150f, null);
+			button.AddTextMesh(new Vector3(0f, 4f, 0f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+			menuPortItem.SetTableForItemParam(4, i, menuPortItem.AddParts(button, false), 1);
+			button.transform.parent = menuParts.transform;
 		}
-		MenuParts menuParts5 = buttons[5] = MenuParts.CreateButton(40f, 16f, 5, 16);
-		menuParts5.Build(4, 3, 224f, 0f, -210f, null);
-		menuParts5.AddTextMesh(new Vector3(0f, 4f, 0f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-		menuPortItem.SetTableForItemParam(4, 5, (int)menuPortItem.AddParts(menuParts5, false), 1);
-		menuParts5.transform.parent = menuParts.transform;
+		MenuParts lowerButton = buttons[5] = MenuParts.CreateButton(40f, 16f, 5, 16);
+		lowerButton.Build(4, 3, 224f, 0f, -210f, null);
+		lowerButton.AddTextMesh(new Vector3(0f, 4f, 0f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+		menuPortItem.SetTableForItemParam(4, 5, menuPortItem.AddParts(lowerButton, false), 1);
+		lowerButton.transform.parent = menuParts.transform;
 		menuPortItem.SetTableForCode(2, delegate(short code)
 		{
 			for (int i = 0; i < 6; i += 1)
@@ -140,10 +140,10 @@ public partial class MenuPortItemTable
 		MenuParts menuParts = MenuParts.CreateBuildFrameParts(227, 6, 0f, 0f, -2f, false, false);
 		menuParts.AddTextMesh(new Vector3(442.5f, 4f, 404.5f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 3.07f);
 		menuPortItem.SetTableForItemParam(6, 0, (int)menuPortItem.AddParts(menuParts, false), 1);
-		for (short num = 0; num < 6; num += 1)
+		for (short row = 0; row < 6; row += 1)
 		{
 			// The six gift rows step down by 58 from 393: 393, 335, 277, 219, 161 and 103.
-			MenuPortItemTable.Sub_ShopBuyButton(menuPortItem, menuParts, 393 - 58 * num, num, false);
+			Sub_ShopBuyButton(menuPortItem, menuParts, 393 - 58 * row, row, false);
 		}
 		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
 		return menuPortItem;
@@ -169,12 +169,12 @@ public partial class MenuPortItemTable
 		{
 			page.SetActiveRecursively(code != 0);
 		});
-		short num = menuPortItem.AddParts(menuParts, false);
-		for (short num2 = 0; num2 < 5; num2 += 1)
+		short frameIndex = menuPortItem.AddParts(menuParts, false);
+		for (short i = 0; i < 5; i += 1)
 		{
 			// Params 0 to 4 map to the frame's text slots 1 to 5, in the order the text meshes
 			// were added above.
-			menuPortItem.SetTableForItemParam(4, num2, (int)num, (int)(1 + num2));
+			menuPortItem.SetTableForItemParam(4, i, frameIndex, 1 + i);
 		}
 		menuParts2 = MenuParts.Create(0, false);
 		menuParts2.AddIcon(0, 0f, 0f, 0f, 0, true, 0.9f);
@@ -192,49 +192,49 @@ public partial class MenuPortItemTable
 	{
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
 		MenuParts menuParts = MenuParts.CreateBuildFrameParts(209, 6, 0f, 0f, -2f, false, false);
-		short num = menuPortItem.AddParts(menuParts, false);
+		short frameIndex = menuPortItem.AddParts(menuParts, false);
 		menuParts.AddTextMesh(new Vector3(12.5f, 4f, 238.5f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.15f);
 		menuParts.AddTextMesh(new Vector3(221.5f, 4f, 239.5f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
 		menuParts.AddTextMesh(new Vector3(444f, 4f, 238.5f), 9f, TextAlignment.Left, TextAnchor.MiddleRight, 1.15f);
 		menuParts.AddTextMesh(new Vector3(205.5f, 4f, 150f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 1f);
-		MenuPortItemTable.Sub_CasinoUD(menuPortItem, 0, 1, menuParts, (int)num, false, 256f);
-		MenuPortItemTable.Sub_CasinoUD(menuPortItem, 1, 10, menuParts, (int)num, false, 256f);
+		Sub_CasinoUD(menuPortItem, 0, 1, menuParts, frameIndex, false, CASION_BET_X_DIF);
+		Sub_CasinoUD(menuPortItem, 1, 10, menuParts, frameIndex, false, CASION_BET_X_DIF);
 		MenuPortItemTable.Sub_CasinoStart(menuPortItem, 0, 16, menuParts.transform, 0, 3);
 		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
-		menuPortItem.SetTableForItemParam(0, 0, (int)num, 1);
-		menuPortItem.SetTableForItemParam(0, 1, (int)num, 2);
-		menuPortItem.SetTableForItemParam(0, 2, (int)num, 3);
-		menuPortItem.SetTableForItemParam(0, 4, (int)num, 4);
+		menuPortItem.SetTableForItemParam(0, 0, frameIndex, 1);
+		menuPortItem.SetTableForItemParam(0, 1, frameIndex, 2);
+		menuPortItem.SetTableForItemParam(0, 2, frameIndex, 3);
+		menuPortItem.SetTableForItemParam(0, 4, frameIndex, 4);
 		return menuPortItem;
 	}
 	public static MenuPortItem Make_Casino_FightStadiumSelect(short port, short type)
 	{
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
 		MenuParts menuParts = MenuParts.CreateBuildFrameParts(210, 6, 0f, 0f, -2f, false, true);
-		short num = menuPortItem.AddParts(menuParts, false);
+		short index = menuPortItem.AddParts(menuParts, false);
 		menuParts.AddTextMesh(new Vector3(10.5f, 4f, 326.5f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
 		menuParts.AddTextMesh(new Vector3(440f, 4f, 326.5f), 9f, TextAlignment.Right, TextAnchor.MiddleRight, 1f);
-		menuPortItem.SetTableForItemParam(4, 0, (int)num, 1);
-		menuPortItem.SetTableForItemParam(4, 1, (int)num, 2);
+		menuPortItem.SetTableForItemParam(4, 0, index, 1);
+		menuPortItem.SetTableForItemParam(4, 1, index, 2);
 		menuPortItem.SetTableForCode(4, delegate(short code)
 		{
 			// A nonzero code swaps the frame to 211, and zero restores 210.
-			menuParts.m_list[0].m_intChanger((int)((code != 0) ? 211 : 210));
+			menuParts.m_list[0].m_intChanger((code != 0) ? 211 : 210);
 		});
-		for (short num2 = 0; num2 < 4; num2 += 1)
+		for (short i = 0; i < 4; i += 1)
 		{
 			// The four selection buttons step down by 55 from z 264: 264, 209, 154 and 99.
-			float y = 264 - 55 * num2;
-			MenuParts menuParts2 = MenuParts.CreateButton(190f, 14f, num2, 16);
-			menuParts2.Build(4, 6, 118f, 4f, y, menuParts.transform);
-			menuParts2.AddTextMesh(new Vector3(0f, 4f, 0f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
-			menuParts2.AddTextMesh(new Vector3(180f, 4f, 0f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
-			num = menuPortItem.AddParts(menuParts2, false);
-			// This reassigns num to each button's own part index. The frame's index is used only
+			float y = 264 - 55 * i;
+			MenuParts button = MenuParts.CreateButton(190f, 14f, i, 16);
+			button.Build(4, 6, 118f, 4f, y, menuParts.transform);
+			button.AddTextMesh(new Vector3(0f, 4f, 0f), 9f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+			button.AddTextMesh(new Vector3(180f, 4f, 0f), 9f, TextAlignment.Left, TextAnchor.MiddleLeft, 1f);
+			index = menuPortItem.AddParts(button, false);
+			// This reuses index for each button's own part index. The frame's index is used only
 			// by the two params above.
-			menuPortItem.SetTableForCode(num2, num);
-			menuPortItem.SetTableForItemParam(num2, 0, (int)num, 1);
-			menuPortItem.SetTableForItemParam(num2, 1, (int)num, 2);
+			menuPortItem.SetTableForCode(i, index);
+			menuPortItem.SetTableForItemParam(i, 0, index, 1);
+			menuPortItem.SetTableForItemParam(i, 1, index, 2);
 		}
 		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
 		return menuPortItem;
@@ -252,7 +252,7 @@ public partial class MenuPortItemTable
 	}
 	private static MenuParts Sub_CharaButton(MenuPortItem item, short no, Transform parent, int indent, float x, float y, float z)
 	{
-		MenuParts menuParts = MenuParts.CreateButton(120f, 53f, no, 16);
+		MenuParts menuParts = MenuParts.CreateButton(CHARA_BUTTON_W, CHARA_BUTTON_H, no, 16);
 		menuParts.ChangeParts(1, false, false);
 		menuParts.AddIcon(0, 12f, 2f, 0f, 0, false, 0.95f);
 		menuParts.ChangeParts(13, true, false);
@@ -269,20 +269,20 @@ public partial class MenuPortItemTable
 		menuParts.AddTextMesh(new Vector3(8f, 4f, -43f), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
 		menuParts.AddTextMesh(new Vector3(8f, 4f, -62f), 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
 		menuParts.AddTextMesh(new Vector3(2f, 4f, -2f), 8.5f, TextAlignment.Left, TextAnchor.UpperLeft, 1f);
-		short num = item.AddParts(menuParts, false);
-		item.SetTableForCode(no, num);
+		short index = item.AddParts(menuParts, false);
+		item.SetTableForCode(no, index);
 		// Item params map to text slots out of order: 0 to 1, then 1 to 3 go to 4 to 6, param 4
 		// goes to slot 0, and param 5 goes to slot 7.
-		item.SetTableForItemParam(no, 0, (int)num, 1);
-		item.SetTableForItemParam(no, 1, (int)num, 4);
-		item.SetTableForItemParam(no, 2, (int)num, 5);
-		item.SetTableForItemParam(no, 3, (int)num, 6);
-		item.SetTableForItemParam(no, 4, (int)num, 0);
-		item.SetTableForItemParam(no, 5, (int)num, 7);
+		item.SetTableForItemParam(no, 0, index, 1);
+		item.SetTableForItemParam(no, 1, index, 4);
+		item.SetTableForItemParam(no, 2, index, 5);
+		item.SetTableForItemParam(no, 3, index, 6);
+		item.SetTableForItemParam(no, 4, index, 0);
+		item.SetTableForItemParam(no, 5, index, 7);
 		item.SetTableForItemParamTextColorChanger(no, 6, menuParts);
 		// The changer uses entries 2 and 3 of m_list, so the order of the AddIcon calls above must
 		// not change.
-		item.SetTableForItemParam(no, 7, new MenuPortItemTable.StatusIconChanger(nowMaterial, menuParts.m_list[2], menuParts.m_list[3]));
+		item.SetTableForItemParam(no, 7, new StatusIconChanger(nowMaterial, menuParts.m_list[2], menuParts.m_list[3]));
 		return menuParts;
 	}
 	public static MenuPortItem Make_LeftCharaList(short port, short type)
@@ -290,21 +290,21 @@ public partial class MenuPortItemTable
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
 		MenuParts menuParts = MenuParts.CreateBuildDummy(6, 0f, 0f, 0f);
 		menuPortItem.AddParts(menuParts, false);
-		for (short num = 0; num < 4; num += 1)
+		for (short i = 0; i < 4; i += 1)
 		{
 			// Character buttons are stacked 92 apart from z 429: 429, 337, 245 and 153.
-			MenuPortItemTable.Sub_CharaButton(menuPortItem, num, menuParts.transform, 6, 5f, 4f, (float)(429 - 92 * num));
+			Sub_CharaButton(menuPortItem, i, menuParts.transform, 6, 5f, 4f, 429 - 92 * i);
 		}
-		MenuParts menuParts2 = MenuParts.CreateButton(120f, 24f, -1, 2);
-		menuParts2.ChangeParts(8, false, true);
-		menuParts2.AddIcon(4, 0f, 4f, 0f, 0, false, 0.5f);
-		menuParts2.Build(4, 6, 80f, 4f, 462.5f, menuParts.transform);
-		menuPortItem.AddParts(menuParts2, false);
-		MenuParts menuParts3 = MenuParts.CreateButton(120f, 24f, -1, 1);
-		menuParts3.ChangeParts(8, false, true);
-		menuParts3.AddIcon(4, 0f, 4f, 0f, 1, false, 0.5f);
-		menuParts3.Build(4, 6, 80f, 4f, 34f, menuParts.transform);
-		menuPortItem.AddParts(menuParts3, false);
+		MenuParts upArrow = MenuParts.CreateButton(120f, 24f, -1, 2);
+		upArrow.ChangeParts(8, false, true);
+		upArrow.AddIcon(4, 0f, 4f, 0f, 0, false, 0.5f);
+		upArrow.Build(4, 6, 80f, 4f, 462.5f, menuParts.transform);
+		menuPortItem.AddParts(upArrow, false);
+		MenuParts downArrow = MenuParts.CreateButton(120f, 24f, -1, 1);
+		downArrow.ChangeParts(8, false, true);
+		downArrow.AddIcon(4, 0f, 4f, 0f, 1, false, 0.5f);
+		downArrow.Build(4, 6, 80f, 4f, 34f, menuParts.transform);
+		menuPortItem.AddParts(downArrow, false);
 		menuPortItem.SetTableForCode(4, delegate(short code)
 		{
 			if (code != 0)
@@ -312,28 +312,28 @@ public partial class MenuPortItemTable
 				// The cursor arrow follows the chosen character, where code 1 is the first button.
 				// Rows step by 92, matching the button spacing above: code 1 gives 462.5 and code
 				// 2 gives 370.5, which puts the arrow 33.5 above its button.
-				menuParts2.transform.position = eIndent.CalcScreenPosition(6, 80f, 4f, (462.5f - 92 * (code - 1)));
-				menuParts2.gameObject.SetActiveRecursively(true);
-				menuParts3.gameObject.SetActiveRecursively(true);
+				upArrow.transform.position = eIndent.CalcScreenPosition(6, 80f, 4f, (462.5f - 92 * (code - 1)));
+				upArrow.gameObject.SetActiveRecursively(true);
+				downArrow.gameObject.SetActiveRecursively(true);
 				return;
 			}
 			// Code 0 hides both arrows together.
-			menuParts2.gameObject.SetActiveRecursively(false);
-			menuParts3.gameObject.SetActiveRecursively(false);
+			upArrow.gameObject.SetActiveRecursively(false);
+			downArrow.gameObject.SetActiveRecursively(false);
 		});
-		MenuParts menuParts4 = MenuParts.CreateBuildFrameParts(-1, 6, 0f, 0f, -2f, true, true);
-		menuParts4.SetButtonColliderOut(-1, 128);
-		menuPortItem.SetTableForItemParam(4, 0, menuParts4.m_list[0]);
-		menuPortItem.AddParts(menuParts4, false);
+		MenuParts frame = MenuParts.CreateBuildFrameParts(-1, 6, 0f, 0f, -2f, true, true);
+		frame.SetButtonColliderOut(-1, 128);
+		menuPortItem.SetTableForItemParam(4, 0, frame.m_list[0]);
+		menuPortItem.AddParts(frame, false);
 		return menuPortItem;
 	}
 	public static MenuPortItem Make_TargetCharaList(short port, short type)
 	{
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
 		MenuParts menuParts = MenuPortItemTable.Sub_BackButton(menuPortItem, false);
-		for (short num = 0; num < 3; num += 1)
+		for (short i = 0; i < 3; i += 1)
 		{
-			MenuPortItemTable.Sub_CharaButton(menuPortItem, num, menuParts.transform, 8, -222.25f, 4f, (float)(414 - 98 * num));
+			Sub_CharaButton(menuPortItem, i, menuParts.transform, 8, -222.25f, 4f, 414 - 98 * i);
 		}
 		return menuPortItem;
 	}
@@ -341,20 +341,20 @@ public partial class MenuPortItemTable
 	{
 		// The fixed style uses a larger icon (1.2 against 0.86) with different offsets, so the
 		// icon fits the button without the normal layout.
-		float num = bFix ? 1.2f : 0.86f;
-		int num2 = bFix ? 8 : 0;
-		int num3 = bFix ? 7 : 14;
+		float iconSize = bFix ? 1.2f : 0.86f;
+		int iconX = bFix ? 8 : 0;
+		int iconZ = bFix ? 7 : 14;
 		MenuParts menuParts = MenuParts.CreateButton(77f, 40f, buttonId, 16);
 		menuParts.ChangeParts(3, false, false);
-		menuParts.AddIcon(4, (float)num2, 4f, (float)num3, icon, false, num);
+		menuParts.AddIcon(4, iconX, 4f, iconZ, icon, false, iconSize);
 		menuParts.Build(0, 8, x, y, z, parent);
 		// The label is placed by local position within the built button, so it must come after
 		// Build.
 		menuParts.AddTextMesh(eIndent.CalcLocalPosition(menuParts.gameObject, 7, 0f, 4f, 8f), 9.5f, TextAlignment.Center, TextAnchor.LowerCenter, 1f);
-		short num4 = item.AddParts(menuParts, false);
-		item.SetTableForCode(id, num4);
-		item.SetTableForItemParam(id, 0, (int)num4, 1);
-		item.SetTableForItemParam(id, 1, (int)num4, 2);
+		short index = item.AddParts(menuParts, false);
+		item.SetTableForCode(id, index);
+		item.SetTableForItemParam(id, 0, index, 1);
+		item.SetTableForItemParam(id, 1, index, 2);
 	}
 	public static MenuPortItem Make_RootMenu(short port, short type)
 	{
@@ -370,7 +370,7 @@ public partial class MenuPortItemTable
 	public static MenuPortItem Make_Pageing(short port, short type)
 	{
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
-		MenuParts menuParts = MenuParts.CreateBuildTextMenu(8, -146f, 8f, 99f, null, 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
+		MenuParts menuParts = MenuParts.CreateBuildTextMenu(8, -146f, 8f, PAGEING_YPOS, null, 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1f);
 		menuPortItem.AddParts(menuParts, false);
 		menuPortItem.SetTableForCode(0, delegate(short code)
 		{
@@ -379,10 +379,10 @@ public partial class MenuPortItemTable
 		menuPortItem.SetTableForItemParam(0, 0, 0, 0);
 		MenuParts menuParts2 = MenuParts.CreateButtonIcon(10, 0, 1f, -1, 8);
 		// The arrows are built under the page text, so code 0 hides them together with it.
-		menuParts2.Build(4, 8, -235.5f, 4f, 99f, menuParts.transform);
+		menuParts2.Build(4, 8, -235.5f, 4f, PAGEING_YPOS, menuParts.transform);
 		menuPortItem.AddParts(menuParts2, false);
 		menuParts2 = MenuParts.CreateButtonIcon(10, 1, 1f, -1, 4);
-		menuParts2.Build(4, 8, -56.2f, 4f, 99f, menuParts.transform);
+		menuParts2.Build(4, 8, -56.2f, 4f, PAGEING_YPOS, menuParts.transform);
 		menuPortItem.AddParts(menuParts2, false);
 		return menuPortItem;
 	}
@@ -391,7 +391,7 @@ public partial class MenuPortItemTable
 		MenuParts menuParts = MenuParts.CreateButton(166f, 18f, no, 16);
 		// A button's z is start minus diffy times its number. With start 382 and diffy 67, button
 		// 2 sits at 248.
-		menuParts.Build(4, 8, -146f, 4f, (float)(start - diffy * (int)no), parent);
+		menuParts.Build(4, 8, NAME_BUTTON_X, 4f, start - diffy * no, parent);
 		MenuParts.APPLY_HERO = 1;
 		GameObject text = menuParts.AddTextMesh(new Vector3(0.35f, 4f, -0.15f), 9.5f, TextAlignment.Center, TextAnchor.MiddleCenter, 1.05f);
 		if (bSubText)
@@ -400,17 +400,17 @@ public partial class MenuPortItemTable
 			// right-align it.
 			if (GetLangages.m_langagesNumber == 1)
 			{
-				GameObject gameObject = menuParts.AddTextMesh(new Vector3(23f, 4f, -15f), 6f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.05f);
-				gameObject.GetComponent<TextMesh>().tabSize = 8f;
-				MenuParts.SetTextColor(gameObject.renderer, 6);
+				GameObject subText = menuParts.AddTextMesh(new Vector3(23f, 4f, -15f), 6f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.05f);
+				subText.GetComponent<TextMesh>().tabSize = 8f;
+				MenuParts.SetTextColor(subText.renderer, 6);
 			}
 			else
 			{
-				GameObject gameObject2 = menuParts.AddTextMesh(new Vector3(94f, 4f, -15f), 6f, TextAlignment.Right, TextAnchor.MiddleRight, 1.05f);
-				MenuParts.SetTextColor(gameObject2.renderer, 6);
+				GameObject subText = menuParts.AddTextMesh(new Vector3(94f, 4f, -15f), 6f, TextAlignment.Right, TextAnchor.MiddleRight, 1.05f);
+				MenuParts.SetTextColor(subText.renderer, 6);
 			}
 		}
-		short num = item.AddParts(menuParts, false);
+		short index = item.AddParts(menuParts, false);
 		item.SetTableForCode(no, delegate(short code)
 		{
 			if (code != 0)
@@ -430,10 +430,10 @@ public partial class MenuPortItemTable
 			// label where it was.
 			menuParts.gameObject.SetActiveRecursively(code != 0);
 		});
-		item.SetTableForItemParam(no, 0, (int)num, 1);
+		item.SetTableForItemParam(no, 0, index, 1);
 		if (bSubText)
 		{
-			item.SetTableForItemParam(no, 1, (int)num, 2);
+			item.SetTableForItemParam(no, 1, index, 2);
 		}
 		return text.renderer;
 	}
@@ -442,11 +442,11 @@ public partial class MenuPortItemTable
 		MenuPortItem item = new MenuPortItem(port, type);
 		MenuParts menuParts = MenuPortItemTable.Sub_BackButton(item, false);
 		Renderer[] textList = new Renderer[6];
-		for (short num = 0; num < 6; num += 1)
+		for (short i = 0; i < 6; i += 1)
 		{
 			// The first four buttons get the smaller sub text line and the last two do not, so
 			// item param 1 exists only for buttons 0 to 3.
-			textList[(int)num] = MenuPortItemTable.Sub_NameButton(item, num, menuParts.transform, 382, 67, num < 4);
+			textList[i] = Sub_NameButton(item, i, menuParts.transform, NAME_BUTTON_Y, NAME_BUTTON_DY, i < 4);
 		}
 		// The delegates below capture item and textList, not this local, so clearing it has no
 		// effect on them.
@@ -456,51 +456,51 @@ public partial class MenuPortItemTable
 			// The show code indexes name_button_param directly, so it must be a valid index there.
 			// The row's num should not exceed 6, because only six name buttons exist after the
 			// back button.
-			short num2 = MenuPortItemTable.name_button_param[(int)code].num;
-			float num3 = MenuPortItemTable.name_button_param[(int)code].start;
-			float num4 = MenuPortItemTable.name_button_param[(int)code].diffy;
+			short count = name_button_param[code].num;
+			float z = name_button_param[code].start;
+			float diffy = name_button_param[code].diffy;
 			// The parameter is reused as the loop counter. After the first loop it equals the
 			// number of buttons shown, so the second loop hides only the rest.
-			for (code = 0; code < num2; code += 1)
+			for (code = 0; code < count; code += 1)
 			{
 				// Name buttons are read back as parts 1 to 6, in the order Sub_NameButton added
 				// them. Adding any part between the back button and these buttons would shift
 				// every index here.
-				MenuParts menuParts3 = item.m_partsList[1 + (int)code];
-				menuParts3.gameObject.SetActiveRecursively(true);
-				menuParts3.transform.position = eIndent.CalcScreenPosition(8, -146f, 4f, num3);
+				MenuParts button = item.m_partsList[1 + code];
+				button.gameObject.SetActiveRecursively(true);
+				button.transform.position = eIndent.CalcScreenPosition(8, NAME_BUTTON_X, 4f, z);
 				// Showing a new set of buttons resets each button and its text to state 0, so no
 				// highlight left by code 7 carries over.
-				menuParts3.m_button.m_intChanger(0);
-				MenuParts.SetTextColor(textList[(int)code], 0);
+				button.m_button.m_intChanger(0);
+				MenuParts.SetTextColor(textList[code], 0);
 				// Buttons are stacked downward from the row's start value by diffy each. With
 				// start 382 and diffy 67 they sit at 382, 315, 248 and so on.
-				num3 -= num4;
+				z -= diffy;
 			}
 			while (code < 6)
 			{
-				item.m_partsList[1 + (int)code].gameObject.SetActiveRecursively(false);
+				item.m_partsList[1 + code].gameObject.SetActiveRecursively(false);
 				code += 1;
 			}
 		});
 		item.SetTableForCode(7, delegate(short code)
 		{
-			for (short num2 = 0; num2 < 6; num2 += 1)
+			for (short i = 0; i < 6; i += 1)
 			{
-				MenuParts menuParts3 = item.m_partsList[1 + (int)num2];
+				MenuParts button = item.m_partsList[1 + i];
 				// Only buttons left active by code 6 are touched. A code that matches no active
 				// button clears every highlight.
-				if (menuParts3.gameObject.active)
+				if (button.gameObject.active)
 				{
-					if (num2 == code)
+					if (i == code)
 					{
-						menuParts3.m_button.m_intChanger(4);
-						MenuParts.SetTextColor(textList[(int)num2], 4);
+						button.m_button.m_intChanger(4);
+						MenuParts.SetTextColor(textList[i], 4);
 					}
 					else
 					{
-						menuParts3.m_button.m_intChanger(0);
-						MenuParts.SetTextColor(textList[(int)num2], 0);
+						button.m_button.m_intChanger(0);
+						MenuParts.SetTextColor(textList[i], 0);
 					}
 				}
 			}
