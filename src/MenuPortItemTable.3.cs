@@ -39,7 +39,7 @@ public partial class MenuPortItemTable
 		menuPortItem.SetTableForItemParam(0, 1, 0, 2);
 		menuPortItem.SetTableForItemParam(0, 2, 0, 3);
 		menuPortItem.SetTableForItemParam(0, 4, 0, 4);
-		MenuPortItemTable.Sub_CasinoEnter(menuPortItem, 0, 16, menuParts.transform, 0, 3);
+		Sub_CasinoEnter(menuPortItem, 0, 16, menuParts.transform, 0, 3);
 		short digit = 0;
 		short step = 1;
 		while (digit < 5)
@@ -51,7 +51,7 @@ public partial class MenuPortItemTable
 			digit += 1;
 			step *= 10;
 		}
-		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
+		Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
 		return menuPortItem;
 	}
 	public static MenuPortItem Make_Casino_Poker(short port, short type)
@@ -145,7 +145,7 @@ public partial class MenuPortItemTable
 			// The six gift rows step down by 58 from 393: 393, 335, 277, 219, 161 and 103.
 			Sub_ShopBuyButton(menuPortItem, menuParts, 393 - 58 * row, row, false);
 		}
-		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
+		Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
 		return menuPortItem;
 	}
 	public static MenuPortItem Make_Casino_GiftTarget(short port, short type)
@@ -181,11 +181,11 @@ public partial class MenuPortItemTable
 		menuParts2.Build(4, 6, 29f, 4f, 458.5f, menuParts.transform);
 		// The icon part is bound with slot 0.
 		menuPortItem.SetTableForItemParam(4, 5, (int)menuPortItem.AddParts(menuParts2, false), 0);
-		MenuPortItemTable.Sub_ShopCharaButton(menuPortItem, menuParts, 0, -104f, 345f);
-		MenuPortItemTable.Sub_ShopCharaButton(menuPortItem, menuParts, 1, 104f, 345f);
-		MenuPortItemTable.Sub_ShopCharaButton(menuPortItem, menuParts, 2, -104f, 205f);
-		MenuPortItemTable.Sub_ShopCharaButton(menuPortItem, menuParts, 3, 104f, 205f);
-		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
+		Sub_ShopCharaButton(menuPortItem, menuParts, 0, -SHOP_CHARA_X, 345f);
+		Sub_ShopCharaButton(menuPortItem, menuParts, 1, SHOP_CHARA_X, 345f);
+		Sub_ShopCharaButton(menuPortItem, menuParts, 2, -SHOP_CHARA_X, 205f);
+		Sub_ShopCharaButton(menuPortItem, menuParts, 3, SHOP_CHARA_X, 205f);
+		Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
 		return menuPortItem;
 	}
 	public static MenuPortItem Make_Casino_FightStadiumBet(short port, short type)
@@ -199,8 +199,8 @@ public partial class MenuPortItemTable
 		menuParts.AddTextMesh(new Vector3(205.5f, 4f, 150f), 9f, TextAlignment.Right, TextAnchor.UpperRight, 1f);
 		Sub_CasinoUD(menuPortItem, 0, 1, menuParts, frameIndex, false, CASION_BET_X_DIF);
 		Sub_CasinoUD(menuPortItem, 1, 10, menuParts, frameIndex, false, CASION_BET_X_DIF);
-		MenuPortItemTable.Sub_CasinoStart(menuPortItem, 0, 16, menuParts.transform, 0, 3);
-		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
+		Sub_CasinoStart(menuPortItem, 0, 16, menuParts.transform, 0, 3);
+		Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
 		menuPortItem.SetTableForItemParam(0, 0, frameIndex, 1);
 		menuPortItem.SetTableForItemParam(0, 1, frameIndex, 2);
 		menuPortItem.SetTableForItemParam(0, 2, frameIndex, 3);
@@ -236,7 +236,7 @@ public partial class MenuPortItemTable
 			menuPortItem.SetTableForItemParam(i, 0, index, 1);
 			menuPortItem.SetTableForItemParam(i, 1, index, 2);
 		}
-		MenuPortItemTable.Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
+		Sub_BackButton(menuPortItem, false).transform.parent = menuParts.transform;
 		return menuPortItem;
 	}
 	public static MenuPortItem Make_Casino_FightStadiumCoin(short port, short type)
@@ -330,7 +330,7 @@ public partial class MenuPortItemTable
 	public static MenuPortItem Make_TargetCharaList(short port, short type)
 	{
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
-		MenuParts menuParts = MenuPortItemTable.Sub_BackButton(menuPortItem, false);
+		MenuParts menuParts = Sub_BackButton(menuPortItem, false);
 		for (short i = 0; i < 3; i += 1)
 		{
 			Sub_CharaButton(menuPortItem, i, menuParts.transform, 8, -222.25f, 4f, 414 - 98 * i);
@@ -359,12 +359,12 @@ public partial class MenuPortItemTable
 	public static MenuPortItem Make_RootMenu(short port, short type)
 	{
 		MenuPortItem menuPortItem = new MenuPortItem(port, type);
-		MenuParts menuParts = MenuPortItemTable.Sub_BackButton(menuPortItem, false);
-		MenuPortItemTable.Sub_RootMenuButton(menuPortItem, 0, 2, 9, menuParts.transform, -267f, 4f, 235f, false);
-		MenuPortItemTable.Sub_RootMenuButton(menuPortItem, 1, 1, 12, menuParts.transform, -137f, 4f, 235f, false);
+		MenuParts menuParts = Sub_BackButton(menuPortItem, false);
+		Sub_RootMenuButton(menuPortItem, 0, 2, 9, menuParts.transform, -267f, 4f, 235f, false);
+		Sub_RootMenuButton(menuPortItem, 1, 1, 12, menuParts.transform, -137f, 4f, 235f, false);
 		// Only this button uses the fixed icon style.
-		MenuPortItemTable.Sub_RootMenuButton(menuPortItem, 2, 4, 18, menuParts.transform, -267f, 4f, 151f, true);
-		MenuPortItemTable.Sub_RootMenuButton(menuPortItem, 3, 5, 7, menuParts.transform, -137f, 4f, 151f, false);
+		Sub_RootMenuButton(menuPortItem, 2, 4, 18, menuParts.transform, -267f, 4f, 151f, true);
+		Sub_RootMenuButton(menuPortItem, 3, 5, 7, menuParts.transform, -137f, 4f, 151f, false);
 		return menuPortItem;
 	}
 	public static MenuPortItem Make_Pageing(short port, short type)
@@ -402,12 +402,12 @@ public partial class MenuPortItemTable
 			{
 				GameObject subText = menuParts.AddTextMesh(new Vector3(23f, 4f, -15f), 6f, TextAlignment.Left, TextAnchor.MiddleLeft, 1.05f);
 				subText.GetComponent<TextMesh>().tabSize = 8f;
-				MenuParts.SetTextColor(subText.renderer, 6);
+				MenuParts.SetTextColor(subText.renderer, MenuParts.TEXT_COLOR_GREEN);
 			}
 			else
 			{
 				GameObject subText = menuParts.AddTextMesh(new Vector3(94f, 4f, -15f), 6f, TextAlignment.Right, TextAnchor.MiddleRight, 1.05f);
-				MenuParts.SetTextColor(subText.renderer, 6);
+				MenuParts.SetTextColor(subText.renderer, MenuParts.TEXT_COLOR_GREEN);
 			}
 		}
 		short index = item.AddParts(menuParts, false);
@@ -440,7 +440,7 @@ public partial class MenuPortItemTable
 	public static MenuPortItem Make_NameButton(short port, short type)
 	{
 		MenuPortItem item = new MenuPortItem(port, type);
-		MenuParts menuParts = MenuPortItemTable.Sub_BackButton(item, false);
+		MenuParts menuParts = Sub_BackButton(item, false);
 		Renderer[] textList = new Renderer[6];
 		for (short i = 0; i < 6; i += 1)
 		{
@@ -472,7 +472,7 @@ public partial class MenuPortItemTable
 				// Showing a new set of buttons resets each button and its text to state 0, so no
 				// highlight left by code 7 carries over.
 				button.m_button.m_intChanger(0);
-				MenuParts.SetTextColor(textList[code], 0);
+				MenuParts.SetTextColor(textList[code], MenuParts.TEXT_COLOR_WHITE);
 				// Buttons are stacked downward from the row's start value by diffy each. With
 				// start 382 and diffy 67 they sit at 382, 315, 248 and so on.
 				z -= diffy;
@@ -495,12 +495,12 @@ public partial class MenuPortItemTable
 					if (i == code)
 					{
 						button.m_button.m_intChanger(4);
-						MenuParts.SetTextColor(textList[i], 4);
+						MenuParts.SetTextColor(textList[i], MenuParts.TEXT_COLOR_BLACK);
 					}
 					else
 					{
 						button.m_button.m_intChanger(0);
-						MenuParts.SetTextColor(textList[i], 0);
+						MenuParts.SetTextColor(textList[i], MenuParts.TEXT_COLOR_WHITE);
 					}
 				}
 			}

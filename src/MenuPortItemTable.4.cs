@@ -43,9 +43,9 @@ public partial class MenuPortItemTable
 				m.gameObject.SetActiveRecursively( false );
 			}
 		});
-		item.SetTableForItemParam( no, 0, (int)index, 1 );  // 좌우 이동 변경
-		item.SetTableForItemParam( no, 1, (int)index, 2 );	// 선택 장소표시
-		item.SetTableForItemParam( no, 2, (int)index, 5 );	// 프레임 중앙값
+		item.SetTableForItemParam( no, 0, index, 1 );  // 좌우 이동 변경
+		item.SetTableForItemParam( no, 1, index, 2 );	// 선택 장소표시
+		item.SetTableForItemParam( no, 2, index, 5 );	// 프레임 중앙값
 		// Parts 3 and 4 of the button are the two icons added after ChangeParts(12); the indices
 		// depend on the icon order above.
 		item.SetTableForItemParam( no, 3, new ItemNumCTRL(m.m_list[3].m_intChanger, m.m_list[4].m_intChanger) );	// 소지수표시
@@ -55,7 +55,7 @@ public partial class MenuPortItemTable
 	// $$ 참가멤버 일람표 메뉴	초기치:0 $$	// $$$$
 	public static MenuPortItem Make_ItemList( short port, short type )
 	{
-		MenuPortItem item = new MenuPortItem( (short)port, (short)type );
+		MenuPortItem item = new MenuPortItem( port, type );
 		// $$ 뒤로돌아가는 버튼 $$	// $$$$
 		MenuParts top = Sub_BackButton( item );
 		// $$ 캐락타 일람표 버튼 $$	// $$$$
@@ -71,7 +71,7 @@ public partial class MenuPortItemTable
 	// $$ 캐락타정보 $$	// $$$$
 	public static MenuPortItem Make_Status( short port, short type )
 	{
-		MenuPortItem item = new MenuPortItem( (short)port, (short)type );
+		MenuPortItem item = new MenuPortItem( port, type );
 		// $$ 뒤로돌아가는 버튼 $$	// $$$$
 		MenuParts top = Sub_BackButton( item );
 		// Records the part count before the type-specific texts so the loop below can bind only
@@ -161,7 +161,7 @@ public partial class MenuPortItemTable
 		// Text z positions subtract PACK_WINDOW_Y because they are placed relative to the window
 		// built at that y.
 		const float PACK_WINDOW_Y = 458.0f;
-		MenuPortItem mpi = new MenuPortItem( (short)port, (short)type );
+		MenuPortItem mpi = new MenuPortItem( port, type );
 		
 		// $$ 정보창의 뒤 $$	// $$
 		MenuParts info = MenuParts.Create(0);	// $$
@@ -207,7 +207,7 @@ public partial class MenuPortItemTable
 	// $$ 아이템 정보 : 전투 $$	// $$$$
 	public static MenuPortItem Make_BCInfo( short port, short type )
 	{
-		MenuPortItem mpi = new MenuPortItem( (short)port, (short)type );
+		MenuPortItem mpi = new MenuPortItem( port, type );
 		
 		// $$ 정보창의 뒤 $$	// $$
 		MenuParts info = MenuParts.CreateButton( 156.0f, 12.0f, 0, 16 );
@@ -228,7 +228,7 @@ public partial class MenuPortItemTable
 	// $$ 「따로 」의 아이템 일람표 $$	// $$$$
 	public static MenuPortItem Make_OperationItemList( short port, short type )
 	{
-		MenuPortItem mpi = new MenuPortItem( (short)port, (short)type );
+		MenuPortItem mpi = new MenuPortItem( port, type );
 		MenuParts opeMenu = MenuParts.CreateBuildTextMenu( 7, -55.5f, 4.0f, 422, null, TEXT_SIZE, TextAlignment.Left, TextAnchor.UpperLeft, 1.49f );
 		mpi.AddParts( opeMenu );
 		mpi.SetTableForItemParam( 0, // item index
@@ -253,7 +253,7 @@ public partial class MenuPortItemTable
 	{
 		const float PAGE_NAVI = 95.0f;
 		
-		MenuPortItem mpi = new MenuPortItem( (short)port, (short)type );
+		MenuPortItem mpi = new MenuPortItem( port, type );
 		
 		// $$ 0,0 에서 앞의 페이지 벗어남기 과정 $$	// $$$$
 		MenuParts root = MenuParts.CreateBuildTextMenu( 6, 17.5f, 4, 457, null, 9, TextAlignment.Left, TextAnchor.UpperLeft, 1.7f );
@@ -303,7 +303,7 @@ public partial class MenuPortItemTable
 	// $$ 컨휘그 $$	// $$$$
 	public static MenuPortItem Make_Config( short port, short type )
 	{
-		MenuPortItem mpi = new MenuPortItem( (short)port, (short)type );
+		MenuPortItem mpi = new MenuPortItem( port, type );
 		MenuParts info = MenuParts.CreateBuildTextMenu( 8, -368.5f, 8.0f, 462.5f, null, TEXT_SIZE, TextAlignment.Center, TextAnchor.MiddleCenter, 1.0f );
 		info.AddTextMesh( 8, -146, 8, 461.5f, TEXT_SIZE, TextAlignment.Center, TextAnchor.MiddleCenter );
 		info.AddTextMesh( 8, -146, 8, 96, TEXT_SIZE, TextAlignment.Center, TextAnchor.MiddleCenter );
@@ -324,7 +324,7 @@ public partial class MenuPortItemTable
 	// $$ 멤버 데리고가기 버튼 $$	// $$$$
 	public static MenuPortItem Make_MemberShiftButton( short port, short type )
 	{
-		MenuPortItem mpi = new MenuPortItem( (short)port, (short)type );
+		MenuPortItem mpi = new MenuPortItem( port, type );
 		// $$ 화살표 $$	// $$
 		MenuParts root = MenuParts.CreateBuildDummy( 6,0,0,0 );
 		mpi.AddParts( root );
@@ -442,7 +442,7 @@ public partial class MenuPortItemTable
 ================================================================================*/
 	public static MenuPortItem Make_MapButton( short port, short type )
 	{
-		MenuPortItem mpi = new MenuPortItem( (short)port, (short)type );
+		MenuPortItem mpi = new MenuPortItem( port, type );
 		// Type 0 gets a taller window to make room for the extra symbol button.
 		MenuParts root = MenuParts.CreateWindow0( 54.0f, (type == 0) ? 112 : 47 );
 		root.Build( 8, 8, 2, 0, -2, null );
@@ -608,7 +608,7 @@ public partial class MenuPortItemTable
 	{
 		Vector2 pos = Vector2.zero;
 		
-		MenuPortItem mpi = new MenuPortItem( (short)port, (short)type );
+		MenuPortItem mpi = new MenuPortItem( port, type );
 		MenuParts info = MenuParts.CreateWindow0( 430.0f, 319.5f );
 		MenuParts posf = MenuParts.Create( 3 );
 		MenuParts map = null;

@@ -20,9 +20,9 @@ public partial class MenuPortItemTable
 		short code = item.AddParts (parent);
 
 		//見出し
-		MenuParts.SetTextColor ((list[12] = parent.AddTextMesh (4, -192f, 8f, 151.5f, 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1.78f)).renderer, 4);
-		MenuParts.SetTextColor ((list[13] = parent.AddTextMesh (4, 8.5f, 8f, 151.5f, 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1.78f)).renderer, 4);
-		MenuParts.SetTextColor ((list[14] = parent.AddTextMesh (4, 198f, 8f, 151.5f, 9f, TextAlignment.Right, TextAnchor.UpperRight, 1.78f)).renderer, 4);
+		MenuParts.SetTextColor ((list[12] = parent.AddTextMesh (4, -192f, 8f, 151.5f, 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1.78f)).renderer, MenuParts.TEXT_COLOR_BLACK);
+		MenuParts.SetTextColor ((list[13] = parent.AddTextMesh (4, 8.5f, 8f, 151.5f, 9f, TextAlignment.Left, TextAnchor.UpperLeft, 1.78f)).renderer, MenuParts.TEXT_COLOR_BLACK);
+		MenuParts.SetTextColor ((list[14] = parent.AddTextMesh (4, 198f, 8f, 151.5f, 9f, TextAlignment.Right, TextAnchor.UpperRight, 1.78f)).renderer, MenuParts.TEXT_COLOR_BLACK);
 		// These point at the frame's text meshes 1-3, which are the three heading texts added just
 		// above.
 		item.SetTableForItemParam (12, 2, code, 1);

@@ -153,13 +153,13 @@ public partial class MenuPortItemTable
 
 	private class ItemNumCTRL : MenuParts.IBase
 	{
-		private MenuParts.IBase.IntChanger				m_num2;
-		private MenuParts.IBase.IntChanger				m_num1;
+		private MenuParts.IBase.IntChanger				m_tens;
+		private MenuParts.IBase.IntChanger				m_ones;
 
-		public ItemNumCTRL( MenuParts.IBase.IntChanger num2, MenuParts.IBase.IntChanger num1 )
+		public ItemNumCTRL( MenuParts.IBase.IntChanger tens, MenuParts.IBase.IntChanger ones )
 		{
-			m_num2			= num2;
-			m_num1			= num1;
+			m_tens			= tens;
+			m_ones			= ones;
 
 			m_intChanger	= Changer;
 		}
@@ -173,13 +173,13 @@ public partial class MenuPortItemTable
 				int		tens	= value/10%10;
 				int		ones	= value%10;
 
-				m_num2( (0 == tens) ? 1 : tens<<4 );
-				m_num1( ones<<4 );
+				m_tens( (0 == tens) ? 1 : tens<<4 );
+				m_ones( ones<<4 );
 			}
 			else
 			{
-				m_num2( 1 );
-				m_num1( 1 );
+				m_tens( 1 );
+				m_ones( 1 );
 			}
 		}
 	}
