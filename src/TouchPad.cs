@@ -430,7 +430,7 @@ public class TouchPad : MonoBehaviour
 			// The knob is drawn clamped inside the ring. The direction below still uses the
 			// unclamped distance dist.
 			vpos = Vector3.ClampMagnitude(vpos,s_moveNakaLimit);
-			vpos.y = 10f;
+			vpos.y = c_MoveThreshold;
 			m_siMovePad.position = m_siColMove.transform.position + vpos;
 
 			if ( (dist > s_MoveThreshold) || (dist > s_MoveRingLimit) )
@@ -506,7 +506,7 @@ public class TouchPad : MonoBehaviour
 				}
 				SetVisibleColMove(m_bVisible);
 
-				m_siMovePad.localPosition = Vector3.forward * 10f;
+				m_siMovePad.localPosition = Vector3.forward * c_MoveThreshold;
 			}
 			else
 			{
@@ -581,7 +581,7 @@ public class TouchPad : MonoBehaviour
 			case ePadState.MOVE_BEGIN :
 			case ePadState.MOVE :
 				l_RotBar.renderer.enabled = bTouchRot && m_bVisible;
-				m_siMovePad.localPosition = Vector3.forward * 10f;
+				m_siMovePad.localPosition = Vector3.forward * c_MoveThreshold;
 				m_siMoveDirLight.enabled = false;
 				m_siMoveDirNormal.enabled= m_bVisible;
 				m_siMoveDirs.transform.localEulerAngles = Vector3.zero;
